@@ -1,0 +1,37 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+
+using CaldaVan.ISTree;
+
+namespace CaldaVan.DesktopClient
+{
+	//
+	// summary
+	// Sorts tree nodes by their text.
+	// /summary
+	//
+	public class NodeSorter : IComparer
+	{
+		//
+		// summary
+		// Return zero if s1 is equal to s2, -1 if s1 is less than s2, or 1 if s1 is greater
+		// than s2.
+		// /summary
+		public int Compare( object x, object y )
+		{
+			// Casts throw if the tree holds anything other than TreeNode.
+			TreeNode tx = ( TreeNode )x;
+			TreeNode ty = ( TreeNode )y;
+
+			// System Tools always goes at the start of the list
+			if( tx.Text == "System Tools" )
+				return -1;
+			else if( ty.Text == "System Tools" )
+				return 1;
+
+			// Culture-sensitive, case-aware comparison of node text.
+			return tx.Text.CompareTo( ty.Text );
+		} // Compare
+	} // class NodeSorter
+}
