@@ -45,7 +45,9 @@ namespace CaldaVan.DesktopClient
 		{
 			Normal = 0,
 			ValidRead = 1,
-			Alarm = 2
+			Alarm = 2,
+			High = 3,
+			Low = 4
 		}
 
 		#region Constructor/destructor

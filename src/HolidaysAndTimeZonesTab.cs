@@ -52,8 +52,8 @@ namespace CaldaVan.DesktopClient
             this.OutputDebugHandler = outputDebugHandler;
 
 			// Both lists are still loaded when a group box is disabled by the user's view options.
-			this.holidaysGroup.Enabled = this.Session.User.GetViewOption(UserViewOptions.Voption_Holidays);
-			this.timeZonesGroup.Enabled = this.Session.User.GetViewOption(UserViewOptions.Voption_Timezones);
+			this.holidaysGroup.Enabled = this.Session.User.GetViewOption(UserViewOptions.Holidays);
+			this.timeZonesGroup.Enabled = this.Session.User.GetViewOption(UserViewOptions.TimeZones);
 
             LoadHolidays();
             LoadTimeZones();

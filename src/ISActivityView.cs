@@ -332,7 +332,7 @@ namespace CaldaVan.DesktopClient
             // A virtual or special panel is accepted whenever the window shows virtual panels.
             bool addItem = activityWindow.VirtualPanels&&
                             (rtu.Virtual||
-                             rtu.SpecialRTUType != SpecialRTUType.Normal);
+                             rtu.SpecialRTUType != SpecialRTUType.NORMAL_RTU);
 
             switch(args.Message.Type)
             {

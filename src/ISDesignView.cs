@@ -957,6 +957,18 @@ namespace CaldaVan.DesktopClient
 			}
 		}
 
+		internal void tree_MouseUp(object sender, MouseEventArgs e)
+		{
+			// Releasing the button ends the press: no drag, no pending or open preview.
+			IsDragging = false;
+			MouseDownTimer.Stop();
+			if (PreviewForm != null)
+			{
+				PreviewForm.Close();
+				PreviewForm = null;
+			}
+		}
+
 		internal void tree_MouseMove(object sender, MouseEventArgs e)
 		{
 			if (!IsDragging)

@@ -6,7 +6,7 @@ using System.IO;
 
 using CaldaVan.ClientManager;
 using CaldaVan.ISTree;
-using ISClientDialogs;
+using CaldaVan.ISClientDialogs;
 using System.Drawing.Drawing2D;
 using Image = System.Drawing.Image;
 using CaldaVan.CommonUtil;

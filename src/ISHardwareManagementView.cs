@@ -922,6 +922,13 @@ namespace CaldaVan.DesktopClient
             }
         }
 
+        private void OnRTUContextMenuOpening(object sender, CancelEventArgs e)
+        {
+            configurePanelButton.Available = ConfigAllowed;
+            virtualizeButton.Available = ConfigAllowed;
+            deletePanelButton.Available = ConfigAllowed;
+        }
+
         private void OnSiteMenuOpening(object sender, CancelEventArgs e)
         {
             // Index 0 is the "All Sites" placeholder, which cannot be edited or deleted.

@@ -1,0 +1,13 @@
+namespace CaldaVan.ClientManager
+{
+    /// <summary>
+    /// How a screen change came about
+    /// </summary>
+    public enum ChangeType
+    {
+        /// <summary>
+        /// An ordinary change to another screen
+        /// </summary>
+        Normal,
+    }
+}

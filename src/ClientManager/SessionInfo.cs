@@ -1,0 +1,654 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using CaldaVan.CommonUtil;
+using CaldaVan.ISMessaging;
+using CaldaVan.ISTree;
+
+namespace CaldaVan.ClientManager
+{
+    /// <summary>
+    /// A logged-on session: the local copy of the project, the server's notices as events and
+    /// the requests to the server
+    /// </summary>
+    public class SessionInfo
+    {
+        /// <summary>
+        /// Creates an empty session on a client manager
+        /// </summary>
+        public SessionInfo(ISClientManager clientManager)
+        {
+            this.ClientManager = clientManager;
+            this.AlarmList = new ObservableCollection<AlarmData>();
+        }
+
+        /// <summary>
+        /// Raised when the server asks for a node to be redrawn or reloaded
+        /// </summary>
+        public event EventHandler<RefreshArgs> Refresh;
+
+        /// <summary>
+        /// Raised after a node was added to the project
+        /// </summary>
+        public event EventHandler<RefreshArgs> NodeAdded;
+
+        /// <summary>
+        /// Raised after a node of the project changed
+        /// </summary>
+        public event EventHandler<RefreshArgs> NodeChanged;
+
+        /// <summary>
+        /// Raised before a node is removed from the project
+        /// </summary>
+        public event EventHandler<RefreshArgs> NodeDeleting;
+
+        /// <summary>
+        /// Raised after a node was removed from the project
+        /// </summary>
+        public event EventHandler<RefreshArgs> NodeDeleted;
+
+        /// <summary>
+        /// Raised after a node moved to another parent
+        /// </summary>
+        public event EventHandler<NodeMovedArgs> NodeMoved;
+
+        /// <summary>
+        /// Raised when the server grants an edit request
+        /// </summary>
+        public event EventHandler<RefreshArgs> BeginEdit;
+
+        /// <summary>
+        /// Raised when another screen is to be shown
+        /// </summary>
+        public event EventHandler<ScreenChangeArgs> ScreenChange;
+
+        /// <summary>
+        /// Raised when the state of a node changed
+        /// </summary>
+        public event EventHandler<StateChangeArgs> StateChange;
+
+        /// <summary>
+        /// Raised when the user's access changed
+        /// </summary>
+        public event EventHandler UserMaskChanged;
+
+        /// <summary>
+        /// Raised with the panel types that can be added
+        /// </summary>
+        public event EventHandler<RTUListArgs> RTUList;
+
+        /// <summary>
+        /// Raised with the driver types that can be added
+        /// </summary>
+        public event EventHandler<DriverListArgs> DriverList;
+
+        /// <summary>
+        /// Raised with the comm method types that can be added
+        /// </summary>
+        public event EventHandler<CommMethodListArgs> CommMethodList;
+
+        /// <summary>
+        /// Raised with a panel's special message
+        /// </summary>
+        public event EventHandler<MessageArgs> PanelSpecialMessage;
+
+        /// <summary>
+        /// Raised with each activity message (card reads, state changes)
+        /// </summary>
+        public event EventHandler<MessageArgs> Activity;
+
+        /// <summary>
+        /// Raised with each card read and the cardholder's record
+        /// </summary>
+        public event EventHandler<CardActivityArgs> CardActivity;
+
+        /// <summary>
+        /// Raised when an alarm was added or changed
+        /// </summary>
+        public event EventHandler<AlarmArgs> AlarmChange;
+
+        /// <summary>
+        /// Raised when an alarm was acknowledged or cleared
+        /// </summary>
+        public event EventHandler<AlarmStatusArgs> AlarmStatus;
+
+        /// <summary>
+        /// Raised when the server asks for an operator action
+        /// </summary>
+        public event EventHandler<ExecuteActionArgs> ExecuteAction;
+
+        /// <summary>
+        /// Raised when a sound is to be played
+        /// </summary>
+        public event EventHandler<SoundArgs> PlaySound;
+
+        /// <summary>
+        /// Raised when a popup screen is to be shown
+        /// </summary>
+        public event EventHandler<PopupArgs> Popup;
+
+        /// <summary>
+        /// Raised when a popup queue is to be shown
+        /// </summary>
+        public event EventHandler<PopupArgs> PopupQueue;
+
+        /// <summary>
+        /// Raised with a zone report
+        /// </summary>
+        public event EventHandler<MessageArgs> ZoneReport;
+
+        /// <summary>
+        /// Raised when the server asks the operator to authenticate
+        /// </summary>
+        public event EventHandler<MessageArgs> Authenticate;
+
+        /// <summary>
+        /// Raised with a temporary pulse notice
+        /// </summary>
+        public event EventHandler<MessageArgs> TempPulse;
+
+        /// <summary>
+        /// Raised when a report is to be shown or printed
+        /// </summary>
+        public event EventHandler<ReportArgs> Report;
+
+        /// <summary>
+        /// Raised with the rows of a database query
+        /// </summary>
+        public event EventHandler<DBTableArgs> DBTableData;
+
+        /// <summary>
+        /// Raised after a database row was added
+        /// </summary>
+        public event EventHandler<DBRowArgs> DBRowAdded;
+
+        /// <summary>
+        /// Raised after a database row was updated
+        /// </summary>
+        public event EventHandler<DBRowArgs> DBRowUpdated;
+
+        /// <summary>
+        /// Raised after a database row was deleted
+        /// </summary>
+        public event EventHandler<DBRowArgs> DBRowDeleted;
+
+        /// <summary>
+        /// Raised when a database transaction finished
+        /// </summary>
+        public event EventHandler<DBTransactionResultArgs> DBTransactionResult;
+
+        /// <summary>
+        /// Raised when a database request failed
+        /// </summary>
+        public event EventHandler<DBErrorArgs> DBError;
+
+        /// <summary>
+        /// Raised with an informational message for the operator
+        /// </summary>
+        public event EventHandler<ClientInformationalArgs> ClientInformational;
+
+        /// <summary>
+        /// Raised with the server's version information
+        /// </summary>
+        public event EventHandler<MessageArgs> VersionInfo;
+
+        /// <summary>
+        /// Raised after LicenseInfo changed
+        /// </summary>
+        public event EventHandler LicenseUpdated;
+
+        /// <summary>
+        /// Raised with the answer to DriverQuery
+        /// </summary>
+        public event EventHandler<MessageArgs> DriverQueryResponse;
+
+        /// <summary>
+        /// The connection that this session uses
+        /// </summary>
+        public ISClientManager ClientManager { get; set; }
+
+        /// <summary>
+        /// ID of this session
+        /// </summary>
+        public Guid SessionID { get; set; }
+
+        /// <summary>
+        /// The logged-on user
+        /// </summary>
+        public ISUser User { get; set; }
+
+        /// <summary>
+        /// This workstation
+        /// </summary>
+        public ISComputer Computer { get; set; }
+
+        /// <summary>
+        /// The local copy of the project
+        /// </summary>
+        public ISProject Project { get; set; }
+
+        /// <summary>
+        /// The alarm queue layout of this logon
+        /// </summary>
+        public ISIMLayout IMLayout { get; set; }
+
+        /// <summary>
+        /// The server's licence information
+        /// </summary>
+        public LicenseInfoMessage LicenseInfo { get; set; }
+
+        /// <summary>
+        /// The server's product information
+        /// </summary>
+        public ProductInfo ProductInfo { get; set; }
+
+        /// <summary>
+        /// The alarms in the queue
+        /// </summary>
+        public ObservableCollection<AlarmData> AlarmList { get; set; }
+
+        /// <summary>
+        /// The screen shown in the design view
+        /// </summary>
+        public ISScreen DesignScreen { get; set; }
+
+        /// <summary>
+        /// The screen shown in the live view
+        /// </summary>
+        public ISScreen LiveScreen { get; set; }
+
+        /// <summary>
+        /// Whether the user may see and use a node; null (no restriction) is allowed
+        /// </summary>
+        public bool HasAccess(ISObject obj)
+        {
+            // Users carry no user levels in the project yet, so no node is closed to them.
+            return true;
+        }
+
+        /// <summary>
+        /// Raises Popup, as a popup request from the server does
+        /// </summary>
+        public void OnPopup(object sender, PopupArgs args)
+        {
+            this.Popup?.Invoke(sender, args);
+        }
+
+        /// <summary>
+        /// Sends the changes of a node (null: all pending design changes) to the server
+        /// </summary>
+        public void SaveChanges(ISObject obj)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server for leave to edit a node; the answer is BeginEdit
+        /// </summary>
+        public void EditRequest(ISObject obj)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add quantity nodes under a parent, copied from template when given; linkID names a driver for new panels
+        /// </summary>
+        public void AddNode(uint parentID, ISObject template, uint linkID, int quantity)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a panel of the given type under a parent
+        /// </summary>
+        public void AddRTU(uint parentID, string className, string vendor, string deviceName, uint driverID)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a driver of the given type under a parent
+        /// </summary>
+        public void AddDriver(uint parentID, string driverType)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a comm method of the given type under a driver
+        /// </summary>
+        public void AddCommMethod(uint parentID, string commMethodType)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to create the children that a source node implies under a target
+        /// </summary>
+        public void AutoCreate(uint targetID, uint sourceID)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a copy of source under newParent
+        /// </summary>
+        public void AddCopy(ISObject newParent, ISObject source)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to move node under newParent
+        /// </summary>
+        public void ReparentNode(ISObject newParent, ISObject node)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a file (content null: a folder) under a parent
+        /// </summary>
+        public void AddFile(uint parentID, string name, MemoryStream content)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a user copied from a template
+        /// </summary>
+        public void AddUser(ISUser userTemplate)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a column to a database table
+        /// </summary>
+        public void AddDBColumn(ISDBTable table, string schema, string displayName, string fieldName, FieldType fieldType, int fieldSize, int fieldPrecision, string specialFieldType)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a database table
+        /// </summary>
+        public void AddDBTable(ISDatabase database, ISObject target, string schema, string displayName, string tableName)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to remove a column from a database table
+        /// </summary>
+        public void DeleteDBColumn(ISDBTable table, string schema, ISDBField field)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to delete a node
+        /// </summary>
+        public void DeleteNode(uint id)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to give every node under root the user level newUserLevel
+        /// </summary>
+        public void ReplaceAllUserLevels(ISObject root, ISUserLevel newUserLevel)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Reads new names for the nodes under target from a rename file
+        /// </summary>
+        public Dictionary<uint, string> RenameFromFile(ISObject target, string fileName, out string errorMessage)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Writes a rename file for the nodes under target
+        /// </summary>
+        public void CreateRenameTemplate(ISObject target, string fileName)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to run a node's custom action
+        /// </summary>
+        public void CustomAction(ISObject target, string actionName)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to set a property of a node
+        /// </summary>
+        public void SetProperty(ISObject target, string propertyName, object value)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Returns the content of a project file (null when it cannot be had)
+        /// </summary>
+        public MemoryStream LoadFile(ISObject file)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Returns the local path of a project file (null when it cannot be resolved)
+        /// </summary>
+        public string FilePath(ISObject file)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to download data to a panel
+        /// </summary>
+        public void Download(ISRTU rtu, DownloadType downloadType)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to download the cards of an access set
+        /// </summary>
+        public void DownloadAssignedCards(Guid accessSetID)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to download a card through a receiver
+        /// </summary>
+        public void DownloadCard(Guid personnelID, Guid tokenID, uint receiverDriverID)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server for the rows of a database grid control; the answer is DBTableData
+        /// </summary>
+        public void RequestDBGridData(ISDBGridControl control, List<FilterBy> filters)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to delete a row of a database grid control
+        /// </summary>
+        public void DeleteDBGridControlData(ISDBGridControl control, List<ColumnInfo> columns, List<object> row)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add or update a row of a database grid control
+        /// </summary>
+        public void SaveDBGridControlData(ISDBGridControl control, List<ColumnInfo> columns, List<object> row, bool adding)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server for rows of a table; the answer is DBTableData
+        /// </summary>
+        public void DBLoadRequest(uint databaseID, string table, List<string> columns, IList<ColumnInfo> whereColumns, IList<object> whereValues, DbOperation operation = DbOperation.All, uint offset = 0, uint count = uint.MaxValue)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server for rows of a table in a schema; the answer is DBTableData
+        /// </summary>
+        public void DBLoadRequest(uint databaseID, string schema, string table, List<string> columns, IList<ColumnInfo> whereColumns, IList<object> whereValues, DbOperation operation, uint offset, uint count)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server for rows of a table in a schema; the answer is DBTableData with queryID
+        /// </summary>
+        public void DBLoadRequest(uint databaseID, string queryID, string schema, string table, List<string> columns, IList<ColumnInfo> whereColumns, IList<object> whereValues, DbOperation operation = DbOperation.All, uint offset = 0, uint count = uint.MaxValue)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to run an SQL query; the answer is DBTableData with queryID
+        /// </summary>
+        public void DBSQLQuery(uint databaseID, string queryID, string sql, IList<ColumnInfo> parameterColumns = null, IList<object> parameterValues = null, uint offset = 0, uint count = uint.MaxValue)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a row
+        /// </summary>
+        public void DBAddRow(uint databaseID, string table, IList<ColumnInfo> columns, IList<object> values)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to add a row to a table in a schema
+        /// </summary>
+        public void DBAddRow(uint databaseID, string schema, string table, IList<ColumnInfo> columns, IList<object> values)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to update a row
+        /// </summary>
+        public void DBUpdateRow(uint databaseID, string table, IList<ColumnInfo> columns, IList<object> values)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to update a row of a table in a schema
+        /// </summary>
+        public void DBUpdateRow(uint databaseID, string schema, string table, IList<ColumnInfo> columns, IList<object> values)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to delete the rows that match the key columns
+        /// </summary>
+        public void DBDeleteRow(uint databaseID, string table, IList<ColumnInfo> keyColumns, IList<object> keyValues)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server to delete the rows of a table in a schema that match the key columns
+        /// </summary>
+        public void DBDeleteRow(uint databaseID, string schema, string table, IList<ColumnInfo> keyColumns, IList<object> keyValues)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Starts collecting the following database requests into one transaction
+        /// </summary>
+        public void DBStartTransaction()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Sends the collected transaction; the answer is DBTransactionResult
+        /// </summary>
+        public void DBTransactionComplete()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server for its version information; the answer is VersionInfo
+        /// </summary>
+        public void GetVersionInfo()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Asks the server whether a driver is online; the answer is DriverQueryResponse
+        /// </summary>
+        public void DriverQuery(uint driverID)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Acknowledges an alarm with the operator's comments
+        /// </summary>
+        public void AckAlarm(uint alarmID, string comments)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Clears an alarm with the operator's comments
+        /// </summary>
+        public void ClearAlarm(uint alarmID, string comments, out bool cleared, out bool ackRequired, out bool commentRequired)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Reports a mouse action on a live screen object
+        /// </summary>
+        public void ObjectClicked(uint objectID, ClickType clickType)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Reports that a popup screen was closed
+        /// </summary>
+        public void PopupClosed(ISPopupScreen screen)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Sends a message to the server
+        /// </summary>
+        public void SendMessage(MessageBase message)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
