@@ -22,6 +22,11 @@ namespace CaldaVan.DesktopClient.Tests
                 // The constructor only logs a failure; the brand caption is its last step.
                 Assert.Equal(ProductInfo.Current.Brand, form.Text);
                 Assert.NotNull(form.Icon);
+
+                // Logged off, the menu offers only Logon, About and Exit.
+                var menu = form.Controls.OfType<StatusStrip>().Single().Items.OfType<ToolStripDropDownButton>().Single();
+                var offered = menu.DropDownItems.OfType<ToolStripItem>().Where(item => item.Available).Select(item => item.Text);
+                Assert.Equal(new[] { "Logon", "About", "Exit" }, offered.ToArray());
             }
         }
     }
