@@ -164,7 +164,8 @@ namespace CaldaVan.DesktopClient
 			{
 				// The text is trimmed, so whitespace alone does not meet the report requirement.
 				string s = comments.Text.Trim();
-				if (!Alarm.AckRequired)
+				// An alarm that is already acknowledged waits for the clear button (button 2).
+				if (!Alarm.AckRequired || Alarm.Acked)
 				{
 					ackClearButton2.Enabled = (s.Length > 0);
 				}

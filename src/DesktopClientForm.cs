@@ -553,6 +553,7 @@ namespace CaldaVan.DesktopClient
                 if (logonForm.ShowDialog(this) == DialogResult.OK)
                 {
                     ClientManager = logonForm.ClientManager;
+                    ClientManager.ConnectionLoss += OnConnectionLoss;
                     Session = logonForm.Session;
 
                     Session.DBError += OnDBError;

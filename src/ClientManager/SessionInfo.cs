@@ -24,6 +24,23 @@ namespace CaldaVan.ClientManager
         }
 
         /// <summary>
+        /// Creates the session that a successful logon reply describes
+        /// </summary>
+        public SessionInfo(ISClientManager clientManager, LogonReplyMessage reply)
+            : this(clientManager)
+        {
+            this.SessionID = reply.SessionID;
+            this.Project = reply.Project;
+            this.User = this.Project.FindNode<ISUser>(reply.UserID);
+            this.Computer = this.Project.FindNode<ISComputer>(reply.ComputerID);
+            this.LicenseInfo = reply.LicenseInfo;
+            this.ProductInfo = ProductInfo.Current;
+            var logon = this.User.CurrentLogon(this.Computer) ?? this.User.DefaultLogon;
+            this.IMLayout = logon?.IMLayout;
+            this.DesignScreen = CaldaVan.DesktopClient.ISLiveView.FindLiveScreen(this);
+        }
+
+        /// <summary>
         /// Raised when the server asks for a node to be redrawn or reloaded
         /// </summary>
         public event EventHandler<RefreshArgs> Refresh;
@@ -280,7 +297,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void SaveChanges(ISObject obj)
         {
-            throw new NotImplementedException();
+            this.Send(new ChangeNodeMessage { Node = obj });
         }
 
         /// <summary>
@@ -296,7 +313,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddNode(uint parentID, ISObject template, uint linkID, int quantity)
         {
-            throw new NotImplementedException();
+            this.Send(new AddNodeMessage { ParentID = parentID, Template = template, LinkID = linkID, Quantity = quantity });
         }
 
         /// <summary>
@@ -344,7 +361,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void ReparentNode(ISObject newParent, ISObject node)
         {
-            throw new NotImplementedException();
+            this.Send(new MoveNodeMessage { NodeID = node.ID, NewParentID = newParent.ID });
         }
 
         /// <summary>
@@ -392,7 +409,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DeleteNode(uint id)
         {
-            throw new NotImplementedException();
+            this.Send(new DeleteNodeMessage { NodeID = id });
         }
 
         /// <summary>
@@ -504,7 +521,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBLoadRequest(uint databaseID, string table, List<string> columns, IList<ColumnInfo> whereColumns, IList<object> whereValues, DbOperation operation = DbOperation.All, uint offset = 0, uint count = uint.MaxValue)
         {
-            throw new NotImplementedException();
+            this.DBLoadRequest(databaseID, table, null, table, columns, whereColumns, whereValues, operation, offset, count);
         }
 
         /// <summary>
@@ -512,7 +529,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBLoadRequest(uint databaseID, string schema, string table, List<string> columns, IList<ColumnInfo> whereColumns, IList<object> whereValues, DbOperation operation, uint offset, uint count)
         {
-            throw new NotImplementedException();
+            this.DBLoadRequest(databaseID, table, schema, table, columns, whereColumns, whereValues, operation, offset, count);
         }
 
         /// <summary>
@@ -520,7 +537,19 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBLoadRequest(uint databaseID, string queryID, string schema, string table, List<string> columns, IList<ColumnInfo> whereColumns, IList<object> whereValues, DbOperation operation = DbOperation.All, uint offset = 0, uint count = uint.MaxValue)
         {
-            throw new NotImplementedException();
+            this.Send(new DBLoadRequestMessage
+            {
+                DatabaseID = databaseID,
+                QueryID = queryID,
+                Schema = schema,
+                Table = table,
+                Columns = columns,
+                WhereColumns = ToList(whereColumns),
+                WhereValues = ToList(whereValues),
+                Operation = operation,
+                Offset = offset,
+                Count = count
+            });
         }
 
         /// <summary>
@@ -528,7 +557,16 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBSQLQuery(uint databaseID, string queryID, string sql, IList<ColumnInfo> parameterColumns = null, IList<object> parameterValues = null, uint offset = 0, uint count = uint.MaxValue)
         {
-            throw new NotImplementedException();
+            this.Send(new DBSQLQueryMessage
+            {
+                DatabaseID = databaseID,
+                QueryID = queryID,
+                Sql = sql,
+                ParameterColumns = ToList(parameterColumns),
+                ParameterValues = ToList(parameterValues),
+                Offset = offset,
+                Count = count
+            });
         }
 
         /// <summary>
@@ -536,7 +574,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBAddRow(uint databaseID, string table, IList<ColumnInfo> columns, IList<object> values)
         {
-            throw new NotImplementedException();
+            this.DBAddRow(databaseID, null, table, columns, values);
         }
 
         /// <summary>
@@ -544,7 +582,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBAddRow(uint databaseID, string schema, string table, IList<ColumnInfo> columns, IList<object> values)
         {
-            throw new NotImplementedException();
+            this.Send(new DBRowMessage { Operation = DBRowOperation.Add, DatabaseID = databaseID, Schema = schema, Table = table, Columns = ToList(columns), Values = ToList(values) });
         }
 
         /// <summary>
@@ -552,7 +590,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBUpdateRow(uint databaseID, string table, IList<ColumnInfo> columns, IList<object> values)
         {
-            throw new NotImplementedException();
+            this.DBUpdateRow(databaseID, null, table, columns, values);
         }
 
         /// <summary>
@@ -560,7 +598,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBUpdateRow(uint databaseID, string schema, string table, IList<ColumnInfo> columns, IList<object> values)
         {
-            throw new NotImplementedException();
+            this.Send(new DBRowMessage { Operation = DBRowOperation.Update, DatabaseID = databaseID, Schema = schema, Table = table, Columns = ToList(columns), Values = ToList(values) });
         }
 
         /// <summary>
@@ -568,7 +606,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBDeleteRow(uint databaseID, string table, IList<ColumnInfo> keyColumns, IList<object> keyValues)
         {
-            throw new NotImplementedException();
+            this.DBDeleteRow(databaseID, null, table, keyColumns, keyValues);
         }
 
         /// <summary>
@@ -576,7 +614,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBDeleteRow(uint databaseID, string schema, string table, IList<ColumnInfo> keyColumns, IList<object> keyValues)
         {
-            throw new NotImplementedException();
+            this.Send(new DBRowMessage { Operation = DBRowOperation.Delete, DatabaseID = databaseID, Schema = schema, Table = table, Columns = ToList(keyColumns), Values = ToList(keyValues) });
         }
 
         /// <summary>
@@ -584,7 +622,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBStartTransaction()
         {
-            throw new NotImplementedException();
+            this.Send(new DBTransactionMessage { Start = true });
         }
 
         /// <summary>
@@ -592,7 +630,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBTransactionComplete()
         {
-            throw new NotImplementedException();
+            this.Send(new DBTransactionMessage { Start = false });
         }
 
         /// <summary>
@@ -600,7 +638,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void GetVersionInfo()
         {
-            throw new NotImplementedException();
+            this.Send(new GetVersionInfoMessage());
         }
 
         /// <summary>
@@ -648,7 +686,115 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void SendMessage(MessageBase message)
         {
-            throw new NotImplementedException();
+            this.Send(message);
+        }
+
+        /// <summary>
+        /// Applies a message from the server to the local copy of the project, then raises its
+        /// event; called on the reading thread in the order the messages arrive
+        /// </summary>
+        public void OnMessage(MessageBase message)
+        {
+            var notice = message as NodeNoticeMessage;
+            var rowNotice = message as DBRowNoticeMessage;
+            var tableData = message as DBTableDataMessage;
+            var error = message as DBErrorMessage;
+            var informational = message as InformationalMessage;
+            var stateSet = message as StateSetMessage;
+            if (notice != null)
+            {
+                this.OnNodeNotice(notice);
+            }
+            else if (rowNotice != null)
+            {
+                var args = new DBRowArgs(rowNotice.SessionID, rowNotice.QueryID, rowNotice.Transaction, rowNotice.Schema,
+                    rowNotice.Table, rowNotice.Columns, rowNotice.Values);
+                var handler = rowNotice.Operation == DBRowOperation.Add ? this.DBRowAdded
+                    : rowNotice.Operation == DBRowOperation.Update ? this.DBRowUpdated : this.DBRowDeleted;
+                handler?.Invoke(this, args);
+            }
+            else if (tableData != null)
+            {
+                this.DBTableData?.Invoke(this, new DBTableArgs(tableData.QueryID, tableData.Table, tableData.Columns, tableData.Rows));
+            }
+            else if (error != null)
+            {
+                this.DBError?.Invoke(this, new DBErrorArgs(error.QueryID, error.Error));
+            }
+            else if (message is DBTransactionResultMessage)
+            {
+                this.DBTransactionResult?.Invoke(this, new DBTransactionResultArgs(((DBTransactionResultMessage)message).QueryID));
+            }
+            else if (informational != null)
+            {
+                this.ClientInformational?.Invoke(this, new ClientInformationalArgs(informational.Text, informational.Speak));
+            }
+            else if (message is VersionInfoMessage)
+            {
+                this.VersionInfo?.Invoke(this, new MessageArgs(message));
+            }
+            else if (message is LicenseInfoMessage)
+            {
+                this.LicenseInfo = (LicenseInfoMessage)message;
+                this.LicenseUpdated?.Invoke(this, EventArgs.Empty);
+            }
+            else if (stateSet != null)
+            {
+                this.StateChange?.Invoke(this, new StateChangeArgs(stateSet.PointId));
+                this.Activity?.Invoke(this, new MessageArgs(message));
+            }
+            else if (message is CardReadMessage)
+            {
+                this.Activity?.Invoke(this, new MessageArgs(message));
+            }
+        }
+
+        /// <summary>
+        /// Applies a tree notice to the local copy of the project and raises its event
+        /// </summary>
+        private void OnNodeNotice(NodeNoticeMessage notice)
+        {
+            var args = new RefreshArgs(notice.NodeID, notice.SessionID);
+            var node = this.Project.FindNodeByID(notice.NodeID);
+            var parent = this.Project.FindNodeByID(notice.ParentID);
+            switch (notice.Notice)
+            {
+                case NodeNotice.Added:
+                    parent.AddChild(notice.Node, notice.Index);
+                    this.NodeAdded?.Invoke(this, args);
+                    break;
+                case NodeNotice.Changed:
+                    node.Update(notice.Node);
+                    this.NodeChanged?.Invoke(this, args);
+                    break;
+                case NodeNotice.Deleting:
+                    this.NodeDeleting?.Invoke(this, args);
+                    break;
+                case NodeNotice.Deleted:
+                    node?.Parent?.RemoveChild(node);
+                    this.NodeDeleted?.Invoke(this, args);
+                    break;
+                case NodeNotice.Moved:
+                    parent.AddChild(node, notice.Index);
+                    this.NodeMoved?.Invoke(this, new NodeMovedArgs(notice.NodeID, notice.OldParentID));
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Sends a request to the server
+        /// </summary>
+        private void Send(MessageBase message)
+        {
+            this.ClientManager.SendMessage(message);
+        }
+
+        /// <summary>
+        /// Copies an optional list into a serializable one
+        /// </summary>
+        private static List<T> ToList<T>(IEnumerable<T> items)
+        {
+            return items == null ? null : new List<T>(items);
         }
     }
 }

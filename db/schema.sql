@@ -1,0 +1,134 @@
+-- PostgreSQL schema of the tables and views that the desktop client reads and writes through the
+-- server: schemas extra, history and the default one (public). Plain tables, except MultiCard,
+-- which the code only reads. Safe to load more than once.
+--
+-- Rows are updated and deleted by the table's primary key, which is the first column of every
+-- update the code sends. Columns that the code unboxes as a value type (bool, Int16, DateTime)
+-- and does not always write are NOT NULL with a default.
+
+SET client_min_messages = warning;
+
+CREATE SCHEMA IF NOT EXISTS extra;
+CREATE SCHEMA IF NOT EXISTS history;
+
+-- Requests that name no schema (AccessSetsTab.Designer.cs:490 "AllAccessSet", VehiclePage.cs:337
+-- and 490 "AllVehicle") find the extra and history tables too.
+DO $$
+BEGIN
+    EXECUTE format('ALTER DATABASE %I SET search_path = public, extra, history', current_database());
+END
+$$;
+
+-- Access sets: AccessSetForm.cs:348, 400; AccessSetsTab.Designer.cs:490;
+-- ISAccessManagementView.cs:151, 283-299.
+CREATE TABLE IF NOT EXISTS extra."AllAccessSet"
+(
+    id                uuid PRIMARY KEY,
+    name              text,
+    user_level        integer,
+    notes             text,
+    download_required boolean NOT NULL DEFAULT false
+);
+
+-- Access set to access entry (project node ID) links: AccessSetForm.cs:360, 420, 441;
+-- AccessSetsTab.Designer.cs:524; ISAccessManagementView.cs:158, 308-321.
+CREATE TABLE IF NOT EXISTS "AccessSetsToAccessEntries"
+(
+    access_set_id   uuid    NOT NULL,
+    access_entry_id integer NOT NULL,
+    PRIMARY KEY (access_set_id, access_entry_id)
+);
+
+-- Access set to token links: TokenAccessPage.cs:136, 153, 208.
+CREATE TABLE IF NOT EXISTS "AccessSetsToTokens"
+(
+    access_set_id uuid NOT NULL,
+    token_id      uuid NOT NULL,
+    PRIMARY KEY (access_set_id, token_id)
+);
+
+-- Personnel: ISAccessManagementView.cs:439-452 (row key "id").
+CREATE TABLE IF NOT EXISTS extra."AllPersonnel"
+(
+    id          uuid PRIMARY KEY,
+    name_first  text,
+    name_last   text,
+    name_middle text,
+    notes       text
+);
+
+-- Tokens (cards) of personnel: ISAccessManagementView.cs:456-467 (token_id);
+-- TokenBadgePage.cs:92-155 (badge_id); TokenDataPage.cs:93-95, 224.
+CREATE TABLE IF NOT EXISTS extra."CardToken"
+(
+    token_id        uuid PRIMARY KEY,
+    personnel_id    uuid,
+    card_number     bigint,
+    site_code       bigint,
+    card_format     smallint,
+    badge_id        integer,
+    deactivate_date timestamp
+);
+
+-- One card per person, person and card fields in one row: BrinenoTagEditForm.cs:126, 474, 620,
+-- 736, 824, 863 and 215-271; ISBrinenoView.cs:112; ISAccessManagementView.cs:471-490, 723.
+CREATE TABLE IF NOT EXISTS extra."SingleCard"
+(
+    token_id        uuid PRIMARY KEY,
+    personnel_id    uuid NOT NULL DEFAULT gen_random_uuid(),
+    card_number     bigint,
+    site_code       bigint,
+    card_format     smallint,
+    name_first      text,
+    name_last       text,
+    name_middle     text,
+    room            text,
+    notes           text,
+    assigned_to     smallint  NOT NULL DEFAULT 0,
+    admission_date  timestamp NOT NULL DEFAULT '2000-01-01 00:00:00',
+    low_battery     boolean   NOT NULL DEFAULT false,
+    photo           bytea,
+    photo_id        uuid,
+    deactivate_date timestamp
+);
+
+-- Several cards per person, read only: ISAccessManagementView.cs:687-723.
+CREATE OR REPLACE VIEW extra."MultiCard" AS
+    SELECT p.id AS personnel_id, t.token_id, t.card_number, t.site_code, t.card_format
+    FROM extra."AllPersonnel" p
+    JOIN extra."CardToken" t ON t.personnel_id = p.id;
+
+-- Vehicles of personnel: VehiclePage.cs:199, 211, 315, 337, 456, 463, 490.
+CREATE TABLE IF NOT EXISTS extra."AllVehicle"
+(
+    id           uuid PRIMARY KEY,
+    personnel_id uuid,
+    make         text,
+    model        text
+);
+
+-- Timed scheduled events (event_id is a project node ID): ISScheduledEventsView.cs:123, 325-352,
+-- 490, 528, 557. "active" is never written by the code.
+CREATE TABLE IF NOT EXISTS "ScheduledEvent"
+(
+    id       uuid PRIMARY KEY,
+    event_id integer,
+    start    timestamp,
+    stop     timestamp,
+    active   boolean NOT NULL DEFAULT true
+);
+
+-- Activity history (point changes and card reads): ISVideoView.cs:120 (event_type_id 2, alarms);
+-- TokenActivityPage.cs:52 (event_type_id 1, card reads); ISAccessManagementView.cs:418.
+CREATE TABLE IF NOT EXISTS history."Activity"
+(
+    id            bigserial PRIMARY KEY,
+    "time"        timestamp NOT NULL DEFAULT now(),
+    event_type_id smallint,
+    rtu_name      text,
+    point_id      integer,
+    point_name    text,
+    state         boolean,
+    status        text,
+    token_id      uuid
+);
