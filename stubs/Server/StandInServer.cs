@@ -36,6 +36,12 @@ namespace CaldaVan.ServerStandIn
         private int clientCount;
 
         /// <summary>
+        /// The handlers of the message types registered with Handle.
+        /// </summary>
+        private readonly Dictionary<Type, Action<ClientConnection, MessageBase>> handlers =
+            new Dictionary<Type, Action<ClientConnection, MessageBase>>();
+
+        /// <summary>
         /// Creates the server with its settings and loads (or creates) the project.
         /// </summary>
         public StandInServer(Settings settings)
@@ -44,6 +50,15 @@ namespace CaldaVan.ServerStandIn
             this.Store = new ProjectStore(settings.DataFolder, settings.ConnectionString);
             this.Project = this.Store.Load();
             this.Database = new DatabaseRequests(this, settings.ConnectionString);
+            // Each feature's requests are registered by its class here, through Handle.
+        }
+
+        /// <summary>
+        /// Handles the requests of a message type that the dispatch below does not name.
+        /// </summary>
+        public void Handle<T>(Action<ClientConnection, T> handler) where T : MessageBase
+        {
+            this.handlers[typeof(T)] = (client, message) => handler(client, (T)message);
         }
 
         /// <summary>
@@ -301,6 +316,10 @@ namespace CaldaVan.ServerStandIn
             {
                 // Stands in for the licence server, which always refuses.
                 client.Send(new InformationalMessage { Text = "The licence update was refused." });
+            }
+            else if (this.handlers.ContainsKey(message.GetType()))
+            {
+                this.handlers[message.GetType()](client, message);
             }
             else
             {
