@@ -25,7 +25,7 @@ CREATE TABLE IF NOT EXISTS extra."AllAccessSet"
 (
     id                uuid PRIMARY KEY,
     name              text,
-    user_level        integer,
+    user_level        integer NOT NULL DEFAULT 0,
     notes             text,
     download_required boolean NOT NULL DEFAULT false
 );
@@ -47,15 +47,18 @@ CREATE TABLE IF NOT EXISTS "AccessSetsToTokens"
     PRIMARY KEY (access_set_id, token_id)
 );
 
--- Personnel: ISAccessManagementView.cs:439-452 (row key "id").
+-- Personnel: ISAccessManagementView.cs:439-452 (row key "id"); TokensTab.cs. The photo is taken
+-- with ImageCaptureForm through the card data screen's photo field (DatabaseField).
 CREATE TABLE IF NOT EXISTS extra."AllPersonnel"
 (
     id          uuid PRIMARY KEY,
     name_first  text,
     name_last   text,
     name_middle text,
-    notes       text
+    notes       text,
+    photo       bytea
 );
+ALTER TABLE extra."AllPersonnel" ADD COLUMN IF NOT EXISTS photo bytea;
 
 -- Tokens (cards) of personnel: ISAccessManagementView.cs:456-467 (token_id);
 -- TokenBadgePage.cs:92-155 (badge_id); TokenDataPage.cs:93-95, 224.
@@ -69,6 +72,10 @@ CREATE TABLE IF NOT EXISTS extra."CardToken"
     badge_id        integer,
     deactivate_date timestamp
 );
+
+-- A card (number and site code) belongs to one token only: saving a second token with the same
+-- card is refused (TokensTab shows the Database Error and keeps the edit open).
+CREATE UNIQUE INDEX IF NOT EXISTS "CardToken_card" ON extra."CardToken" (card_number, site_code);
 
 -- One card per person, person and card fields in one row: BrinenoTagEditForm.cs:126, 474, 620,
 -- 736, 824, 863 and 215-271; ISBrinenoView.cs:112; ISAccessManagementView.cs:471-490, 723.
@@ -92,11 +99,14 @@ CREATE TABLE IF NOT EXISTS extra."SingleCard"
     deactivate_date timestamp
 );
 
--- Several cards per person, read only: ISAccessManagementView.cs:687-723.
+-- Several cards per person, read only: ISAccessManagementView.cs:687-723 (View Card Record) and
+-- TokensTab's search, which filters on person and card fields together. A person without a card
+-- has one row with no token. (Columns may only be added at the end.)
 CREATE OR REPLACE VIEW extra."MultiCard" AS
-    SELECT p.id AS personnel_id, t.token_id, t.card_number, t.site_code, t.card_format
+    SELECT p.id AS personnel_id, t.token_id, t.card_number, t.site_code, t.card_format,
+           p.name_first, p.name_last, p.name_middle, p.notes, t.badge_id, t.deactivate_date
     FROM extra."AllPersonnel" p
-    JOIN extra."CardToken" t ON t.personnel_id = p.id;
+    LEFT JOIN extra."CardToken" t ON t.personnel_id = p.id;
 
 -- Vehicles of personnel: VehiclePage.cs:199, 211, 315, 337, 456, 463, 490.
 CREATE TABLE IF NOT EXISTS extra."AllVehicle"
@@ -108,14 +118,15 @@ CREATE TABLE IF NOT EXISTS extra."AllVehicle"
 );
 
 -- Timed scheduled events (event_id is a project node ID): ISScheduledEventsView.cs:123, 325-352,
--- 490, 528, 557. "active" is never written by the code.
+-- 490, 528, 557. "active" is never written by the code; the stand-in runs no event, so none is
+-- active (as the grid shows a row that it has just added).
 CREATE TABLE IF NOT EXISTS "ScheduledEvent"
 (
     id       uuid PRIMARY KEY,
     event_id integer,
     start    timestamp,
     stop     timestamp,
-    active   boolean NOT NULL DEFAULT true
+    active   boolean NOT NULL DEFAULT false
 );
 
 -- Activity history (point changes and card reads): ISVideoView.cs:120 (event_type_id 2, alarms);

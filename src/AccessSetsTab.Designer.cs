@@ -713,6 +713,10 @@ namespace CaldaVan.DesktopClient {
       this.AccessEntriesTree.Size = new System.Drawing.Size(485, 342);
       this.AccessEntriesTree.TabIndex = 0;
       this.AccessEntriesTree.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.OnAccessEntrySelectionChanged);      
+      this.AccessEntriesTree.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntrysMouseDown);
+      this.AccessEntriesTree.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntrysMouseMove);
+      this.AccessEntriesTree.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntrysMouseUp);
+      this.AccessEntriesTree.DragOver += new System.Windows.Forms.DragEventHandler(this.OnAccessEntrysDragOver);
       // 
       // accessEntriesButtonPanel
       // 
@@ -797,6 +801,10 @@ namespace CaldaVan.DesktopClient {
       this.AccessSetsTree.Size = new System.Drawing.Size(485, 342);
       this.AccessSetsTree.TabIndex = 0;
       this.AccessSetsTree.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.OnAfterSelectAccessSetsNode);
+      this.AccessSetsTree.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnAccessSetsMouseMove);
+      this.AccessSetsTree.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnAccessSetsMouseUp);
+      this.AccessSetsTree.DragOver += new System.Windows.Forms.DragEventHandler(this.OnAccessSetsDragOver);
+      this.AccessSetsTree.DragDrop += new System.Windows.Forms.DragEventHandler(this.OnAccessSetsDragDrop);
       // 
       // accessSetButtonPanel
       // 

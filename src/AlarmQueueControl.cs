@@ -163,11 +163,6 @@ namespace CaldaVan.DesktopClient
             this.SelectedID = 0;
             this.ShowAlarms(null);
             this.SetupAlarmQueue(this.IMLayout);
-
-            // Refreshes can come from the reading thread and are posted here with BeginInvoke,
-            // which needs a window handle even while the queue is hidden.
-            if (!this.IsHandleCreated)
-                this.CreateHandle();
         }
 
         /// <summary>
@@ -177,8 +172,16 @@ namespace CaldaVan.DesktopClient
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new EventHandler<RefreshArgs>(this.OnRefresh), sender, args);
-                return;
+                try
+                {
+                    this.BeginInvoke(new EventHandler<RefreshArgs>(this.OnRefresh), sender, args);
+                    return;
+                }
+                catch (InvalidOperationException)
+                {
+                    // No window above the queue has a handle: nothing is shown yet, so the
+                    // refresh runs here.
+                }
             }
             if (this.IMLayout == null && this.Session != null)
                 this.SetupAlarmQueue(this.Session.IMLayout);

@@ -111,6 +111,8 @@ namespace CaldaVan.DesktopClient
     {
       if (dbField.Field != null)
       {
+        // Widths are raised to the column's minimum, which DataGridView enforces by throwing; the
+        // hidden key columns ask for 0.
         switch (dbField.Field.FieldType)
         {
           case FieldType.Duration:
@@ -118,7 +120,7 @@ namespace CaldaVan.DesktopClient
             DataGridViewTimeColumn timeCol = new DataGridViewTimeColumn();
             timeCol.Name = dbField.Field.Name;
             timeCol.HeaderText = dbField.Field.Name;
-            timeCol.Width = dbField.Width;
+            timeCol.Width = Math.Max(dbField.Width, timeCol.MinimumWidth);
             timeCol.DataPropertyName = dbField.Field.Name;
             timeCol.ReadOnly = true;
             timeCol.Visible = dbField.Visible;
@@ -129,19 +131,20 @@ namespace CaldaVan.DesktopClient
             DataGridViewCheckBoxColumn checkBoxCol = new DataGridViewCheckBoxColumn();
             checkBoxCol.Name = dbField.Field.Name;
             checkBoxCol.HeaderText = dbField.Field.Name;
-            checkBoxCol.Width = dbField.Width;
+            checkBoxCol.Width = Math.Max(dbField.Width, checkBoxCol.MinimumWidth);
             checkBoxCol.DataPropertyName = dbField.Field.Name;
             checkBoxCol.ReadOnly = true;
             checkBoxCol.Visible = dbField.Visible;
             checkBoxCol.Tag = dbField;
             Grid.Columns.Add(checkBoxCol);
             break;
+          case FieldType.Guid: // uuid keys, kept in hidden columns like the other keys
           case FieldType.Alpha:
             DataGridViewTextBoxColumn alphaCol = new DataGridViewTextBoxColumn();
             alphaCol.Name = dbField.Field.Name;
             alphaCol.HeaderText = dbField.Field.Name;
             alphaCol.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
-            alphaCol.Width = dbField.Width;
+            alphaCol.Width = Math.Max(dbField.Width, alphaCol.MinimumWidth);
             alphaCol.DataPropertyName = dbField.Field.Name;
             alphaCol.ReadOnly = true;
             alphaCol.Visible = dbField.Visible;
@@ -158,7 +161,7 @@ namespace CaldaVan.DesktopClient
             col.Name = dbField.Field.Name;
             col.HeaderText = dbField.Field.Name;
             col.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
-            col.Width = dbField.Width;
+            col.Width = Math.Max(dbField.Width, col.MinimumWidth);
             col.DataPropertyName = dbField.Field.Name;
             col.ReadOnly = true;
             col.Visible = dbField.Visible;

@@ -338,17 +338,17 @@ namespace CaldaVan.DesktopClient
                             }
                         }
                     }
+                }
 
-                    // While there is a single top node that is not an access panel,
-                    // replace it by its children
-                    while (timeZonesTree.Nodes.Count == 1 && !(timeZonesTree.Nodes[0].Tag is ISAccessPanelRTU))
+                // While there is a single top node that is not an access panel,
+                // replace it by its children
+                while (timeZonesTree.Nodes.Count == 1 && !(timeZonesTree.Nodes[0].Tag is ISAccessPanelRTU))
+                {
+                    TreeNode node = timeZonesTree.Nodes[0];
+                    timeZonesTree.Nodes.RemoveAt(0);
+                    foreach (TreeNode ch in node.Nodes)
                     {
-                        TreeNode node = timeZonesTree.Nodes[0];
-                        timeZonesTree.Nodes.RemoveAt(0);
-                        foreach (TreeNode ch in node.Nodes)
-                        {
-                            timeZonesTree.Nodes.Add(ch);
-                        }
+                        timeZonesTree.Nodes.Add(ch);
                     }
                 }
             }

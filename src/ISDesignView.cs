@@ -940,6 +940,8 @@ namespace CaldaVan.DesktopClient
 					// an image preview is shown.
 					MouseDownLocation = e.Location;
 					view.SelectedNode = node;
+					// The pressed tree (the main one or a pop-up tree) is the one the menu acts on.
+					ContextMenuSource = view;
 					IsDragging = true;
 
 					// Only a left-button press arms the one-second timer that previews an image or
@@ -1045,8 +1047,9 @@ namespace CaldaVan.DesktopClient
 		}
 
 		/// <summary>
-		/// The drop is allowed only onto a different object that accepts the dragged one. Ctrl
-		/// selects copy, otherwise move. DragOver repeats the same rule as the pointer moves.
+		/// The drop is allowed only onto a different object that accepts the dragged one, or
+		/// that the dragged one can auto-create children for. Ctrl selects copy, otherwise move.
+		/// DragOver repeats the same rule as the pointer moves.
 		/// </summary>
 		internal void tree_DragEnter(object sender, DragEventArgs e)
 		{
@@ -1059,7 +1062,7 @@ namespace CaldaVan.DesktopClient
 
 			ISObject dropHere = dropNode.Tag as ISObject;
 			ISObject dragHere = ISObject.GetObjectFromValueName((string)e.Data.GetData(typeof(string)), Session.Project);
-			if (dropHere != null && dragHere != null && dropHere != dragHere && dropHere.CanDrop(dragHere))
+			if (dropHere != null && dragHere != null && dropHere != dragHere && (dropHere.CanDrop(dragHere) || dragHere.CanAutoCreateChildFor(dropHere)))
 				e.Effect = ModifierKeys.HasFlag(Keys.Control) ? DragDropEffects.Copy : DragDropEffects.Move;
 		}
 
@@ -1074,7 +1077,7 @@ namespace CaldaVan.DesktopClient
 
 			ISObject dropHere = dropNode.Tag as ISObject;
 			ISObject dragHere = ISObject.GetObjectFromValueName((string)e.Data.GetData(typeof(string)), Session.Project);
-			if (dropHere != null && dragHere != null && dropHere != dragHere && dropHere.CanDrop(dragHere))
+			if (dropHere != null && dragHere != null && dropHere != dragHere && (dropHere.CanDrop(dragHere) || dragHere.CanAutoCreateChildFor(dropHere)))
 				e.Effect = ModifierKeys.HasFlag(Keys.Control) ? DragDropEffects.Copy : DragDropEffects.Move;
 		}
 
@@ -1455,7 +1458,7 @@ namespace CaldaVan.DesktopClient
 
 		internal void OnMessages(object sender, EventArgs e)
 		{
-			if (ContextMenuSource != null && ContextMenuSource.SelectedNode != null)
+			if (ContextMenuSource != null && ContextMenuSource.SelectedNode != null && ContextMenuSource.SelectedNode.Tag is ISDriver)
 			{
 				ISDriver target = ContextMenuSource.SelectedNode.Tag as ISDriver;
 
@@ -1513,6 +1516,8 @@ namespace CaldaVan.DesktopClient
 
 			// locate the corresponding UI
 			string implementationName = editObject.GetQuickConfigName;
+			if (implementationName == null)
+				return;
 			// The quick-config UI is found by name. Type.GetType is tried first; if it fails,
 			// every loaded assembly is searched. If no type is found, nothing is opened. The type
 			// must have a constructor that takes the edited object.
@@ -1814,7 +1819,7 @@ namespace CaldaVan.DesktopClient
 				{
 					ISImage image = ContextMenuSource.SelectedNode.Tag as ISImage;
 					this.PreviewForm = new PreviewForm(Design.Draw.GetImage(image), false);
-					this.PreviewForm.Location = this.MouseDownLocation;
+					this.PreviewForm.Location = ContextMenuSource.PointToScreen(this.MouseDownLocation);
 					this.PreviewForm.Show();
 				}
 			}
@@ -1826,7 +1831,7 @@ namespace CaldaVan.DesktopClient
 		// horizontal or vertical values are set to in the replicate form.
 		private void OnReplicate(object sender, EventArgs e)
 		{
-			if (ContextMenuSource != null && ContextMenuSource.SelectedNode != null)
+			if (ContextMenuSource != null && ContextMenuSource.SelectedNode != null && ContextMenuSource.SelectedNode.Tag is ISScreenObject)
 			{
 				Form mainForm = DesktopClientForm.MainForm;
 				ISClientDialogs.Replicate repl = new Replicate((ISScreenObject)ContextMenuSource.SelectedNode.Tag);
@@ -1913,7 +1918,7 @@ namespace CaldaVan.DesktopClient
 			}
 
 			// Populate custom actions
-			List<string> actionNames = (ContextMenuSource.SelectedNode.Tag as ISObject).CustomActions();
+			List<string> actionNames = ContextMenuSource.SelectedNode == null ? null : (ContextMenuSource.SelectedNode.Tag as ISObject).CustomActions();
 			if (actionNames != null)
 			{
 				// Custom actions go directly above Properties, wrapped in two separators. Example:

@@ -94,6 +94,17 @@ namespace CaldaVan.DesktopClient
         private Dictionary<ISDBGridControl, KeyValuePair<List<ColumnInfo>, List<object>>> GridRows { get; set; }
 
         /// <summary>
+        /// Whether the session given to Init is logged on (OnLogoff ends it; Session is kept for
+        /// late calls).
+        /// </summary>
+        private bool LoggedOn { get; set; }
+
+        /// <summary>
+        /// IDs of the objects that could not be drawn, reported once each.
+        /// </summary>
+        private HashSet<uint> FailedObjects { get; set; }
+
+        /// <summary>
         /// Ticks the flashing objects of a screen drawn on this view itself.
         /// </summary>
         private Timer FlashTimer { get; set; }
@@ -118,6 +129,7 @@ namespace CaldaVan.DesktopClient
             this.PopupQueues = new Dictionary<uint, PopUpQueueForm>();
             this.GridRows = new Dictionary<ISDBGridControl, KeyValuePair<List<ColumnInfo>, List<object>>>();
             this.HoverToolTip = new ToolTip();
+            this.FailedObjects = new HashSet<uint>();
 
             // The screen is painted whole in OnPaint, so the background erase is skipped while a
             // screen is shown and double buffering keeps flashing objects from flickering.
@@ -144,6 +156,7 @@ namespace CaldaVan.DesktopClient
             this.GridRows.Clear();
 
             this.Session = session;
+            this.LoggedOn = true;
             this.OutputDebugHandler = outputDebugHandler;
             this.Draw = new ISDraw(session, false);
 
@@ -164,6 +177,7 @@ namespace CaldaVan.DesktopClient
             session.DBRowAdded += this.OnGridRowAdded;
             session.DBRowUpdated += this.OnGridRowUpdated;
             session.DBRowDeleted += this.OnGridRowDeleted;
+            session.DBGrid += this.OnDBGridMessage;
 
             if (session.LiveScreen == null)
                 session.LiveScreen = FindLiveScreen(session);
@@ -173,11 +187,6 @@ namespace CaldaVan.DesktopClient
                 this.MapPanel.MouseLeave += this.OnMapMouseLeave;
                 this.MapLeaveWired = true;
             }
-
-            // Notices arrive on the reading thread and are posted here with BeginInvoke, which
-            // needs a window handle even while the view is hidden.
-            if (!this.IsHandleCreated)
-                this.CreateHandle();
 
             this.FlashTimer.Start();
             this.MapPanel.Invalidate();
@@ -201,6 +210,7 @@ namespace CaldaVan.DesktopClient
             this.HoverControl = null;
 
             this.FlashTimer.Stop();
+            this.LoggedOn = false;
             this.DetachSession();
             this.ClearCustomControls();
             this.GridRows.Clear();
@@ -296,7 +306,8 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         public void OnScreenChange(object sender, ScreenChangeArgs args)
         {
-            this.BeginInvoke(new ChangeScreensDelegate(this.ChangeScreens), args);
+            if (!this.Posted(new ChangeScreensDelegate(this.ChangeScreens), args))
+                this.ChangeScreens(args);
         }
 
         /// <summary>
@@ -327,6 +338,7 @@ namespace CaldaVan.DesktopClient
                 this.HoverToolTip.SetToolTip(this.MapPanel, null);
                 if (this.HoverControl == this.MapPanel)
                     this.HoverObject = null;
+                this.FailedObjects.Clear();
                 this.DrawnScreen = screen;
             }
         }
@@ -391,7 +403,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         protected override void OnPaintBackground(PaintEventArgs e)
         {
-            if (this.MapPanel != this || this.Session == null || this.Session.LiveScreen == null)
+            if (this.MapPanel != this || this.Session == null || this.Session.LiveScreen == null || !this.LoggedOn)
                 base.OnPaintBackground(e);
         }
 
@@ -411,7 +423,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void PaintScreen(Graphics g)
         {
-            if (this.Session == null || this.Draw == null)
+            if (this.Session == null || this.Draw == null || !this.LoggedOn)
                 return;
             this.SyncScreen();
             ISScreen screen = this.Session.LiveScreen;
@@ -429,22 +441,8 @@ namespace CaldaVan.DesktopClient
                     foreach (ISObject child in screen)
                     {
                         ISScreenObject screenObject = child as ISScreenObject;
-                        if (screenObject == null)
-                            continue;
-                        ISDBFieldDisplay display = screenObject as ISDBFieldDisplay;
-                        if (display != null && display.DBGrid != null)
-                        {
-                            // A field display shows the selected row of its own grid.
-                            KeyValuePair<List<ColumnInfo>, List<object>> gridRow;
-                            this.GridRows.TryGetValue(display.DBGrid, out gridRow);
-                            this.Draw.Columns = gridRow.Key;
-                            this.Draw.Row = gridRow.Value;
-                            this.Draw.Draw(screenObject, g, this.MapPanel, this.CustomControls, new Point(0, 0), -1, display.DBGrid);
-                        }
-                        else
-                        {
-                            this.Draw.Draw(screenObject, g, this.MapPanel, this.CustomControls, new Point(0, 0), -1, null);
-                        }
+                        if (screenObject != null)
+                            this.PaintObject(screenObject, g);
                     }
 
                     // Cameras that were not given one yet show nothing rather than stale video.
@@ -455,6 +453,37 @@ namespace CaldaVan.DesktopClient
                             videoDisplay.SetCamera(null);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Draws one object of the live screen. An object that cannot be drawn (or whose custom
+        /// control cannot be made) is reported once on the debug output and the rest of the
+        /// screen is still drawn.
+        /// </summary>
+        private void PaintObject(ISScreenObject screenObject, Graphics g)
+        {
+            try
+            {
+                ISDBFieldDisplay display = screenObject as ISDBFieldDisplay;
+                if (display != null && display.DBGrid != null)
+                {
+                    // A field display shows the selected row of its own grid.
+                    KeyValuePair<List<ColumnInfo>, List<object>> gridRow;
+                    this.GridRows.TryGetValue(display.DBGrid, out gridRow);
+                    this.Draw.Columns = gridRow.Key;
+                    this.Draw.Row = gridRow.Value;
+                    this.Draw.Draw(screenObject, g, this.MapPanel, this.CustomControls, new Point(0, 0), -1, display.DBGrid);
+                }
+                else
+                {
+                    this.Draw.Draw(screenObject, g, this.MapPanel, this.CustomControls, new Point(0, 0), -1, null);
+                }
+            }
+            catch (Exception e)
+            {
+                if (this.FailedObjects.Add(screenObject.ID) && this.OutputDebugHandler != null)
+                    this.OutputDebugHandler(this, new LogMessageArgs("Live view: " + screenObject.Name + " cannot be drawn: " + e.Message + Environment.NewLine));
             }
         }
 
@@ -492,11 +521,12 @@ namespace CaldaVan.DesktopClient
 
         /// <summary>
         /// Flash timer tick: toggles the flashing objects of the live screen and repaints them.
-        /// Does nothing before logon.
+        /// Does nothing before logon, nor while the map is hidden: the views share the screen's
+        /// objects, so only the view that shows them may toggle them.
         /// </summary>
         internal virtual void OnFlashTimer(object sender, EventArgs e)
         {
-            if (this.Session == null || this.Session.LiveScreen == null || this.Draw == null)
+            if (this.Session == null || this.Session.LiveScreen == null || this.Draw == null || !this.LoggedOn || !this.MapPanel.Visible)
                 return;
             List<ISScreenObject> flashingObjects = new List<ISScreenObject>();
             lock (this.Session.LiveScreen)
@@ -632,17 +662,24 @@ namespace CaldaVan.DesktopClient
         #region Session notices
 
         /// <summary>
-        /// Runs a notice handler on the view's thread: posted with BeginInvoke when called from
-        /// another thread, run at once otherwise.
+        /// Posts a call to the view's thread with BeginInvoke when called from another thread;
+        /// false when the caller is on the view's thread (or no window exists yet to post to) and
+        /// should run the call itself.
         /// </summary>
-        private bool PostToViewThread(NoticeDelegate handler, object sender, EventArgs args)
+        private bool Posted(Delegate method, params object[] args)
         {
-            if (this.InvokeRequired)
+            if (!this.InvokeRequired)
+                return false;
+            try
             {
-                this.BeginInvoke(handler, sender, args);
+                this.BeginInvoke(method, args);
                 return true;
             }
-            return false;
+            catch (InvalidOperationException)
+            {
+                // Neither the view nor a window above it has a handle: nothing is shown yet.
+                return false;
+            }
         }
 
         /// <summary>
@@ -651,7 +688,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnSessionStateChange(object sender, StateChangeArgs args)
         {
-            if (this.PostToViewThread(this.StateChanged, sender, args))
+            if (this.Posted(new NoticeDelegate(this.StateChanged), sender, args))
                 return;
             this.StateChanged(sender, args);
         }
@@ -685,7 +722,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnSessionRefresh(object sender, RefreshArgs args)
         {
-            if (this.PostToViewThread(this.Refreshed, sender, args))
+            if (this.Posted(new NoticeDelegate(this.Refreshed), sender, args))
                 return;
             this.Refreshed(sender, args);
         }
@@ -714,7 +751,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnSessionNodeAdded(object sender, RefreshArgs args)
         {
-            if (this.PostToViewThread(this.NodeAdded, sender, args))
+            if (this.Posted(new NoticeDelegate(this.NodeAdded), sender, args))
                 return;
             this.NodeAdded(sender, args);
         }
@@ -748,7 +785,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnSessionNodeChanged(object sender, RefreshArgs args)
         {
-            if (this.PostToViewThread(this.NodeChanged, sender, args))
+            if (this.Posted(new NoticeDelegate(this.NodeChanged), sender, args))
                 return;
             this.NodeChanged(sender, args);
         }
@@ -779,7 +816,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnSessionNodeDeleted(object sender, RefreshArgs args)
         {
-            if (this.PostToViewThread(this.NodeDeleted, sender, args))
+            if (this.Posted(new NoticeDelegate(this.NodeDeleted), sender, args))
                 return;
             this.NodeDeleted(sender, args);
         }
@@ -849,11 +886,8 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         public void OnPlaySound(object sender, SoundArgs args)
         {
-            if (this.InvokeRequired)
-            {
-                this.BeginInvoke(new EventHandler<SoundArgs>(this.OnPlaySound), sender, args);
+            if (this.Posted(new EventHandler<SoundArgs>(this.OnPlaySound), sender, args))
                 return;
-            }
             if (this.Session == null || this.Session.Project == null)
                 return;
             PlaySound(this.Session, this.Session.Project.FindNode<ISSound>(args.SoundID));
@@ -888,11 +922,8 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         public void OnPopUp(object sender, PopupArgs args)
         {
-            if (this.InvokeRequired)
-            {
-                this.BeginInvoke(new EventHandler<PopupArgs>(this.OnPopUp), sender, args);
+            if (this.Posted(new EventHandler<PopupArgs>(this.OnPopUp), sender, args))
                 return;
-            }
             if (this.Session == null || this.Session.Project == null)
                 return;
 
@@ -930,11 +961,8 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         public void OnPopupQueue(object sender, PopupArgs args)
         {
-            if (this.InvokeRequired)
-            {
-                this.BeginInvoke(new EventHandler<PopupArgs>(this.OnPopupQueue), sender, args);
+            if (this.Posted(new EventHandler<PopupArgs>(this.OnPopupQueue), sender, args))
                 return;
-            }
             if (this.Session == null || this.Session.Project == null)
                 return;
 
@@ -1016,7 +1044,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnSessionCardActivity(object sender, CardActivityArgs args)
         {
-            if (this.PostToViewThread(this.CardActivityRead, sender, args))
+            if (this.Posted(new NoticeDelegate(this.CardActivityRead), sender, args))
                 return;
             this.CardActivityRead(sender, args);
         }
@@ -1079,11 +1107,8 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         public void OnDBGridMessage(object sender, MessageArgs args)
         {
-            if (this.InvokeRequired)
-            {
-                this.BeginInvoke(new EventHandler<MessageArgs>(this.OnDBGridMessage), sender, args);
+            if (this.Posted(new EventHandler<MessageArgs>(this.OnDBGridMessage), sender, args))
                 return;
-            }
             DBGridMessage message = args.Message as DBGridMessage;
             if (message == null || this.Session == null)
                 return;
@@ -1100,7 +1125,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnGridTableData(object sender, DBTableArgs args)
         {
-            if (this.PostToViewThread(this.GridTableData, sender, args))
+            if (this.Posted(new NoticeDelegate(this.GridTableData), sender, args))
                 return;
             this.GridTableData(sender, args);
         }
@@ -1125,7 +1150,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnGridRowAdded(object sender, DBRowArgs args)
         {
-            if (this.PostToViewThread(this.GridRowAdded, sender, args))
+            if (this.Posted(new NoticeDelegate(this.GridRowAdded), sender, args))
                 return;
             this.GridRowAdded(sender, args);
         }
@@ -1135,7 +1160,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnGridRowUpdated(object sender, DBRowArgs args)
         {
-            if (this.PostToViewThread(this.GridRowUpdated, sender, args))
+            if (this.Posted(new NoticeDelegate(this.GridRowUpdated), sender, args))
                 return;
             this.GridRowUpdated(sender, args);
         }
@@ -1145,7 +1170,7 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private void OnGridRowDeleted(object sender, DBRowArgs args)
         {
-            if (this.PostToViewThread(this.GridRowDeleted, sender, args))
+            if (this.Posted(new NoticeDelegate(this.GridRowDeleted), sender, args))
                 return;
             this.GridRowDeleted(sender, args);
         }
@@ -1413,6 +1438,7 @@ namespace CaldaVan.DesktopClient
             session.DBRowAdded -= this.OnGridRowAdded;
             session.DBRowUpdated -= this.OnGridRowUpdated;
             session.DBRowDeleted -= this.OnGridRowDeleted;
+            session.DBGrid -= this.OnDBGridMessage;
         }
 
         /// <summary>

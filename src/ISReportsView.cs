@@ -150,9 +150,10 @@ namespace CaldaVan.DesktopClient
         public delegate void AddItemDelegate(ISObject added);
         public void AddItem(ISObject added)
         {
-            // Items whose parent is not already in the tree are ignored.
+            // Items directly under the reports root are top-level nodes; items whose parent is
+            // not already in the tree are ignored.
             TreeNode parentNode = FindTreeNode(null, added.Parent);
-            if (parentNode != null)
+            if (parentNode != null || added.Parent == Session.Project.Root_Reports)
                 FillTree(parentNode, added, false);
         }
 

@@ -124,12 +124,8 @@ namespace CaldaVan.DesktopClient
             // reads field 2 of the colon split as the camera ID, so the field order must not
             // change.
             string queryID = "VVGetAlarms:[" + controlID + "]:" + camera.ID + ":" + this.Session.SessionID;
-            this.Session.DBSQLQuery((uint)this.Session.Project.MainDatabase.ID, queryID, sql, null, null);
-
-            // The handle is created after the query is sent, so a reply that arrives before this
-            // line signals the previous handle (or none on the first request) and this wait is not
-            // released.
             GetAlarmsComplete = new System.Threading.EventWaitHandle(false, System.Threading.EventResetMode.ManualReset);
+            this.Session.DBSQLQuery((uint)this.Session.Project.MainDatabase.ID, queryID, sql, null, null);
             GetAlarmsComplete.WaitOne();
             control.VideoAlarms = this.VideoAlarms;
 

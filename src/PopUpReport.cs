@@ -21,6 +21,9 @@ namespace CaldaVan.DesktopClient
         public PopUpReport(SessionInfo session, ISReport report)
         {
             this.Text = report.Name;
+            this.ClientSize = new System.Drawing.Size(800, 600);
+            // The data replies are marshalled to this form, possibly before it is shown.
+            this.CreateHandle();
             ReportViewer reportViewer = new ReportViewer();
             reportViewer.Dock = DockStyle.Fill;
             this.Controls.Add(reportViewer);

@@ -187,10 +187,11 @@ namespace CaldaVan.DesktopClient
                 }
             }
 
-            // Get parameters if there are any. Only once the last dataset is specified.
+            // Get parameters if there are any. Only once the last dataset is specified. A print
+            // job asks for none: it prints with the values as they stand.
             if (this.ReportViewer.LocalReport.DataSources.Count == this.DataSets.Count)
             {
-                if (this.Parameters != null)
+                if (this.Parameters != null && !this.PrintReport)
                     if (this.SavedReportParameters == null)
                         this.Parent.BeginInvoke(new ReportData.GetReportParametersDelegate(GetReportParameters));
                     else

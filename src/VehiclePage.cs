@@ -327,9 +327,9 @@ namespace CaldaVan.DesktopClient {
 				if ( this.VehicleID != vehicleID ) {
 					this.VehicleID = vehicleID;
 					// The columns requested are every field of the "Vehicle" table node in the
-					// first database, so fields added to that schema appear on the data screen
+					// main database, so fields added to that schema appear on the data screen
 					// without code changes here.
-					ISDBTable tableNode = this.Session.Project.MainDatabase [ 0 ].FindChild<ISDBTable> ( "Vehicle", true );
+					ISDBTable tableNode = this.Session.Project.MainDatabase.FindChild<ISDBTable> ( "Vehicle", true );
 					List<string> columns = new List<string> ( );
 					foreach ( ISDBField field in tableNode ) {
 						columns.Add ( field.FieldName );
@@ -459,6 +459,9 @@ namespace CaldaVan.DesktopClient {
 				List<object> row = new List<object> ( );
 				columns.Add ( new ColumnInfo ( "id", FieldType.Guid ) );
 				row.Add ( (Guid)this.vehicleGrid.SelectedRows [ 0 ].Tag );
+				// The person goes with the update too, so OnDBRowUpdated reloads the grid.
+				columns.Add ( new ColumnInfo ( "personnel_id", FieldType.Guid ) );
+				row.Add ( this.PersonnelID );
 				this.GetControlValues ( "AllVehicle", columns, row, false );
 				this.Session.DBUpdateRow ( this.Session.Project.MainDatabase.ID, "extra", "AllVehicle", columns, row );
 			}

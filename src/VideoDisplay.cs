@@ -1,6 +1,9 @@
 using System;
+using System.Drawing;
+using System.Windows.Forms;
 using CaldaVan.ClientManager;
 using CaldaVan.ISTree;
+using CaldaVan.WinForms.VideoView;
 
 namespace CaldaVan.DesktopClient
 {
@@ -9,6 +12,11 @@ namespace CaldaVan.DesktopClient
     /// </summary>
     public class VideoDisplay : CustomControl
     {
+        /// <summary>
+        /// Shows the video.
+        /// </summary>
+        private VideoControl videoControl;
+
         /// <summary>
         /// The camera shown, or null.
         /// </summary>
@@ -28,6 +36,9 @@ namespace CaldaVan.DesktopClient
         public VideoDisplay(SessionInfo session, ISScreenObject screenObject) :
             base(session, screenObject)
         {
+            this.videoControl = new VideoControl();
+            this.videoControl.Dock = DockStyle.Fill;
+            this.Controls.Add(this.videoControl);
         }
 
         /// <summary>
@@ -39,11 +50,32 @@ namespace CaldaVan.DesktopClient
         }
 
         /// <summary>
-        /// Shows a camera; null shows the screen object's own camera.
+        /// Shows a camera; null shows the screen object's own camera (while it has none, nothing
+        /// is set).
         /// </summary>
         public void SetCamera(ISGenProtoCamera camera)
         {
-            throw new NotImplementedException();
+            if (camera == null)
+            {
+                ISVideoDisplay display = this.ScreenObject as ISVideoDisplay;
+                camera = display != null ? display.Camera : null;
+            }
+
+            if (camera == this.Camera)
+                return;
+            this.Camera = camera;
+            this.videoControl.CameraInfo = camera;
+        }
+
+        /// <summary>
+        /// Moves and resizes the control; a changed camera of the screen object is shown.
+        /// </summary>
+        public override void RefreshControl(Rectangle newRect)
+        {
+            base.RefreshControl(newRect);
+            ISVideoDisplay display = this.ScreenObject as ISVideoDisplay;
+            if (display != null && display.Camera != this.Camera)
+                this.SetCamera(display.Camera);
         }
     }
 }

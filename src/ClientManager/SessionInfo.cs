@@ -21,7 +21,18 @@ namespace CaldaVan.ClientManager
         {
             this.ClientManager = clientManager;
             this.AlarmList = new ObservableCollection<AlarmData>();
+            this.files = new ProjectFiles(this);
         }
+
+        /// <summary>
+        /// The session's local copies of project files
+        /// </summary>
+        private readonly ProjectFiles files;
+
+        /// <summary>
+        /// Which nodes are high; the screen objects' states follow them
+        /// </summary>
+        private PointStates pointStates = new PointStates(null);
 
         /// <summary>
         /// Creates the session that a successful logon reply describes
@@ -38,6 +49,14 @@ namespace CaldaVan.ClientManager
             var logon = this.User.CurrentLogon(this.Computer) ?? this.User.DefaultLogon;
             this.IMLayout = logon?.IMLayout;
             this.DesignScreen = CaldaVan.DesktopClient.ISLiveView.FindLiveScreen(this);
+            this.pointStates = new PointStates(reply.HighNodes);
+            if (reply.Alarms != null)
+            {
+                foreach (AlarmData alarm in reply.Alarms)
+                {
+                    this.AlarmList.Add(alarm);
+                }
+            }
         }
 
         /// <summary>
@@ -221,6 +240,11 @@ namespace CaldaVan.ClientManager
         public event EventHandler<MessageArgs> DriverQueryResponse;
 
         /// <summary>
+        /// Raised with a record command (DBGridMessage) for a database grid control
+        /// </summary>
+        public event EventHandler<MessageArgs> DBGrid;
+
+        /// <summary>
         /// The connection that this session uses
         /// </summary>
         public ISClientManager ClientManager { get; set; }
@@ -280,8 +304,11 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public bool HasAccess(ISObject obj)
         {
-            // Users carry no user levels in the project yet, so no node is closed to them.
-            return true;
+            // A user level itself, or a node with a UserLevel property that names one, is open
+            // only to a user who holds that level; anything else is open to every user.
+            System.Reflection.PropertyInfo property = obj == null ? null : obj.GetType().GetProperty("UserLevel", typeof(ISUserLevel));
+            ISUserLevel level = obj as ISUserLevel ?? (property == null ? null : (ISUserLevel)property.GetValue(obj, null));
+            return level == null || (this.User != null && this.User.UserLevels.Contains(level.ID));
         }
 
         /// <summary>
@@ -305,7 +332,10 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void EditRequest(ISObject obj)
         {
-            throw new NotImplementedException();
+            if (obj != null)
+            {
+                this.Send(new EditRequestMessage { NodeID = obj.ID });
+            }
         }
 
         /// <summary>
@@ -321,7 +351,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddRTU(uint parentID, string className, string vendor, string deviceName, uint driverID)
         {
-            throw new NotImplementedException();
+            this.Send(new AddRTUMessage { ParentID = parentID, ClassName = className, Vendor = vendor, DeviceName = deviceName, DriverID = driverID });
         }
 
         /// <summary>
@@ -329,7 +359,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddDriver(uint parentID, string driverType)
         {
-            throw new NotImplementedException();
+            this.Send(new AddDriverMessage { ParentID = parentID, DriverType = driverType });
         }
 
         /// <summary>
@@ -337,7 +367,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddCommMethod(uint parentID, string commMethodType)
         {
-            throw new NotImplementedException();
+            this.Send(new AddCommMethodMessage { ParentID = parentID, CommMethodType = commMethodType });
         }
 
         /// <summary>
@@ -345,7 +375,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AutoCreate(uint targetID, uint sourceID)
         {
-            throw new NotImplementedException();
+            this.Send(new AutoCreateMessage { TargetID = targetID, SourceID = sourceID });
         }
 
         /// <summary>
@@ -353,7 +383,10 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddCopy(ISObject newParent, ISObject source)
         {
-            throw new NotImplementedException();
+            if (newParent != null && source != null)
+            {
+                this.Send(new AddCopyMessage { NewParentID = newParent.ID, SourceID = source.ID });
+            }
         }
 
         /// <summary>
@@ -369,7 +402,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddFile(uint parentID, string name, MemoryStream content)
         {
-            throw new NotImplementedException();
+            this.Send(new AddFileMessage { ParentID = parentID, Name = name, Content = content == null ? null : content.ToArray() });
         }
 
         /// <summary>
@@ -377,7 +410,10 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddUser(ISUser userTemplate)
         {
-            throw new NotImplementedException();
+            if (userTemplate != null)
+            {
+                this.Send(new AddUserMessage { TemplateID = userTemplate.ID });
+            }
         }
 
         /// <summary>
@@ -385,7 +421,17 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddDBColumn(ISDBTable table, string schema, string displayName, string fieldName, FieldType fieldType, int fieldSize, int fieldPrecision, string specialFieldType)
         {
-            throw new NotImplementedException();
+            this.Send(new AddDBColumnMessage
+            {
+                TableID = table.ID,
+                Schema = schema,
+                DisplayName = displayName,
+                FieldName = fieldName,
+                FieldType = fieldType,
+                FieldSize = fieldSize,
+                FieldPrecision = fieldPrecision,
+                SpecialFieldType = specialFieldType,
+            });
         }
 
         /// <summary>
@@ -393,7 +439,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AddDBTable(ISDatabase database, ISObject target, string schema, string displayName, string tableName)
         {
-            throw new NotImplementedException();
+            this.Send(new AddDBTableMessage { DatabaseID = database.ID, TargetID = target.ID, Schema = schema, DisplayName = displayName, TableName = tableName });
         }
 
         /// <summary>
@@ -401,7 +447,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DeleteDBColumn(ISDBTable table, string schema, ISDBField field)
         {
-            throw new NotImplementedException();
+            this.Send(new DeleteDBColumnMessage { TableID = table.ID, Schema = schema, FieldID = field.ID });
         }
 
         /// <summary>
@@ -417,7 +463,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void ReplaceAllUserLevels(ISObject root, ISUserLevel newUserLevel)
         {
-            throw new NotImplementedException();
+            this.Send(new ReplaceAllUserLevelsMessage { RootID = root.ID, UserLevelID = newUserLevel == null ? 0 : newUserLevel.ID });
         }
 
         /// <summary>
@@ -425,7 +471,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public Dictionary<uint, string> RenameFromFile(ISObject target, string fileName, out string errorMessage)
         {
-            throw new NotImplementedException();
+            return RenameFile.Read(target, fileName, out errorMessage);
         }
 
         /// <summary>
@@ -433,7 +479,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void CreateRenameTemplate(ISObject target, string fileName)
         {
-            throw new NotImplementedException();
+            RenameFile.Write(target, fileName);
         }
 
         /// <summary>
@@ -441,7 +487,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void CustomAction(ISObject target, string actionName)
         {
-            throw new NotImplementedException();
+            this.Send(new CustomActionMessage { NodeID = target.ID, ActionName = actionName });
         }
 
         /// <summary>
@@ -449,7 +495,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void SetProperty(ISObject target, string propertyName, object value)
         {
-            throw new NotImplementedException();
+            this.Send(new SetPropertyMessage { NodeID = target.ID, PropertyName = propertyName, Value = value });
         }
 
         /// <summary>
@@ -457,7 +503,8 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public MemoryStream LoadFile(ISObject file)
         {
-            throw new NotImplementedException();
+            string path = this.FilePath(file);
+            return path == null ? null : new MemoryStream(File.ReadAllBytes(path));
         }
 
         /// <summary>
@@ -465,7 +512,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public string FilePath(ISObject file)
         {
-            throw new NotImplementedException();
+            return this.files.GetPath(file);
         }
 
         /// <summary>
@@ -473,7 +520,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void Download(ISRTU rtu, DownloadType downloadType)
         {
-            throw new NotImplementedException();
+            this.Send(new DownloadMessage { RTUID = rtu.ID, DownloadType = downloadType });
         }
 
         /// <summary>
@@ -481,7 +528,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DownloadAssignedCards(Guid accessSetID)
         {
-            throw new NotImplementedException();
+            this.Send(new DownloadAssignedCardsMessage { AccessSetID = accessSetID });
         }
 
         /// <summary>
@@ -497,7 +544,29 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void RequestDBGridData(ISDBGridControl control, List<FilterBy> filters)
         {
-            throw new NotImplementedException();
+            var request = new DBGridDataRequestMessage
+            {
+                GridID = control.ID,
+                FilterFields = new List<string>(),
+                FilterValues = new List<object>(),
+                FilterCommands = new List<DBGridMessage.CommandType>(),
+            };
+            if (filters != null)
+            {
+                foreach (FilterBy filter in filters)
+                {
+                    if (filter != null && filter.Field != null)
+                    {
+                        // A value node (a grid command's target) gives its name as the value.
+                        ISObject node = filter.Value as ISObject;
+                        request.FilterFields.Add(filter.Field.FieldName);
+                        request.FilterValues.Add(node != null ? node.Name : filter.Value);
+                        request.FilterCommands.Add(filter.Command);
+                    }
+                }
+            }
+
+            this.Send(request);
         }
 
         /// <summary>
@@ -505,7 +574,27 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DeleteDBGridControlData(ISDBGridControl control, List<ColumnInfo> columns, List<object> row)
         {
-            throw new NotImplementedException();
+            // The row is found by its key columns (the grid keeps its table's keys in hidden
+            // columns), or by all its values when the table has no key.
+            var keyColumns = new List<ColumnInfo>();
+            var keyValues = new List<object>();
+            for (int i = 0; i < columns.Count && i < row.Count; i++)
+            {
+                if (columns[i].IsPrimaryKey)
+                {
+                    keyColumns.Add(columns[i]);
+                    keyValues.Add(row[i]);
+                }
+            }
+
+            if (keyColumns.Count == 0)
+            {
+                keyColumns.AddRange(columns);
+                keyValues.AddRange(row);
+            }
+
+            ISDBTable table = control.Table;
+            this.DBDeleteRow(this.Project.MainDatabase.ID, table.Schema, table.Table, keyColumns, keyValues);
         }
 
         /// <summary>
@@ -513,7 +602,31 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void SaveDBGridControlData(ISDBGridControl control, List<ColumnInfo> columns, List<object> row, bool adding)
         {
-            throw new NotImplementedException();
+            ISDBTable table = control.Table;
+            if (!adding)
+            {
+                // Updated by its key columns, marked IsPrimaryKey.
+                this.DBUpdateRow(this.Project.MainDatabase.ID, table.Schema, table.Table, columns, row);
+                return;
+            }
+
+            // A new row's uuid key (left out by the grid, which leaves keys to the database) is
+            // made here, so that the row notice carries it and the row can be edited at once.
+            var newColumns = new List<ColumnInfo>(columns);
+            var newRow = new List<object>(row);
+            foreach (ISObject child in table)
+            {
+                ISDBField field = child as ISDBField;
+                if (field != null && field.IsPrimaryKey && field.FieldType == FieldType.Guid && !newColumns.Exists(c => c.Name == field.FieldName))
+                {
+                    ColumnInfo key = field.ToColumnInfo();
+                    key.IsPrimaryKey = true;
+                    newColumns.Insert(0, key);
+                    newRow.Insert(0, Guid.NewGuid());
+                }
+            }
+
+            this.DBAddRow(this.Project.MainDatabase.ID, table.Schema, table.Table, newColumns, newRow);
         }
 
         /// <summary>
@@ -622,7 +735,15 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DBStartTransaction()
         {
-            this.Send(new DBTransactionMessage { Start = true });
+            this.DBStartTransaction(null);
+        }
+
+        /// <summary>
+        /// Starts a transaction whose row notices, errors and result carry queryID
+        /// </summary>
+        public void DBStartTransaction(string queryID)
+        {
+            this.Send(new DBTransactionMessage { Start = true, QueryID = queryID });
         }
 
         /// <summary>
@@ -646,7 +767,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DriverQuery(uint driverID)
         {
-            throw new NotImplementedException();
+            this.Send(new DriverQueryMessage(driverID));
         }
 
         /// <summary>
@@ -654,7 +775,16 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void AckAlarm(uint alarmID, string comments)
         {
-            throw new NotImplementedException();
+            // The local copy takes the acknowledgement at once, so that a clear sent right after
+            // it (an acknowledge that also clears) is not refused; the server's AlarmStatus
+            // confirms it at every client.
+            AlarmData alarm = this.FindAlarm(alarmID);
+            if (alarm != null)
+            {
+                alarm.Acked = true;
+            }
+
+            this.Send(new AckAlarmMessage { AlarmID = alarmID, Comments = comments ?? string.Empty });
         }
 
         /// <summary>
@@ -662,7 +792,18 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void ClearAlarm(uint alarmID, string comments, out bool cleared, out bool ackRequired, out bool commentRequired)
         {
-            throw new NotImplementedException();
+            // An alarm is cleared once it is acknowledged (when it must be) and, when it requires
+            // a report, with a comment that is not blank. The request is sent only then; a layout
+            // whose clear button does nothing clears nothing.
+            AlarmData alarm = this.FindAlarm(alarmID);
+            ackRequired = alarm != null && alarm.AckRequired && !alarm.Acked;
+            commentRequired = alarm != null && alarm.ReportRequired && string.IsNullOrWhiteSpace(comments);
+            cleared = alarm != null && !ackRequired && !commentRequired &&
+                (this.IMLayout == null || this.IMLayout.ClearOperation != ClearOperation.Ignore);
+            if (cleared)
+            {
+                this.Send(new ClearAlarmMessage { AlarmID = alarmID, Comments = comments ?? string.Empty });
+            }
         }
 
         /// <summary>
@@ -670,7 +811,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void ObjectClicked(uint objectID, ClickType clickType)
         {
-            throw new NotImplementedException();
+            this.Send(new ObjectClickedMessage { ObjectID = objectID, ClickType = clickType });
         }
 
         /// <summary>
@@ -678,7 +819,10 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void PopupClosed(ISPopupScreen screen)
         {
-            throw new NotImplementedException();
+            if (screen != null)
+            {
+                this.Send(new PopupClosedMessage { PopupID = screen.ID });
+            }
         }
 
         /// <summary>
@@ -701,6 +845,8 @@ namespace CaldaVan.ClientManager
             var error = message as DBErrorMessage;
             var informational = message as InformationalMessage;
             var stateSet = message as StateSetMessage;
+            var report = message as ReportMessage;
+            this.files.ReadingThread = System.Threading.Thread.CurrentThread;
             if (notice != null)
             {
                 this.OnNodeNotice(notice);
@@ -740,12 +886,57 @@ namespace CaldaVan.ClientManager
             }
             else if (stateSet != null)
             {
+                if (stateSet.SetType == StateSetMessage.StateType.Limit)
+                {
+                    // The screen objects that follow the node take their new states first.
+                    foreach (ISScreenObject changed in this.pointStates.Set(this.Project, stateSet.PointId, stateSet.State))
+                    {
+                        this.StateChange?.Invoke(this, new StateChangeArgs(changed.ID));
+                    }
+                }
+
                 this.StateChange?.Invoke(this, new StateChangeArgs(stateSet.PointId));
                 this.Activity?.Invoke(this, new MessageArgs(message));
             }
             else if (message is CardReadMessage)
             {
                 this.Activity?.Invoke(this, new MessageArgs(message));
+            }
+            else if (message is FileDataMessage)
+            {
+                this.files.OnFileData((FileDataMessage)message);
+            }
+            else if (report != null)
+            {
+                this.Report?.Invoke(this, new ReportArgs(report.ReportID, report.Print));
+            }
+            else if (message is BeginEditMessage)
+            {
+                this.BeginEdit?.Invoke(this, new RefreshArgs(((BeginEditMessage)message).NodeID, this.SessionID));
+            }
+            else if (message is DriverListMessage)
+            {
+                var drivers = (DriverListMessage)message;
+                this.DriverList?.Invoke(this, new DriverListArgs(drivers.ParentID, drivers.DriverList));
+            }
+            else if (message is RTUListMessage)
+            {
+                var rtus = (RTUListMessage)message;
+                this.RTUList?.Invoke(this, new RTUListArgs(rtus.ParentID, rtus.DriverID, rtus.RTUList));
+            }
+            else if (message is AlarmChangeMessage || message is AlarmStatusMessage || message is ExecuteActionMessage ||
+                message is ScreenChangeMessage || message is PopupMessage || message is DBGridMessage)
+            {
+                this.OnLiveNotice(message);
+            }
+            else if (message is DriverQueryMessage)
+            {
+                this.DriverQueryResponse?.Invoke(this, new MessageArgs(message));
+            }
+            else if (message is CommMethodListMessage)
+            {
+                var commMethods = (CommMethodListMessage)message;
+                this.CommMethodList?.Invoke(this, new CommMethodListArgs(commMethods.ParentID, commMethods.CommMethodList));
             }
         }
 
@@ -779,6 +970,98 @@ namespace CaldaVan.ClientManager
                     this.NodeMoved?.Invoke(this, new NodeMovedArgs(notice.NodeID, notice.OldParentID));
                     break;
             }
+        }
+
+        /// <summary>
+        /// Applies a live view notice (alarms, operator actions, screen changes, popups, grid
+        /// commands) to the local copy and raises its event
+        /// </summary>
+        private void OnLiveNotice(MessageBase message)
+        {
+            var alarmChange = message as AlarmChangeMessage;
+            var alarmStatus = message as AlarmStatusMessage;
+            var action = message as ExecuteActionMessage;
+            var screenChange = message as ScreenChangeMessage;
+            var popup = message as PopupMessage;
+            if (alarmChange != null && alarmChange.Alarm != null)
+            {
+                // The views read AlarmList under its lock; they marshal its change events.
+                lock (this.AlarmList)
+                {
+                    AlarmData old = this.FindAlarm(alarmChange.Alarm.AlarmID);
+                    if (old == null)
+                    {
+                        this.AlarmList.Add(alarmChange.Alarm);
+                    }
+                    else
+                    {
+                        this.AlarmList[this.AlarmList.IndexOf(old)] = alarmChange.Alarm;
+                    }
+                }
+
+                this.AlarmChange?.Invoke(this, new AlarmArgs(alarmChange.Alarm.AlarmID, alarmChange.Alarm, alarmChange.BringToFront));
+            }
+            else if (alarmStatus != null)
+            {
+                lock (this.AlarmList)
+                {
+                    AlarmData alarm = this.FindAlarm(alarmStatus.AlarmID);
+                    if (alarm != null)
+                    {
+                        alarm.Acked = alarmStatus.Acked;
+                        alarm.Comments = alarmStatus.Comments ?? alarm.Comments;
+                        if (alarmStatus.Cleared)
+                        {
+                            this.AlarmList.Remove(alarm);
+                        }
+                    }
+                }
+
+                this.AlarmStatus?.Invoke(this, new AlarmStatusArgs(alarmStatus.AlarmID, alarmStatus.Acked, alarmStatus.Cleared));
+            }
+            else if (action != null)
+            {
+                this.ExecuteAction?.Invoke(this, new ExecuteActionArgs(action.Action, action.TargetID));
+            }
+            else if (screenChange != null)
+            {
+                this.ScreenChange?.Invoke(this, new ScreenChangeArgs(screenChange.ScreenID, screenChange.ChangeType));
+            }
+            else if (popup != null)
+            {
+                var args = new PopupArgs(popup.ObjectID, popup.Show, popup.Dialog, popup.Left, popup.Top);
+                if (this.Project.FindNodeByID(popup.ObjectID) is ISPopupQueue)
+                {
+                    this.PopupQueue?.Invoke(this, args);
+                }
+                else
+                {
+                    this.OnPopup(this, args);
+                }
+            }
+            else if (message is DBGridMessage)
+            {
+                this.DBGrid?.Invoke(this, new MessageArgs(message));
+            }
+        }
+
+        /// <summary>
+        /// The alarm of the alarm list with an alarm ID, or null
+        /// </summary>
+        private AlarmData FindAlarm(uint alarmID)
+        {
+            lock (this.AlarmList)
+            {
+                foreach (AlarmData alarm in this.AlarmList)
+                {
+                    if (alarm.AlarmID == alarmID)
+                    {
+                        return alarm;
+                    }
+                }
+            }
+
+            return null;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections;
-using System.Linq;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using CaldaVan.ISTree;
 using CaldaVan.PropertyPageEditor;
 
@@ -39,6 +40,17 @@ namespace CaldaVan.ISClientDialogs
         public IEnumerable GetChoices(string propertyName)
         {
             return NodeSearch.FindAll<ISBadge>(this.Project);
+        }
+
+        /// <summary>
+        /// A badge to copy must be chosen.
+        /// </summary>
+        public List<string> Validate()
+        {
+            List<string> errors = new List<string>();
+            if (this.BadgeTemplate == null)
+                errors.Add("Choose the badge that the new badge is copied from.");
+            return errors;
         }
     }
 }

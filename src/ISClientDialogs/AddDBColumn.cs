@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using CaldaVan.ISMessaging;
@@ -66,6 +67,19 @@ namespace CaldaVan.ISClientDialogs
         public IEnumerable GetChoices(string propertyName)
         {
             return Enum.GetValues(typeof(FieldType)).Cast<FieldType>().Distinct().ToList();
+        }
+
+        /// <summary>
+        /// The field name must be a plain SQL name; size and precision cannot be negative.
+        /// </summary>
+        public List<string> Validate()
+        {
+            List<string> errors = new List<string>();
+            if (!AddDBTable.IsName(this.FieldName))
+                errors.Add("The field name must be a name of letters, digits and underscores.");
+            if (this.FieldSize < 0 || this.FieldPrecision < 0)
+                errors.Add("The field size and precision cannot be negative.");
+            return errors;
         }
     }
 }

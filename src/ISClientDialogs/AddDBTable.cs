@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Text.RegularExpressions;
 
 namespace CaldaVan.ISClientDialogs
 {
@@ -34,5 +36,26 @@ namespace CaldaVan.ISClientDialogs
         /// </summary>
         [DisplayName("Table Name"), Description("The table's name in the database.")]
         public string TableName { get; set; }
+
+        /// <summary>
+        /// The schema and table name must be plain SQL names (letters, digits, underscores).
+        /// </summary>
+        public List<string> Validate()
+        {
+            List<string> errors = new List<string>();
+            if (!IsName(this.Schema))
+                errors.Add("The schema must be a name of letters, digits and underscores.");
+            if (!IsName(this.TableName))
+                errors.Add("The table name must be a name of letters, digits and underscores.");
+            return errors;
+        }
+
+        /// <summary>
+        /// True for a plain SQL name: a letter or underscore, then letters, digits, underscores.
+        /// </summary>
+        internal static bool IsName(string name)
+        {
+            return name != null && Regex.IsMatch(name, "^[A-Za-z_][A-Za-z0-9_]*$");
+        }
     }
 }

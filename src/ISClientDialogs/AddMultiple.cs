@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace CaldaVan.ISClientDialogs
@@ -20,5 +21,16 @@ namespace CaldaVan.ISClientDialogs
         /// </summary>
         [DisplayName("Quantity To Add"), Description("The number of nodes to add.")]
         public int QuantityToAdd { get; set; }
+
+        /// <summary>
+        /// At least one node is added.
+        /// </summary>
+        public List<string> Validate()
+        {
+            List<string> errors = new List<string>();
+            if (this.QuantityToAdd < 1)
+                errors.Add("The quantity to add must be at least 1.");
+            return errors;
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections;
-using System.Linq;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using CaldaVan.ISTree;
 using CaldaVan.PropertyPageEditor;
 
@@ -39,6 +40,17 @@ namespace CaldaVan.ISClientDialogs
         public IEnumerable GetChoices(string propertyName)
         {
             return NodeSearch.FindAll<ISUser>(this.Project);
+        }
+
+        /// <summary>
+        /// A user to copy must be chosen.
+        /// </summary>
+        public List<string> Validate()
+        {
+            List<string> errors = new List<string>();
+            if (this.UserTemplate == null)
+                errors.Add("Choose the user that the new user is copied from.");
+            return errors;
         }
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using CaldaVan.ClientManager;
+using CaldaVan.ISMessaging;
 using CaldaVan.ISTree;
 
 namespace CaldaVan.ISClientDialogs
@@ -17,6 +19,7 @@ namespace CaldaVan.ISClientDialogs
         public Reprogram(ISObject target, bool includeChildren)
         {
             this.Target = target.ValueName;
+            this.TargetID = target.ID;
             this.IncludeChildren = includeChildren;
             this.ReprogramPoints = new List<ReprogramPoint>();
             this.ReprogramLabels = new List<ReprogramText>();
@@ -27,6 +30,12 @@ namespace CaldaVan.ISClientDialogs
         /// </summary>
         [Description("The node reprogrammed.")]
         public string Target { get; private set; }
+
+        /// <summary>
+        /// The node reprogrammed, by ID.
+        /// </summary>
+        [Browsable(false)]
+        public uint TargetID { get; private set; }
 
         /// <summary>
         /// Whether the node's descendants are reprogrammed too.
@@ -62,6 +71,14 @@ namespace CaldaVan.ISClientDialogs
         public string[] Labels
         {
             get { return this.ReprogramLabels.Select(label => label.Text).ToArray(); }
+        }
+
+        /// <summary>
+        /// Confirms the review (the properties form's OK): the server reprograms the points.
+        /// </summary>
+        public void Apply(SessionInfo session)
+        {
+            session.SendMessage(new ReprogramMessage { NodeID = this.TargetID, IncludeChildren = this.IncludeChildren });
         }
     }
 }

@@ -20,5 +20,10 @@ namespace CaldaVan.ISMessaging
         /// True to start, false to complete
         /// </summary>
         public bool Start { get; set; }
+
+        /// <summary>
+        /// At the start: the query ID that the transaction's row notices, errors and result carry
+        /// </summary>
+        public string QueryID { get; set; }
     }
 }

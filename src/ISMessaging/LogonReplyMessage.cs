@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using CaldaVan.ClientManager;
 using CaldaVan.ISTree;
 
 namespace CaldaVan.ISMessaging
@@ -51,5 +53,15 @@ namespace CaldaVan.ISMessaging
         /// The licence information
         /// </summary>
         public LicenseInfoMessage LicenseInfo { get; set; }
+
+        /// <summary>
+        /// The alarms in the server's alarm list, in queue order
+        /// </summary>
+        public List<AlarmData> Alarms { get; set; }
+
+        /// <summary>
+        /// The nodes (points, panels) that are high now; the screen objects' states follow them
+        /// </summary>
+        public List<uint> HighNodes { get; set; }
     }
 }

@@ -34,5 +34,19 @@ namespace CaldaVan.ISTree
 
         /// <summary>Clear every alarm in the queue.</summary>
         ATAlarmQueueClearAll,
+
+        /// <summary>Show the target screen in the live view.</summary>
+        ATScreenChange,
+
+        /// <summary>Open the target popup screen or popup queue (at the state's PopUpX, PopUpY).</summary>
+        ATPopup,
+
+        /// <summary>
+        /// A record command for the target database grid control: Value is the command's name
+        /// (DBGridMessage.CommandType, e.g. "NextRow"), followed, for the commands that name a
+        /// node (BeginFilter, the Filter* comparisons, OrderBy), by a space and the node's ID or
+        /// name (a field of the grid's table is found first).
+        /// </summary>
+        ATDBGrid,
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using CaldaVan.ISMessaging;
 
 namespace CaldaVan.ISTree
@@ -12,6 +13,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// The table the field belongs to.
         /// </summary>
+        [Browsable(false)]
         public new ISDBTable Parent
         {
             get { return base.Parent as ISDBTable; }

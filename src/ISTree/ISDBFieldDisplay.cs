@@ -59,8 +59,8 @@ namespace CaldaVan.ISTree
         }
 
         /// <summary>
-        /// The value to show for a row: the value of the single field (which may be image
-        /// bytes), or the text values of several fields joined by spaces. Null when there is no
+        /// The value to show for a row: the image bytes or the text of the single field, or the
+        /// text values of several fields joined by spaces. Null when there is no
         /// row or no matching column.
         /// </summary>
         public object GetDisplayValue(List<ColumnInfo> columns, List<object> row)
@@ -100,7 +100,9 @@ namespace CaldaVan.ISTree
 
             if (values.Count == 1)
             {
-                return values[0];
+                // Image bytes stay bytes; any other value is shown as its text (ISDraw labels
+                // only strings).
+                return values[0] is byte[] ? values[0] : values[0].ToString();
             }
 
             StringBuilder text = new StringBuilder();

@@ -113,7 +113,7 @@ namespace CaldaVan.ISTree
         }
 
         /// <summary>
-        /// True for the field types the grid has a column for.
+        /// True for the field types the grid has a column for (uuid keys as hidden text columns).
         /// </summary>
         private static bool IsShownType(FieldType type)
         {
@@ -129,6 +129,7 @@ namespace CaldaVan.ISTree
                 case FieldType.INT32:
                 case FieldType.UINT32:
                 case FieldType.Float:
+                case FieldType.Guid:
                     return true;
                 default:
                     return false;

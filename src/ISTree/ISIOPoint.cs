@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace CaldaVan.ISTree
 {
@@ -46,5 +47,38 @@ namespace CaldaVan.ISTree
         /// Seconds of video kept after an alarm of the point.
         /// </summary>
         public uint PostAlarmDuration { get; set; }
+
+        /// <summary>
+        /// A point can be reprogrammed.
+        /// </summary>
+        public override bool CanReprogram
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Dropped on a screen, a point creates a screen object for itself.
+        /// </summary>
+        public override bool CanAutoCreateChildFor(ISObject dropTarget)
+        {
+            return dropTarget is ISScreen;
+        }
+
+        /// <summary>
+        /// The point itself and its queue labels, then (when asked) what is under it.
+        /// </summary>
+        public override void GetReprogramData(List<ISObject> points, List<string> textLabels, bool includeChildren)
+        {
+            points.Add(this);
+            foreach (string label in new[] { this.HighQueueLabel, this.LowQueueLabel })
+            {
+                if (!string.IsNullOrEmpty(label))
+                {
+                    textLabels.Add(label);
+                }
+            }
+
+            base.GetReprogramData(points, textLabels, includeChildren);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -45,6 +46,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// ID of the node, unique in the project (0 = not yet assigned).
         /// </summary>
+        [ReadOnly(true)]
         public uint ID { get; set; }
 
         /// <summary>
@@ -57,6 +59,7 @@ namespace CaldaVan.ISTree
         /// clone made by <see cref="ISProject.Clone"/> points at the parent of its source without
         /// being one of its children.
         /// </summary>
+        [Browsable(false)]
         public ISObject Parent
         {
             get { return this.parent; }
@@ -68,6 +71,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// Whether the node is shown expanded in the design tree (local to this client).
         /// </summary>
+        [Browsable(false)]
         public bool Expanded
         {
             get { return this.expanded; }
@@ -80,6 +84,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// The project this node belongs to (the root of its parent chain), or null.
         /// </summary>
+        [Browsable(false)]
         public ISProject Project
         {
             get
@@ -103,6 +108,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// The children, in order.
         /// </summary>
+        [Browsable(false)]
         public IList<ISObject> Children
         {
             get { return this.children; }
@@ -111,6 +117,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// Number of children.
         /// </summary>
+        [Browsable(false)]
         public int Count
         {
             get { return this.children.Count; }
@@ -129,6 +136,7 @@ namespace CaldaVan.ISTree
         /// <see cref="ValueNameSeparator"/>; used as drag-and-drop data and as display text.
         /// <see cref="GetObjectFromValueName"/> turns it back into the node.
         /// </summary>
+        [Browsable(false)]
         public string ValueName
         {
             get
@@ -145,6 +153,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// Key of the node's image in the tree image lists (the type name).
         /// </summary>
+        [Browsable(false)]
         public virtual string ImageKey
         {
             get { return this.GetType().Name; }
@@ -153,6 +162,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// Key of the node's image when selected.
         /// </summary>
+        [Browsable(false)]
         public virtual string SelectedImageKey
         {
             get { return this.ImageKey; }
@@ -161,6 +171,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// The nearest RTU above this node, or null.
         /// </summary>
+        [Browsable(false)]
         public ISRTU RTUParent
         {
             get { return this.FindParent<ISRTU>(); }
@@ -169,6 +180,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// True when the node's children are not shown in the trees.
         /// </summary>
+        [Browsable(false)]
         public virtual bool HasHiddenChildren
         {
             get { return false; }
@@ -177,6 +189,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// True when the node is edited in a form of its own instead of the property pages.
         /// </summary>
+        [Browsable(false)]
         public virtual bool HasCustomUIForm
         {
             get { return false; }
@@ -185,6 +198,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// True when children may be added to this node.
         /// </summary>
+        [Browsable(false)]
         public virtual bool CanAdd
         {
             get { return false; }
@@ -193,6 +207,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// True when nodes may be added beside this one.
         /// </summary>
+        [Browsable(false)]
         public virtual bool CanAddSiblings
         {
             get { return this.Parent != null && this.Parent.CanAdd; }
@@ -201,6 +216,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// True when the node may be deleted: every node except the project and its root folders.
         /// </summary>
+        [Browsable(false)]
         public virtual bool CanDelete
         {
             get { return this.Parent != null && !(this.Parent is ISProject); }
@@ -209,6 +225,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// True when the node (and its points) can be reprogrammed.
         /// </summary>
+        [Browsable(false)]
         public virtual bool CanReprogram
         {
             get { return false; }
@@ -217,6 +234,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// True when the node is an access entry of an access set.
         /// </summary>
+        [Browsable(false)]
         public virtual bool IsAccessEntry
         {
             get { return false; }
@@ -225,6 +243,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// True when the node is a time zone.
         /// </summary>
+        [Browsable(false)]
         public virtual bool IsTimeZone
         {
             get { return false; }
@@ -234,6 +253,7 @@ namespace CaldaVan.ISTree
         /// Entries kept inside the node rather than as child nodes (for example the intervals of
         /// a time zone); null when it has none.
         /// </summary>
+        [Browsable(false)]
         public virtual IEnumerable InternalList
         {
             get { return null; }
@@ -242,6 +262,7 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// Full type name of the node's quick-configuration class, or null when it has none.
         /// </summary>
+        [Browsable(false)]
         public virtual string GetQuickConfigName
         {
             get { return null; }
@@ -604,6 +625,33 @@ namespace CaldaVan.ISTree
 
                 AddComboNodes(child, type, items);
             }
+        }
+
+        /// <summary>
+        /// Checks the node (an edited clone) before it is saved; an empty list means it is
+        /// valid. The name must not be empty nor taken by a sibling (names are compared without
+        /// regard to case), since a node is found by its path of names.
+        /// </summary>
+        public virtual List<ValidationError> Validate()
+        {
+            List<ValidationError> errors = new List<ValidationError>();
+            if (string.IsNullOrWhiteSpace(this.Name))
+            {
+                errors.Add(new ValidationError("The name cannot be empty."));
+            }
+            else if (this.Parent != null)
+            {
+                foreach (ISObject sibling in this.Parent.children)
+                {
+                    if (sibling.ID != this.ID && string.Equals(sibling.Name, this.Name.Trim(), StringComparison.OrdinalIgnoreCase))
+                    {
+                        errors.Add(new ValidationError(string.Format("{0} already holds a node named \"{1}\".", this.Parent.Name, sibling.Name)));
+                        break;
+                    }
+                }
+            }
+
+            return errors;
         }
 
         /// <summary>

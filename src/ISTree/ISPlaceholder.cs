@@ -28,5 +28,16 @@ namespace CaldaVan.ISTree
         {
             return this.ChildType != null && typeof(T).IsAssignableFrom(this.ChildType);
         }
+
+        /// <summary>
+        /// A folder takes, from another folder, the nodes of its child type and the folders of
+        /// the same child type.
+        /// </summary>
+        public override bool CanDrop(ISObject dragged)
+        {
+            ISPlaceholder folder = dragged as ISPlaceholder;
+            return base.CanDrop(dragged) && this.ChildType != null &&
+                (this.ChildType.IsInstanceOfType(dragged) || (folder != null && folder.ChildType == this.ChildType));
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace CaldaVan.ISTree
 {
@@ -90,5 +91,29 @@ namespace CaldaVan.ISTree
         /// True when the time zones must be downloaded to the panel.
         /// </summary>
         public bool DownloadTimeZonesRequired { get; set; }
+
+        /// <summary>
+        /// A panel's points can be reprogrammed.
+        /// </summary>
+        public override bool CanReprogram
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Dropped on a screen, a panel creates a screen object for each of its points.
+        /// </summary>
+        public override bool CanAutoCreateChildFor(ISObject dropTarget)
+        {
+            return dropTarget is ISScreen;
+        }
+
+        /// <summary>
+        /// "Download All": sends the panel everything it needs.
+        /// </summary>
+        public override List<string> CustomActions()
+        {
+            return new List<string> { "Download All" };
+        }
     }
 }

@@ -380,14 +380,9 @@ namespace CaldaVan.ISTree
         /// <summary>
         /// Checks the object before it is saved; an empty list means it is valid.
         /// </summary>
-        public virtual List<ValidationError> Validate()
+        public override List<ValidationError> Validate()
         {
-            List<ValidationError> errors = new List<ValidationError>();
-            if (string.IsNullOrWhiteSpace(this.Name))
-            {
-                errors.Add(new ValidationError("The name cannot be empty."));
-            }
-
+            List<ValidationError> errors = base.Validate();
             if (this.IsPolyStyle)
             {
                 if (this.DrawingRegion == null || this.DrawingRegion.Count < 2)

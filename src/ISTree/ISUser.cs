@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace CaldaVan.ISTree
 {
@@ -15,6 +16,23 @@ namespace CaldaVan.ISTree
         public ISUser()
         {
             this.ViewOptions = new List<UserViewOptions>();
+        }
+
+        /// <summary>
+        /// IDs of the user levels the user holds (optional, so that projects saved before it
+        /// still load).
+        /// </summary>
+        [OptionalField]
+        private List<uint> userLevels;
+
+        /// <summary>
+        /// IDs of the user levels the user holds; nodes that need another level are closed to
+        /// the user.
+        /// </summary>
+        public List<uint> UserLevels
+        {
+            get { return this.userLevels ?? (this.userLevels = new List<uint>()); }
+            set { this.userLevels = value; }
         }
 
         /// <summary>

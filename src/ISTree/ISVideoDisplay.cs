@@ -15,5 +15,19 @@ namespace CaldaVan.ISTree
         {
             get { return true; }
         }
+
+        /// <summary>
+        /// ID of the camera shown; 0 = none.
+        /// </summary>
+        public uint CameraID { get; set; }
+
+        /// <summary>
+        /// The camera shown, or null.
+        /// </summary>
+        public ISGenProtoCamera Camera
+        {
+            get { return this.ResolveNode<ISGenProtoCamera>(this.CameraID); }
+            set { this.CameraID = value != null ? value.ID : 0; }
+        }
     }
 }

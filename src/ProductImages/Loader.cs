@@ -175,10 +175,16 @@ namespace CaldaVan.ProductImages
                 // Main menu items show their image unscaled in 36x36 slots.
                 size = new Size(36, 36);
             }
-            else if (fileName.StartsWith("av_", StringComparison.OrdinalIgnoreCase) ||
-                fileName.StartsWith("hmv_", StringComparison.OrdinalIgnoreCase))
+            else if (fileName.StartsWith("hmv_", StringComparison.OrdinalIgnoreCase))
             {
-                // Button faces of the Brineno and hardware views.
+                // The hardware view's status faces: blank, in the colour of the state they show.
+                Color state = fileName.Contains("caution") ? Color.Orange : fileName.Contains("offline") ? Color.IndianRed
+                    : fileName.Contains("online") ? Color.SeaGreen : Color.Gray;
+                return CreateBitmap(new Size(64, 64), state);
+            }
+            else if (fileName.StartsWith("av_", StringComparison.OrdinalIgnoreCase))
+            {
+                // Button faces of the Brineno view.
                 size = new Size(64, 64);
             }
             else if (fileName.StartsWith("banner", StringComparison.OrdinalIgnoreCase))

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -195,13 +196,45 @@ namespace CaldaVan.PropertyPageEditor
             base.OnFormClosed(e);
         }
 
+        /// <summary>
+        /// Checks the edited object with its Validate() (a node's, or a dialog model's that has
+        /// one): a refusal is shown and the form stays open. Otherwise a node's clone is sent, or
+        /// a dialog model that acts by itself is given the session through its Apply(SessionInfo).
+        /// </summary>
         private void OnOK(object sender, EventArgs e)
         {
+            string refusal = Refusal(this.EditObject);
+            if (refusal != null)
+            {
+                MessageBox.Show(this, refusal, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
             ISObject node = this.EditObject as ISObject;
+            MethodInfo apply = this.EditObject.GetType().GetMethod("Apply", new[] { typeof(SessionInfo) });
             if (node != null)
                 this.Session.SaveChanges(node);
+            else if (apply != null)
+                apply.Invoke(this.EditObject, new object[] { this.Session });
             this.DialogResult = DialogResult.OK;
             this.Close();
+        }
+
+        /// <summary>
+        /// The messages of the object's Validate(), one a line; null when it has none or is valid.
+        /// </summary>
+        private static string Refusal(object editObject)
+        {
+            MethodInfo validate = editObject.GetType().GetMethod("Validate", Type.EmptyTypes);
+            IEnumerable errors = validate == null ? null : validate.Invoke(editObject, null) as IEnumerable;
+            List<string> lines = new List<string>();
+            if (errors != null)
+            {
+                foreach (object error in errors)
+                    lines.Add(error.ToString());
+            }
+
+            return lines.Count == 0 ? null : string.Join(Environment.NewLine, lines);
         }
 
         private void OnCancel(object sender, EventArgs e)

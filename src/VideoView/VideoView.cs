@@ -105,7 +105,13 @@ namespace CaldaVan.WinForms.VideoView
                 last.Dispose();
             }
             while (this.Controls.Count < count)
-                this.Controls.Add(new VideoControl());
+            {
+                VideoControl control = new VideoControl();
+                control.AlarmsRequested += new EventHandler<GetAlarmsArgs>(this.OnAlarmsRequested);
+                control.ErrorOccurred += new EventHandler<ErrorArgs>(this.OnControlError);
+                this.Controls.Add(control);
+            }
+
             this.ResizeControls();
             this.ResumeLayout(false);
         }
@@ -164,6 +170,37 @@ namespace CaldaVan.WinForms.VideoView
                 control.CameraInfo = null;
                 control.VideoAlarms = new List<VideoAlarm>();
             }
+        }
+
+        /// <summary>
+        /// Keeps the tiles filling the view.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            this.ResizeControls();
+        }
+
+        /// <summary>
+        /// Passes a tile's alarm request on, with the tile as the sender.
+        /// </summary>
+        private void OnAlarmsRequested(object sender, GetAlarmsArgs e)
+        {
+            EventHandler<GetAlarmsArgs> handler = this.ProcessGetAlarms;
+            if (handler != null)
+                handler(sender, e);
+        }
+
+        /// <summary>
+        /// Logs a tile's error and passes it on, with the tile as the sender.
+        /// </summary>
+        private void OnControlError(object sender, ErrorArgs e)
+        {
+            if (this.Logger != null)
+                this.Logger.Write("Video error, " + sender + ": " + e.Text);
+            EventHandler<ErrorArgs> handler = this.Exception;
+            if (handler != null)
+                handler(sender, e);
         }
 
         /// <summary>

@@ -103,6 +103,7 @@ namespace Microsoft.Reporting.WinForms
             if (this.LocalReport.Parameters.Count > 0)
                 heading += Environment.NewLine + this.LocalReport.ParameterText;
             this.headingLabel.Text = heading;
+            this.headingLabel.Height = Math.Max(40, this.headingLabel.GetPreferredSize(new Size(this.headingLabel.Width, 0)).Height);
 
             ReportDataSource[] dataSources = this.LocalReport.DataSources.ToArray();
             // Controls docked at the top stack with the last one added uppermost, so they are

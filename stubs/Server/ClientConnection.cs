@@ -75,6 +75,12 @@ namespace CaldaVan.ServerStandIn
         public bool InTransaction { get; set; }
 
         /// <summary>
+        /// The query ID given at the start of the transaction (carried by its notices, errors and
+        /// result), or null.
+        /// </summary>
+        public string TransactionQueryID { get; set; }
+
+        /// <summary>
         /// The row notices of the open transaction, sent when it commits.
         /// </summary>
         public List<DBRowNoticeMessage> PendingNotices { get; private set; }
@@ -126,6 +132,7 @@ namespace CaldaVan.ServerStandIn
             this.AbortTransaction();
             this.InTransaction = false;
             this.TransactionFailed = false;
+            this.TransactionQueryID = null;
         }
 
         /// <summary>

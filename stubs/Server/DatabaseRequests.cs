@@ -204,7 +204,7 @@ namespace CaldaVan.ServerStandIn
             }
             catch (ArgumentException e)
             {
-                client.Send(new DBErrorMessage { Error = e.Message });
+                client.Send(new DBErrorMessage { QueryID = client.InTransaction ? client.TransactionQueryID : null, Error = e.Message });
                 return;
             }
 
@@ -248,7 +248,7 @@ namespace CaldaVan.ServerStandIn
                     client.TransactionFailed = true;
                 }
 
-                client.Send(new DBErrorMessage { Error = e.Message });
+                client.Send(new DBErrorMessage { QueryID = client.InTransaction ? client.TransactionQueryID : null, Error = e.Message });
                 return;
             }
 
@@ -256,6 +256,7 @@ namespace CaldaVan.ServerStandIn
             {
                 Operation = request.Operation,
                 SessionID = client.SessionID,
+                QueryID = client.InTransaction ? client.TransactionQueryID : null,
                 Transaction = client.InTransaction,
                 Schema = request.Schema,
                 Table = request.Table,
@@ -282,6 +283,7 @@ namespace CaldaVan.ServerStandIn
             {
                 client.DropTransaction();
                 client.InTransaction = true;
+                client.TransactionQueryID = request.QueryID;
                 return;
             }
 
@@ -298,12 +300,13 @@ namespace CaldaVan.ServerStandIn
                 catch (Exception e)
                 {
                     StandInServer.Log(client, "commit failed: {0}", e.Message);
-                    client.Send(new DBErrorMessage { Error = e.Message });
+                    client.Send(new DBErrorMessage { QueryID = client.TransactionQueryID, Error = e.Message });
                 }
             }
 
+            string queryID = client.TransactionQueryID;
             client.DropTransaction();
-            client.Send(new DBTransactionResultMessage());
+            client.Send(new DBTransactionResultMessage { QueryID = queryID });
         }
 
         /// <summary>

@@ -22,6 +22,8 @@ namespace CaldaVan.ServerStandIn
     ///   online &lt;panel&gt;                        the panel (ISRTU) goes online (its node's Online changes:
     ///                                         NodeNoticeMessage Changed, then StateSetMessage)
     ///   offline &lt;panel&gt;                       the panel goes offline (StateSetMessage)
+    ///   report &lt;report&gt; [print]              every client shows the report in a pop-up (or prints it)
+    ///   action &lt;action&gt; [target] [value]     every client carries out a screen action (ActionType)
     ///   help                                  lists the commands
     ///   quit                                  stops the server
     /// </code>
@@ -46,6 +48,8 @@ namespace CaldaVan.ServerStandIn
             this.Add("card", "card <reader> <card number> [site code]", this.CardRead);
             this.Add("online", "online <panel>", args => this.PanelState(args, true));
             this.Add("offline", "offline <panel>", args => this.PanelState(args, false));
+            this.Add("report", "report <report> [print]", args => FileRequests.Report(this.Server, args));
+            this.Add("action", "action <action> [target] [value]", args => this.Server.Live.Action(args));
             this.Add("help", "help", args => this.PrintUsage());
         }
 
@@ -192,6 +196,7 @@ namespace CaldaVan.ServerStandIn
             }
 
             this.Server.Broadcast(new StateSetMessage { Time = DateTime.UtcNow, PointId = point.ID, State = high, SetType = StateSetMessage.StateType.Limit });
+            this.Server.Live.PointChanged(point, high);
             Console.WriteLine("Point {0} \"{1}\" {2}", point.ID, point.Name, high ? "high" : "low");
         }
 
@@ -216,11 +221,13 @@ namespace CaldaVan.ServerStandIn
                 ParentID = panel.Parent == null ? 0 : panel.Parent.ID,
             });
             this.Server.Broadcast(new StateSetMessage { Time = DateTime.UtcNow, PointId = panel.ID, State = online, SetType = StateSetMessage.StateType.Limit });
+            this.Server.Live.PointChanged(panel, online);
             Console.WriteLine("Panel {0} \"{1}\" {2}", panel.ID, panel.Name, online ? "online" : "offline");
         }
 
         /// <summary>
-        /// card: a card is read at a reader. The stand-in knows no cards: the read is denied.
+        /// card: a card is read at a reader: granted when the database holds the card, else
+        /// denied as not in the database.
         /// </summary>
         private void CardRead(List<string> args)
         {
@@ -238,7 +245,7 @@ namespace CaldaVan.ServerStandIn
                 return;
             }
 
-            this.Server.Broadcast(new CardReadMessage
+            var read = new CardReadMessage
             {
                 Time = DateTime.UtcNow,
                 ReaderID = reader.ID,
@@ -251,7 +258,10 @@ namespace CaldaVan.ServerStandIn
                 TokenID = Guid.Empty,
                 CardholderName = string.Empty,
                 StatusText = "Not in database",
-            });
+            };
+            // [Tokens] A card on record is granted with its token; every read joins the history.
+            TokensCardReads.Complete(this.Server, read, reader);
+            this.Server.Broadcast(read);
             Console.WriteLine("Card {0} (site {1}) read at reader {2} \"{3}\"", cardNumber, siteCode, reader.ID, reader.Name);
         }
     }

@@ -49,6 +49,14 @@ namespace CaldaVan.ServerStandIn
         }
 
         /// <summary>
+        /// Where the content of a file node (a report, a document) is kept.
+        /// </summary>
+        public string ContentPath(uint nodeID)
+        {
+            return Path.Combine(this.DataFolder, "files", nodeID.ToString());
+        }
+
+        /// <summary>
         /// The next free node ID of a project.
         /// </summary>
         public static uint NextID(ISProject project)
@@ -76,6 +84,7 @@ namespace CaldaVan.ServerStandIn
             else
             {
                 project = CreateProject();
+                this.CopyStartingFiles(project);
                 changed = true;
                 Console.WriteLine("New project created");
             }
@@ -83,6 +92,14 @@ namespace CaldaVan.ServerStandIn
             if (project.MainDatabase != null && project.MainDatabase.Count == 0)
             {
                 changed |= this.DescribeTables(project);
+
+                // [Tokens] The card data screens, badge and enrollment reader of the Access
+                // Management view's Tokens tab (stubs/Server/TokensProject.cs). They bind the
+                // database fields, so they are added once the tables are described.
+                TokensProject.Add(project);
+
+                // [Live] The grid, field controls and record buttons of "Database Screen".
+                LiveProject.AddDatabaseScreen(project);
             }
 
             if (changed)
@@ -172,7 +189,10 @@ namespace CaldaVan.ServerStandIn
             project.Root_ScheduledEvents = Add(project, project, Folder("Scheduled Events", typeof(ISPlaceholder)));
             project.Root_Documentation = Add(project, project, Folder("Documentation", typeof(ISDocument)));
             project.Root_Reports = Add(project, project, Folder("Reports", typeof(ISReport)));
+            Add(project, project.Root_Reports, new ISReport { Name = "Activity.rdl" });
             project.Root_ApplicationReports = Add(project, project, Folder("Application Reports", typeof(ISReport)));
+            // The Brineno view's Reports button lists the reports of this folder.
+            Add(project, Add(project, project.Root_ApplicationReports, Folder("Brineno", typeof(ISReport))), new ISReport { Name = "Tags.rdl" });
             project.Root_ApplicationImages = Add(project, project, Folder("Application Images", typeof(ISImage)));
             project.Root_ProjectImages = Add(project, project, Folder("Project Images", typeof(ISImage)));
             project.Root_Badges = Add(project, project, Folder("Badges", typeof(ISBadge)));
@@ -205,7 +225,79 @@ namespace CaldaVan.ServerStandIn
                 IMVisible = true,
                 IMLayoutID = layout.ID,
             });
+
+            // [Activity] For the Activity, Scheduled Events and Documentation views: a site with
+            // an area, a panel, a point and a reader (console: high/low "Point 1",
+            // card "Reader 1" <number>); an event-type group with no event type yet; a
+            // documentation folder with a document (its content: Files/Welcome.html) and one
+            // closed to the operator.
+            ISSite site = Add(project, project.Root_SystemLayout, new ISSite { Name = "Site 1" });
+            ISArea area = Add(project, site, new ISArea { Name = "Area 1" });
+            ISRTU panel = Add(project, area, new ISRTU { Name = "Panel 1" });
+            Add(project, panel, new ISIOPoint { Name = "Point 1", HighQueueLabel = "High", LowQueueLabel = "Low" });
+            Add(project, panel, new ISReader { Name = "Reader 1" });
+            Add(project, project.Root_ScheduledEvents, Folder("Event Types", typeof(ISScheduledEvent)));
+            ISPlaceholder manuals = Add(project, project.Root_Documentation, new ISPlaceholder { Name = "Manuals", PlaceholderType = PlaceholderType.Directory, ChildType = typeof(ISDocument) });
+            Add(project, manuals, new ISDocument { Name = "Welcome.html" });
+            // A document that needs a user level the operator does not hold ("Access Denied").
+            ISUserLevel supervisor = Add(project, project.Root_UserLevels, new ISUserLevel { Name = "Supervisor" });
+            Add(project, manuals, new ISDocument { Name = "Restricted.html", UserLevel = supervisor });
+            // [Activity] end
+
+            // [Video] For the Video View: a site with an area holding the camera "Camera 1"
+            // (online, so the stand-in camera shows it; console: offline/online "Camera 1") and
+            // its input "Camera 1 Motion", linked to the camera, whose alarms the view lists.
+            ISSite videoSite = Add(project, project.Root_SystemLayout, new ISSite { Name = "Video Site" });
+            ISArea videoArea = Add(project, videoSite, new ISArea { Name = "Video Area" });
+            ISGenProtoCamera camera = Add(project, videoArea, new ISGenProtoCamera { Name = "Camera 1", Online = true });
+            Add(project, camera, new ISIOPoint { Name = "Camera 1 Motion", CameraOrSystemMonitorID = camera.ID, PreAlarmDuration = 10, PostAlarmDuration = 20 });
+            // [Video] end
+
+            // [DesignTree] For the Design view: a badge that new badges are copied from, and a
+            // user level for Replace All User Levels.
+            Add(project, project.Root_Badges, new ISBadge { Name = "Badge 1" });
+            Add(project, project.Root_UserLevels, new ISUserLevel { Name = "Level 1" });
+            // [DesignTree] end
+
+            // [Live] For the Live View (stubs/Server/LiveProject.cs): "Point 2" under "Panel 1"
+            // (its alarms require a report); on "Main Screen" indicators of both points (high:
+            // red, flashing; a click opens the alarm) and buttons to "Database Screen" (its grid
+            // is added once the tables are described), the pop-up screen "Popup 1" and the
+            // pop-up queue "Popup Queue 1"; the layout acknowledges, then clears with a comment.
+            LiveProject.Add(project);
+            // [Live] end
+
+            // [Hardware] For the Hardware Management view: the computer "localhost" that the
+            // driver services run on (their Messages windows connect to it), and the enabled
+            // driver "Driver 1" with a configured comm method and the online panel "Door Panel"
+            // in "Hardware Site"/"Hardware Area" (console: offline/online "Door Panel"); "Panel 1"
+            // has no driver, so it is an orphaned panel.
+            Add(project, project.GetChild<ISPlaceholder>("Computers"), new ISComputer { Name = "localhost", ShutdownAction = ShutdownActions.LogoffWorkstation });
+            ISDriver driver = Add(project, project.Root_Drivers, new ISDriver { Name = "Driver 1", IsEnabled = true, IsOnline = true, HasMessages = true, CommMethodRequired = true, CommDLLs = new List<string> { "TCP/IP", "Serial" } });
+            Add(project, driver, new ISCommMethod { Name = "TCP/IP", Configured = true });
+            ISArea hardwareArea = Add(project, Add(project, project.Root_SystemLayout, new ISSite { Name = "Hardware Site" }), new ISArea { Name = "Hardware Area" });
+            Add(project, hardwareArea, new ISRTU { Name = "Door Panel", DriverID = driver.ID, Online = true });
+            // [Hardware] end
             return project;
+        }
+
+        /// <summary>
+        /// Gives the reports and documents of a new project the content of the file of the same
+        /// name in the server's Files folder, where there is one.
+        /// </summary>
+        private void CopyStartingFiles(ISObject node)
+        {
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Files", node.Name ?? string.Empty);
+            if ((node is ISReport || node is ISDocument) && File.Exists(shipped))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(this.ContentPath(node.ID)));
+                File.Copy(shipped, this.ContentPath(node.ID), true);
+            }
+
+            foreach (ISObject child in node)
+            {
+                this.CopyStartingFiles(child);
+            }
         }
 
         /// <summary>

@@ -51,6 +51,12 @@ namespace CaldaVan.ServerStandIn
             this.Project = this.Store.Load();
             this.Database = new DatabaseRequests(this, settings.ConnectionString);
             // Each feature's requests are registered by its class here, through Handle.
+            this.Design = new DesignRequests(this);
+            new FileRequests(this);
+            new VideoRequests(this);
+            this.Live = new LiveRequests(this);
+            new AccessRequests(this);
+            this.Hardware = new HardwareRequests(this);
         }
 
         /// <summary>
@@ -88,6 +94,21 @@ namespace CaldaVan.ServerStandIn
         /// Runs the database requests.
         /// </summary>
         public DatabaseRequests Database { get; private set; }
+
+        /// <summary>
+        /// Runs the design tree's requests; offers the types behind Add Node.
+        /// </summary>
+        public DesignRequests Design { get; private set; }
+
+        /// <summary>
+        /// Keeps the alarms and the states of points and screen objects; runs screen actions.
+        /// </summary>
+        public LiveRequests Live { get; private set; }
+
+        /// <summary>
+        /// Answers DriverQuery and sends the drivers' messages to their Messages windows.
+        /// </summary>
+        public HardwareRequests Hardware { get; private set; }
 
         /// <summary>
         /// Starts listening; clients are accepted on a background thread.
@@ -141,6 +162,7 @@ namespace CaldaVan.ServerStandIn
         {
             lock (this.sync)
             {
+                this.Hardware?.OnBroadcast(message);
                 foreach (ClientConnection client in this.clients.ToArray())
                 {
                     if (client.LoggedOn && client != except)
@@ -200,7 +222,7 @@ namespace CaldaVan.ServerStandIn
                 lock (this.sync)
                 {
                     this.clients.Add(client);
-                    client.Messages = new MessageStream(client.Name, (sender, e) => this.OnMessageReceived(client), stream, null, null);
+                    client.Messages = new MessageStream(client.Name, (sender, e) => this.OnMessageReceived(client, (MessageStream)sender), stream, null, null);
                     client.Messages.ReadMessagesStopped += (sender, e) => this.Forget(client, "connection lost");
                 }
 
@@ -229,10 +251,11 @@ namespace CaldaVan.ServerStandIn
         /// <summary>
         /// Takes the client's received messages (on its reading thread) and answers them.
         /// </summary>
-        private void OnMessageReceived(ClientConnection client)
+        private void OnMessageReceived(ClientConnection client, MessageStream messages)
         {
+            // The stream is the sender: its first message can arrive before client.Messages is set.
             MessageBase message;
-            while ((message = client.Messages.GetMessage()) != null)
+            while ((message = messages.GetMessage()) != null)
             {
                 try
                 {
@@ -379,6 +402,8 @@ namespace CaldaVan.ServerStandIn
                     UserID = user.ID,
                     ComputerID = computer.ID,
                     LicenseInfo = new LicenseInfoMessage { LicenseValid = false },
+                    Alarms = this.Live.GetAlarms(),
+                    HighNodes = this.Live.Points.HighNodes,
                 });
                 client.LoggedOn = true;
                 Log(client, "logon of \"{0}\" at \"{1}\", session {2}", user.Name, computer.Name, client.SessionID);
@@ -438,7 +463,12 @@ namespace CaldaVan.ServerStandIn
             lock (this.sync)
             {
                 ISObject parent = this.Project.FindNodeByID(request.ParentID);
-                ISObject template = request.Template;
+                if (this.Design.OfferChoices(client, request, parent))
+                {
+                    return;
+                }
+
+                ISObject template = request.Template ?? DesignRequests.NewChild(parent);
                 if (template == null)
                 {
                     ISPlaceholder folder = parent as ISPlaceholder;
@@ -446,6 +476,11 @@ namespace CaldaVan.ServerStandIn
                     {
                         template = (ISObject)Activator.CreateInstance(folder.ChildType);
                         template.Name = "New " + (folder.ChildType == typeof(ISPlaceholder) ? "Group" : folder.ChildType.Name.Substring(2));
+                        if (parent == this.Project.Root_ScheduledEvents)
+                        {
+                            // A new event-type group holds event types.
+                            ((ISPlaceholder)template).ChildType = typeof(ISScheduledEvent);
+                        }
                     }
                 }
 
@@ -508,7 +543,7 @@ namespace CaldaVan.ServerStandIn
             {
                 ISObject node = this.Project.FindNodeByID(request.NodeID);
                 ISObject parent = this.Project.FindNodeByID(request.NewParentID);
-                if (node == null || parent == null || !node.CanDelete || parent == node || parent.HasParent(node))
+                if (node == null || parent == null || !node.CanDelete || !parent.CanDrop(node))
                 {
                     Log(client, "move of node {0} under {1} refused", request.NodeID, request.NewParentID);
                     return;

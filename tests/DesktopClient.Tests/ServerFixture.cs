@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -31,7 +32,14 @@ namespace CaldaVan.DesktopClient.Tests
                 RedirectStandardOutput = true,
             };
             this.Process = Process.Start(start);
-            this.Process.OutputDataReceived += (sender, e) => Console.WriteLine("server: " + e.Data);
+            this.Process.OutputDataReceived += (sender, e) =>
+            {
+                Console.WriteLine("server: " + e.Data);
+                lock (this.Output)
+                {
+                    this.Output.Add(e.Data);
+                }
+            };
             this.Process.BeginOutputReadLine();
             for (int attempt = 0; ; attempt++)
             {
@@ -55,6 +63,11 @@ namespace CaldaVan.DesktopClient.Tests
         }
 
         public int Port { get; }
+
+        /// <summary>
+        /// The lines that the stand-in has written so far (lock it to read)
+        /// </summary>
+        public List<string> Output { get; } = new List<string>();
 
         public string DataFolder { get; }
 
