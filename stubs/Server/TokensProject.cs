@@ -101,6 +101,12 @@ namespace CaldaVan.ServerStandIn
             hours.Intervals.Add(new TimeZoneInterval { Days = "Mon-Fri", Start = TimeSpan.FromHours(8), End = TimeSpan.FromHours(17) });
             AddNode(project, panelType, hours);
             AddNode(project, project.Root_Holidays[1], new ISHoliday { Name = "New Year", Date = new DateTime(2027, 1, 1) });
+            // A user level that the operator holds, first in the list: AccessSetForm gives a new set
+            // the first level, and a set of a level the user does not hold is not shown.
+            var operators = new ISUserLevel { Name = "Operators", ID = ProjectStore.NextID(project) };
+            project.Root_UserLevels.AddChild(operators, 0);
+            project.FindChild<ISUser>("operator", true).UserLevels.Add(operators.ID);
+            // [AccessSets] end
 
             // The client logs on with its machine name; the stand-in runs on the same machine.
             ISObject computers = project.FindChild<ISPlaceholder>("Computers", false) ?? (ISObject)project;

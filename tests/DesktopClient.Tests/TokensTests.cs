@@ -28,13 +28,18 @@ namespace CaldaVan.DesktopClient.Tests
         /// <summary>
         /// The texts of the message boxes the dialog timer closed
         /// </summary>
-        private readonly List<string> messages = new List<string>();
+        internal readonly List<string> messages = new List<string>();
 
         /// <summary>
         /// What the dialog timer does with a dialog of the tab (AddCardRangeForm,
         /// AccessRightsForm, ImageCaptureForm's dialogs)
         /// </summary>
-        private Action<Form> dialog = form => form.Close();
+        internal Action<Form> dialog = form => form.Close();
+
+        /// <summary>
+        /// The message boxes that the dialog timer answers Yes to (by their text)
+        /// </summary>
+        internal Func<string, bool> answerYes = text => text.Contains("delete");
 
         public TokensTests(ServerFixture server)
         {
@@ -46,7 +51,7 @@ namespace CaldaVan.DesktopClient.Tests
         /// delete confirmation, closes other message boxes keeping their texts and hands other
         /// dialogs to this.dialog) and shows the Access Management view
         /// </summary>
-        private DesktopClientForm LogOn()
+        internal DesktopClientForm LogOn()
         {
             // A test that failed left its window (and its dialog timer): it goes first.
             if (last != null && !last.IsDisposed)
@@ -74,7 +79,7 @@ namespace CaldaVan.DesktopClient.Tests
                         List<string> texts = open.GetType().GetFields(Private).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(open)).ToList();
                         this.messages.AddRange(texts.Where(t => t != null));
                         Button yes = Find<Button>(open, "Yes") ?? Find<Button>(open, "&Yes");
-                        if (yes != null && texts.Any(t => t != null && t.Contains("delete")))
+                        if (yes != null && texts.Any(t => t != null && this.answerYes(t)))
                             yes.PerformClick();
                         else
                             open.Close();
@@ -104,7 +109,7 @@ namespace CaldaVan.DesktopClient.Tests
         /// </summary>
         private static DesktopClientForm last;
 
-        private static void Close(DesktopClientForm form)
+        internal static void Close(DesktopClientForm form)
         {
             TokensTab tab = form.AccessManagementView.TokensTab;
             if (tab.AddingPersonnel || tab.EditingPersonnel || tab.AddingToken || tab.Searching)
@@ -113,7 +118,7 @@ namespace CaldaVan.DesktopClient.Tests
             form.Dispose();
         }
 
-        private static T Find<T>(Control parent, string text) where T : Control
+        internal static T Find<T>(Control parent, string text) where T : Control
         {
             foreach (Control child in parent.Controls)
             {
@@ -125,7 +130,7 @@ namespace CaldaVan.DesktopClient.Tests
             return null;
         }
 
-        private static bool PumpUntil(Func<bool> condition)
+        internal static bool PumpUntil(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(15);
             while (!condition() && DateTime.Now < end)
@@ -137,7 +142,7 @@ namespace CaldaVan.DesktopClient.Tests
             return condition();
         }
 
-        private static void Click(Control parent, string text)
+        internal static void Click(Control parent, string text)
         {
             Button button = Find<Button>(parent, text);
             Assert.True(button.Enabled, text + " is enabled");
@@ -147,7 +152,7 @@ namespace CaldaVan.DesktopClient.Tests
         /// <summary>
         /// Presses a button of the tab's button panel (Save also reads Find)
         /// </summary>
-        private static void Press(TokensTab tab, string text)
+        internal static void Press(TokensTab tab, string text)
         {
             Click(tab, text.Replace(" ", string.Empty) + "Button");
         }
@@ -172,7 +177,7 @@ namespace CaldaVan.DesktopClient.Tests
             return Grid(form, "personnelGrid").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value).ToList();
         }
 
-        private static long NewCard()
+        internal static long NewCard()
         {
             lock (Numbers)
                 return Numbers.Next(100000, 999999999);
@@ -181,7 +186,7 @@ namespace CaldaVan.DesktopClient.Tests
         /// <summary>
         /// Adds a person with a card through Add Personnel and Save; returns the person's ID
         /// </summary>
-        private static Guid AddPerson(DesktopClientForm form, string first, string last, long card, long site)
+        internal static Guid AddPerson(DesktopClientForm form, string first, string last, long card, long site)
         {
             TokensTab tab = form.AccessManagementView.TokensTab;
             Press(tab, "Add Personnel");
