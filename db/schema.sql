@@ -32,9 +32,10 @@ CREATE TABLE IF NOT EXISTS extra."AllAccessSet"
 
 -- Access set to access entry (project node ID) links: AccessSetForm.cs:360, 420, 441;
 -- AccessSetsTab.Designer.cs:524; ISAccessManagementView.cs:158, 308-321.
+-- A deleted access set takes its links along (AccessSetsTab.Designer.cs:490 deletes only the set).
 CREATE TABLE IF NOT EXISTS "AccessSetsToAccessEntries"
 (
-    access_set_id   uuid    NOT NULL,
+    access_set_id   uuid    NOT NULL REFERENCES extra."AllAccessSet" (id) ON DELETE CASCADE,
     access_entry_id integer NOT NULL,
     PRIMARY KEY (access_set_id, access_entry_id)
 );
@@ -42,7 +43,7 @@ CREATE TABLE IF NOT EXISTS "AccessSetsToAccessEntries"
 -- Access set to token links: TokenAccessPage.cs:136, 153, 208.
 CREATE TABLE IF NOT EXISTS "AccessSetsToTokens"
 (
-    access_set_id uuid NOT NULL,
+    access_set_id uuid NOT NULL REFERENCES extra."AllAccessSet" (id) ON DELETE CASCADE,
     token_id      uuid NOT NULL,
     PRIMARY KEY (access_set_id, token_id)
 );

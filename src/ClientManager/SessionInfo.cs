@@ -536,7 +536,7 @@ namespace CaldaVan.ClientManager
         /// </summary>
         public void DownloadCard(Guid personnelID, Guid tokenID, uint receiverDriverID)
         {
-            throw new NotImplementedException();
+            this.Send(new DownloadCardMessage { PersonnelID = personnelID, TokenID = tokenID, ReceiverDriverID = receiverDriverID });
         }
 
         /// <summary>

@@ -193,5 +193,8 @@ namespace CaldaVan.ISMessaging
 
         /// <summary>Download the cards assigned to an access set</summary>
         mtDownloadAssignedCards = 201,
+
+        /// <summary>Download a card through a receiver driver</summary>
+        mtDownloadCard = 190,
     }
 }

@@ -276,7 +276,12 @@ namespace CaldaVan.ServerStandIn
             ISDriver driver = Add(project, project.Root_Drivers, new ISDriver { Name = "Driver 1", IsEnabled = true, IsOnline = true, HasMessages = true, CommMethodRequired = true, CommDLLs = new List<string> { "TCP/IP", "Serial" } });
             Add(project, driver, new ISCommMethod { Name = "TCP/IP", Configured = true });
             ISArea hardwareArea = Add(project, Add(project, project.Root_SystemLayout, new ISSite { Name = "Hardware Site" }), new ISArea { Name = "Hardware Area" });
-            Add(project, hardwareArea, new ISRTU { Name = "Door Panel", DriverID = driver.ID, Online = true });
+            ISRTU doorPanel = Add(project, hardwareArea, new ISRTU { Name = "Door Panel", DriverID = driver.ID, Online = true });
+            // Pop-up screens live in groups (a click on a panel opens the one whose base object
+            // it is): the group "Pop-ups" holds "Popup 1" and the status screen of "Door Panel".
+            ISPlaceholder popups = Add(project, project.Root_PopupScreens, Folder("Pop-ups", typeof(ISPopupScreen)));
+            popups.AddChild(project.FindChild<ISPopupScreen>("Popup 1", true));
+            Add(project, popups, new ISPopupScreen { Name = "Door Panel Status", BaseObject = doorPanel });
             // [Hardware] end
             return project;
         }

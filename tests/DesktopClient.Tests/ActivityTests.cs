@@ -26,12 +26,12 @@ namespace CaldaVan.DesktopClient.Tests
         /// <summary>
         /// The texts of the message boxes answered by the dialog timer
         /// </summary>
-        private readonly List<string> messages = new List<string>();
+        internal readonly List<string> messages = new List<string>();
 
         /// <summary>
         /// What the dialog timer does to a properties form's object before it presses OK
         /// </summary>
-        private Action<object> edit = editObject => { };
+        internal Action<object> edit = editObject => { };
 
         /// <summary>
         /// The main window of the test, closed after it
@@ -48,7 +48,7 @@ namespace CaldaVan.DesktopClient.Tests
         /// the logon dialog, presses OK in properties forms, answers Yes to a delete confirmation
         /// and closes other message boxes (keeping the texts of all)
         /// </summary>
-        private DesktopClientForm LogOn(Func<DesktopClientForm, IClientView> view)
+        internal DesktopClientForm LogOn(Func<DesktopClientForm, IClientView> view)
         {
             var form = this.form = new DesktopClientForm { ClientSettings = this.server.Settings() };
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
@@ -91,7 +91,7 @@ namespace CaldaVan.DesktopClient.Tests
             return form;
         }
 
-        private static T Find<T>(Control parent, string text) where T : Control
+        internal static T Find<T>(Control parent, string text) where T : Control
         {
             foreach (Control child in parent.Controls)
             {
@@ -108,7 +108,7 @@ namespace CaldaVan.DesktopClient.Tests
             return (T)owner.GetType().GetField(name, Private).GetValue(owner);
         }
 
-        private static bool PumpUntil(Func<bool> condition)
+        internal static bool PumpUntil(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(10);
             while (!condition() && DateTime.Now < end)
