@@ -683,7 +683,7 @@ namespace CaldaVan.DesktopClient
                         string firstName = firstNameEdit.Text;
                         string middleName = middleNameEdit.Text;
                         string room = roomEdit.Text;
-                        int assignedTo = assignedToCombo.SelectedIndex + 100;
+                        int assignedTo = assignedToCombo.SelectedIndex;
                         DateTime admissionDate = admissionDatePicker.Value;
                         string description = descriptionEdit.Text;
                         byte[] photoData = null;

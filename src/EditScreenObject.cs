@@ -198,6 +198,8 @@ namespace CaldaVan.DesktopClient
                 statesGrid.Columns.Clear();
             }
 
+			// Clearing the items drops the selection, so the flash-to choice is put back afterwards.
+			int flashTo = flashToState.SelectedIndex;
 			flashToState.Items.Clear();
 			flashToState.Items.Add(new ComboItem("None", 0));
 
@@ -212,6 +214,7 @@ namespace CaldaVan.DesktopClient
 				// Item 0 is "None", so state i is listed as item i+1 and its value is i+1.
 				flashToState.Items.Add(new ComboItem(EditObject.States[index].Name, index + 1));
 			}
+			flashToState.SelectedIndex = Math.Max(0, Math.Min(flashTo, flashToState.Items.Count - 1));
 
 			if (flashToOnly == false)
 			{

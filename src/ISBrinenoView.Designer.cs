@@ -301,7 +301,6 @@ namespace CaldaVan.DesktopClient
             // 
             this.AlarmQueue.AckRequiredAlarmInQueue = null;
             this.AlarmQueue.AlarmList = null;
-            this.AlarmQueue.Dock = System.Windows.Forms.DockStyle.Fill;
             this.AlarmQueue.GreenSpeaker = null;
             this.AlarmQueue.HigherPriorityAlarmInQueue = null;
             this.AlarmQueue.IMLayout = null;

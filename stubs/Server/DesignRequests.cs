@@ -271,6 +271,8 @@ namespace CaldaVan.ServerStandIn
                 rtu.Name = request.DeviceName;
                 rtu.DriverID = driver.ID;
                 this.Add(client, parent, rtu);
+                // The driver's panel list changed: the Hardware Management board shows it anew.
+                this.Changed(client, driver);
             }
         }
 

@@ -162,7 +162,16 @@ namespace CaldaVan.ServerStandIn
         {
             while (true)
             {
-                Socket socket = this.listener.AcceptSocket();
+                Socket socket;
+                try
+                {
+                    socket = this.listener.AcceptSocket();
+                }
+                catch (SocketException)
+                {
+                    return;
+                }
+
                 MessageStream monitor = null;
                 var stream = new PeekableSocketClientStream("Messages", socket, (sender, e) => this.Forget(monitor), null);
                 monitor = new MessageStream("Messages", (sender, e) => this.OnMonitorMessage((MessageStream)sender), stream, null, null);

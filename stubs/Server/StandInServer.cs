@@ -54,6 +54,7 @@ namespace CaldaVan.ServerStandIn
             this.Design = new DesignRequests(this);
             new FileRequests(this);
             new VideoRequests(this);
+            new BrinenoRequests(this);
             this.Live = new LiveRequests(this);
             new AccessRequests(this);
             this.Hardware = new HardwareRequests(this);

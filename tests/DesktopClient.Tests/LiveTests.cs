@@ -49,7 +49,7 @@ namespace CaldaVan.DesktopClient.Tests
         /// Shows the main window, which logs on and shows the Live View; a timer fills the logon
         /// dialog, hands an alarm dialog to onAlarmDialog and answers Yes to other message boxes
         /// </summary>
-        private ISLiveView LogOn()
+        internal ISLiveView LogOn()
         {
             var form = this.form = new DesktopClientForm { ClientSettings = this.server.Settings() };
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
