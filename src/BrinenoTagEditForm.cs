@@ -289,7 +289,7 @@ namespace CaldaVan.DesktopClient
             // display name, 2 is the room, and 3 is low battery (bool). The other code casts the
             // cells by these positions and types. row.Tag carries the token Guid used to find the
             // row later.
-            row.CreateCells(tagGrid, "Tag", "Name", "Patient/Asset", "Room", "Low Battery", "photo_id");
+            row.CreateCells(tagGrid);
             row.Cells[0].Value = tagNumber;
             // "Unassigned" is kept bare instead of being shown as "Unassigned, " because
             // EnableControls, OnRefresh, OnReassign and RowUpdated all compare the name cell with

@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CaldaVan.ClientManager;
+using CaldaVan.ISMessaging;
+using Xunit;
+
+namespace CaldaVan.DesktopClient.Tests
+{
+    /// <summary>
+    /// The Brineno view and its tag forms, from the main window's logon (LiveTests.LogOn). The
+    /// Reports button is tested in ReportsTests.
+    /// </summary>
+    public class BrinenoTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        private static readonly Random Numbers = new Random();
+
+        private readonly ServerFixture server;
+
+        private readonly LiveTests live;
+
+        /// <summary>
+        /// The texts of the message boxes seen (LiveTests' timer answers them)
+        /// </summary>
+        private readonly List<string> messages = new List<string>();
+
+        /// <summary>
+        /// What to do with the next modal dialog of a Brineno form
+        /// </summary>
+        private Action<Form> dialog;
+
+        private System.Windows.Forms.Timer timer;
+
+        public BrinenoTests(ServerFixture server)
+        {
+            this.server = server;
+            this.live = new LiveTests(server);
+        }
+
+        public void Dispose()
+        {
+            this.timer?.Dispose();
+            this.live.Dispose();
+        }
+
+        /// <summary>
+        /// Logs on and shows the Brineno view; a timer, started before LiveTests' one, keeps the
+        /// texts of message boxes and hands the forms' dialogs to this.dialog
+        /// </summary>
+        private ISBrinenoView LogOn()
+        {
+            this.timer = new System.Windows.Forms.Timer { Interval = 10 };
+            this.timer.Tick += (sender, e) =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                {
+                    if (open.GetType().Name.Contains("MessageBox"))
+                    {
+                        string text = open.GetType().GetFields(Private).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(open)).FirstOrDefault(t => t != null && t.Length > 0 && !this.messages.Contains(t));
+                        if (text != null)
+                            this.messages.Add(text);
+                        // No to the backup prompt; the added-tags box is shown on the session's
+                        // reading thread.
+                        if (text != null && text.StartsWith("Backup"))
+                            open.Close();
+                        else if (open.InvokeRequired)
+                            open.BeginInvoke(new Action(open.Close));
+                    }
+                    else if ((open is BrinenoAddTagsForm || open is BrinenoTagReassignForm || open is ImageCaptureForm) && this.dialog != null)
+                    {
+                        Action<Form> handle = this.dialog;
+                        this.dialog = null;
+                        handle(open);
+                    }
+                }
+            };
+            this.timer.Start();
+            this.live.LogOn();
+            Assert.True(PumpUntil(() => this.messages.Count > 0));
+            DesktopClientForm form = Field<DesktopClientForm>(this.live, "form");
+            var watch = Stopwatch.StartNew();
+            typeof(DesktopClientForm).GetMethod("ViewChange", Private).Invoke(form, new object[] { form.BrinenoView });
+            // Showing the view once hung for 20-30 s in a resize loop.
+            Assert.True(watch.ElapsedMilliseconds < 3000, "shown in " + watch.ElapsedMilliseconds + " ms");
+            this.messages.Clear();
+            return form.BrinenoView;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, Private).GetValue(owner);
+        }
+
+        private static void Call(object owner, string method)
+        {
+            owner.GetType().GetMethod(method, Private).Invoke(owner, new object[] { owner, EventArgs.Empty });
+        }
+
+        private static bool PumpUntil(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+
+            return condition();
+        }
+
+        private static ulong NewTag()
+        {
+            lock (Numbers)
+                return (ulong)Numbers.Next(1, 250);
+        }
+
+        private static List<string> Rows(DataGridView grid)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value + " " + r.Cells[2].Value).ToList();
+        }
+
+        /// <summary>
+        /// Adds or updates a SingleCard row through another client's session
+        /// </summary>
+        private static void Write(SessionInfo session, bool add, Guid id, ulong tag, string last, string first, string room)
+        {
+            var columns = new List<ColumnInfo> { new ColumnInfo("token_id", FieldType.UUID), new ColumnInfo("name_last", FieldType.String), new ColumnInfo("name_first", FieldType.String), new ColumnInfo("room", FieldType.String) };
+            var values = new List<object> { id, last, first, room };
+            if (add)
+            {
+                columns.AddRange(new[] { new ColumnInfo("card_number", FieldType.Int64), new ColumnInfo("site_code", FieldType.Int64), new ColumnInfo("card_format", FieldType.Byte) });
+                values.AddRange(new object[] { (long)tag, 0L, (byte)26 });
+                session.DBAddRow(session.Project.MainDatabase.ID, "extra", "SingleCard", columns, values);
+            }
+            else
+            {
+                session.DBUpdateRow(session.Project.MainDatabase.ID, "extra", "SingleCard", columns, values);
+            }
+        }
+
+        [Fact]
+        public void ViewShowsMapTagsAndQueueAndFollowsAnotherClient()
+        {
+            ISBrinenoView view = this.LogOn();
+            SessionInfo other = this.server.Logon();
+            Guid id = Guid.NewGuid();
+            ulong tag = NewTag();
+            Write(other, true, id, tag, "Lee", "Ann", "12");
+            DataGridView grid = Field<DataGridView>(view, "tagGrid");
+            Assert.True(PumpUntil(() => Rows(grid).Contains(tag + " Lee, Ann 12")), string.Join("|", Rows(grid)));
+            Assert.True(PumpUntil(() => view.MapPanel.Visible && Field<AlarmQueueControl>(view, "AlarmQueue").Visible));
+            Assert.Equal(Field<Control>(view, "alarmPanel").ClientSize, Field<AlarmQueueControl>(view, "AlarmQueue").Size);
+
+            Write(other, false, id, tag, "Lee", "Anne", "14");
+            Assert.True(PumpUntil(() => Rows(grid).Contains(tag + " Lee, Anne 14")));
+            other.DBDeleteRow(other.Project.MainDatabase.ID, "extra", "SingleCard", new List<ColumnInfo> { new ColumnInfo("token_id", FieldType.UUID) }, new List<object> { id });
+            Assert.True(PumpUntil(() => !grid.Rows.Cast<DataGridViewRow>().Any(r => (Guid)r.Tag == id)));
+        }
+
+        [Fact]
+        public void SelectingAnAlarmShowsTheHoldersNameAndPhoto()
+        {
+            ISBrinenoView view = this.LogOn();
+            byte[] photo;
+            using (var bitmap = new Bitmap(4, 4))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                photo = stream.ToArray();
+            }
+
+            view.AddTagGridRow(Guid.NewGuid(), 42, "Ann", "Lee", "12", photo);
+            Field<AlarmQueueControl>(view, "AlarmQueue").AlarmChange(new ObservableCollection<AlarmData> { new AlarmData { AlarmID = 1, Card = "Ann Lee (C:42 S:0 F:26)" } });
+            Field<AlarmQueueControl>(view, "AlarmQueue").ChangeSelectedByIndex(0);
+            Assert.Equal("Ann Lee", Field<Label>(view, "tagHolderNameLabel").Text);
+            Assert.NotNull(Field<PictureBox>(view, "tagHolderPictureBox").Image);
+        }
+
+        [Fact]
+        public void TagEditAssignsEditsReassignsUnassignsAndDeletesTags()
+        {
+            ISBrinenoView view = this.LogOn();
+            var edit = new BrinenoTagEditForm(view.Session);
+            edit.Show();
+            DataGridView grid = Field<DataGridView>(edit, "tagGrid");
+            ulong first = NewTag(), second = first + 1;
+            this.dialog = form =>
+            {
+                var add = (BrinenoAddTagsForm)form;
+                Field<RadioButton>(add, "addTagRange").Checked = true;
+                Field<TextBox>(add, "from").Text = first.ToString();
+                Field<TextBox>(add, "to").Text = second.ToString();
+                Call(add, "OnAddTags");
+            };
+            Call(edit, "OnAddTags");
+            // The tags whose details the form has been sent (and has shown, once pumped).
+            var shown = new List<Guid>();
+            view.Session.DBTableData += (o, e) =>
+            {
+                if (e.QueryID == "DCAVTagDetailsLoad" && e.Rows.Count > 0)
+                    edit.BeginInvoke(new Action(() => shown.Add((Guid)e.Rows[0][0])));
+            };
+            Func<ulong, DataGridViewRow> row = n => grid.Rows.Cast<DataGridViewRow>().LastOrDefault(r => (ulong)r.Cells[0].Value == n);
+            Assert.True(PumpUntil(() => row(first) != null && row(second) != null && this.messages.Contains("2 Tag(s) added successfully.")), string.Join("|", Rows(grid)));
+
+            // Assign the first tag: names, room, notes and admission date, then Apply.
+            grid.ClearSelection();
+            row(first).Selected = true;
+            Assert.True(PumpUntil(() => shown.Contains((Guid)row(first).Tag)));
+            Call(edit, "OnAdmit");
+            Field<TextBox>(edit, "lastNameEdit").Text = "Lee";
+            Field<TextBox>(edit, "firstNameEdit").Text = "Ann";
+            Field<TextBox>(edit, "roomEdit").Text = "12";
+            Field<TextBox>(edit, "descriptionEdit").Text = "quiet";
+            Field<DateTimePicker>(edit, "admissionDatePicker").Value = new DateTime(2026, 1, 2);
+            this.dialog = form => form.Close();
+            Call(edit, "OnLoadPhoto");
+            Call(edit, "OnApply");
+            Assert.True(PumpUntil(() => (string)row(first).Cells[1].Value == "Lee, Ann" && (string)row(first).Cells[2].Value == "12"));
+            Assert.True(PumpUntil(() => Rows(Field<DataGridView>(view, "tagGrid")).Contains(first + " Lee, Ann 12")));
+
+            // Reassign to the second tag, then unassign it (LiveTests' timer answers Yes).
+            grid.ClearSelection();
+            row(first).Selected = true;
+            shown.Clear();
+            Assert.True(PumpUntil(() => shown.Contains((Guid)row(first).Tag)));
+            Assert.Equal("quiet", Field<TextBox>(edit, "descriptionEdit").Text);
+            this.dialog = form =>
+            {
+                Field<TextBox>(form, "tagNumber").Text = second.ToString();
+                ((BrinenoTagReassignForm)form).AcceptButton.PerformClick();
+            };
+            Call(edit, "OnReassign");
+            Assert.True(PumpUntil(() => (string)row(second).Cells[1].Value == "Lee, Ann" && (string)row(first).Cells[1].Value == "Unassigned"));
+            grid.ClearSelection();
+            row(second).Selected = true;
+            Assert.True(PumpUntil(() => Field<TextBox>(edit, "lastNameEdit").Text == "Lee" && Field<ComboBox>(edit, "assignedToCombo").SelectedIndex == 1));
+            Call(edit, "OnDischarge");
+            Assert.True(PumpUntil(() => (string)row(second).Cells[1].Value == "Unassigned"));
+
+            // Delete both tags.
+            foreach (ulong tag in new[] { first, second })
+            {
+                grid.ClearSelection();
+                row(tag).Selected = true;
+                Call(edit, "OnDeleteTag");
+                Assert.True(PumpUntil(() => row(tag) == null));
+            }
+
+            edit.Close();
+        }
+
+        [Fact]
+        public void AddTagsRejectsABackwardRangeAndAnInvalidNumber()
+        {
+            this.LogOn();
+            using (var add = new BrinenoAddTagsForm())
+            {
+                add.Show();
+                Field<RadioButton>(add, "addTagRange").Checked = true;
+                Field<TextBox>(add, "from").Text = "9";
+                Field<TextBox>(add, "to").Text = "3";
+                Call(add, "OnAddTags");
+                Assert.Equal(DialogResult.None, add.DialogResult);
+                Assert.False(add.ValidateTagNumber("x", "Tag number"));
+                Assert.Equal(new[] { "From tag number must be less than To tag number.", "Tag number is invalid." }, this.messages);
+            }
+        }
+    }
+}
