@@ -62,14 +62,14 @@ namespace CaldaVan.DesktopClient
           AlarmQueue.IMLayout = Session.User.DefaultLogon.IMLayout;
           AlarmQueue.Init(session);
           AlarmQueue.AlarmQueue.SelectionChanged += OnAlarmQueueSelectionChanged;
-          // The view option is inverted: a true option hides the grid. The photo panel below
-          // follows the same rule, and tagPanel stays visible if either part is shown.
-          tagGrid.Visible =
-          !Session.User.GetViewOption(UserViewOptions.BrinenoTagGridVisible);
-          tagDetailsPanel.Visible =
-          !Session.User.GetViewOption(UserViewOptions.BrinenoTagPhotoVisible);
-          tagHolderPictureBox.Visible = tagDetailsPanel.Visible;
-          tagPanel.Visible = tagGrid.Visible || tagDetailsPanel.Visible;
+          // The options are kept in locals: Visible reads false while this view is still hidden.
+          // tagPanel stays visible if either the grid or the photo panel is shown.
+          bool gridVisible = Session.User.GetViewOption(UserViewOptions.BrinenoTagGridVisible);
+          bool photoVisible = Session.User.GetViewOption(UserViewOptions.BrinenoTagPhotoVisible);
+          tagGrid.Visible = gridVisible;
+          tagDetailsPanel.Visible = photoVisible;
+          tagHolderPictureBox.Visible = photoVisible;
+          tagPanel.Visible = gridVisible || photoVisible;
           Session.DBTableData += OnDBTableData;
           Session.DBRowAdded += OnDBRowAdded;
           Session.DBRowUpdated += OnDBRowUpdated;

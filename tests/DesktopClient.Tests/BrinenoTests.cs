@@ -89,7 +89,7 @@ namespace CaldaVan.DesktopClient.Tests
             DesktopClientForm form = Field<DesktopClientForm>(this.live, "form");
             var watch = Stopwatch.StartNew();
             typeof(DesktopClientForm).GetMethod("ViewChange", Private).Invoke(form, new object[] { form.BrinenoView });
-            // Showing the view once hung for 20-30 s in a resize loop.
+            // Showing the view must not stall.
             Assert.True(watch.ElapsedMilliseconds < 3000, "shown in " + watch.ElapsedMilliseconds + " ms");
             this.messages.Clear();
             return form.BrinenoView;
@@ -156,7 +156,7 @@ namespace CaldaVan.DesktopClient.Tests
             ulong tag = NewTag();
             Write(other, true, id, tag, "Lee", "Ann", "12");
             DataGridView grid = Field<DataGridView>(view, "tagGrid");
-            Assert.True(PumpUntil(() => Rows(grid).Contains(tag + " Lee, Ann 12")), string.Join("|", Rows(grid)));
+            Assert.True(PumpUntil(() => grid.Visible && Rows(grid).Contains(tag + " Lee, Ann 12")), string.Join("|", Rows(grid)));
             Assert.True(PumpUntil(() => view.MapPanel.Visible && Field<AlarmQueueControl>(view, "AlarmQueue").Visible));
             Assert.Equal(Field<Control>(view, "alarmPanel").ClientSize, Field<AlarmQueueControl>(view, "AlarmQueue").Size);
 
@@ -183,6 +183,7 @@ namespace CaldaVan.DesktopClient.Tests
             Field<AlarmQueueControl>(view, "AlarmQueue").ChangeSelectedByIndex(0);
             Assert.Equal("Ann Lee", Field<Label>(view, "tagHolderNameLabel").Text);
             Assert.NotNull(Field<PictureBox>(view, "tagHolderPictureBox").Image);
+            Assert.True(Field<PictureBox>(view, "tagHolderPictureBox").Visible);
         }
 
         [Fact]
@@ -192,7 +193,10 @@ namespace CaldaVan.DesktopClient.Tests
             var edit = new BrinenoTagEditForm(view.Session);
             edit.Show();
             DataGridView grid = Field<DataGridView>(edit, "tagGrid");
-            ulong first = NewTag(), second = first + 1;
+            Func<ulong, DataGridViewRow> row = n => grid.Rows.Cast<DataGridViewRow>().LastOrDefault(r => (ulong)r.Cells[0].Value == n);
+            // Tags left by earlier runs stay in the database, so the two new numbers must be unlisted.
+            PumpUntil(() => grid.Rows.Count > 0);
+            ulong first = Enumerable.Range(1, 249).Select(n => (ulong)n).Where(n => row(n) == null && row(n + 1) == null).OrderBy(n => NewTag()).First(), second = first + 1;
             this.dialog = form =>
             {
                 var add = (BrinenoAddTagsForm)form;
@@ -209,7 +213,6 @@ namespace CaldaVan.DesktopClient.Tests
                 if (e.QueryID == "DCAVTagDetailsLoad" && e.Rows.Count > 0)
                     edit.BeginInvoke(new Action(() => shown.Add((Guid)e.Rows[0][0])));
             };
-            Func<ulong, DataGridViewRow> row = n => grid.Rows.Cast<DataGridViewRow>().LastOrDefault(r => (ulong)r.Cells[0].Value == n);
             Assert.True(PumpUntil(() => row(first) != null && row(second) != null && this.messages.Contains("2 Tag(s) added successfully.")), string.Join("|", Rows(grid)));
 
             // Assign the first tag: names, room, notes and admission date, then Apply.
