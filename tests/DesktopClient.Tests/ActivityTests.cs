@@ -11,6 +11,7 @@ using CaldaVan.ISMessaging;
 using CaldaVan.ISTree;
 using CaldaVan.PropertyPageEditor;
 using Xunit;
+using static CaldaVan.DesktopClient.Tests.TestUi;
 
 namespace CaldaVan.DesktopClient.Tests
 {
@@ -89,35 +90,6 @@ namespace CaldaVan.DesktopClient.Tests
             typeof(DesktopClientForm).GetMethod("ViewChange", Private).Invoke(form, new object[] { view(form) });
             this.messages.Clear();
             return form;
-        }
-
-        internal static T Find<T>(Control parent, string text) where T : Control
-        {
-            foreach (Control child in parent.Controls)
-            {
-                T found = child is T && child.Text == text ? (T)child : Find<T>(child, text);
-                if (found != null)
-                    return found;
-            }
-
-            return null;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Private).GetValue(owner);
-        }
-
-        internal static bool PumpUntil(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            return condition();
         }
 
         public void Dispose()

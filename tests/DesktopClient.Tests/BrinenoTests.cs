@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using CaldaVan.ClientManager;
 using CaldaVan.ISMessaging;
 using Xunit;
+using static CaldaVan.DesktopClient.Tests.TestUi;
 
 namespace CaldaVan.DesktopClient.Tests
 {
@@ -95,26 +96,9 @@ namespace CaldaVan.DesktopClient.Tests
             return form.BrinenoView;
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Private).GetValue(owner);
-        }
-
         private static void Call(object owner, string method)
         {
             owner.GetType().GetMethod(method, Private).Invoke(owner, new object[] { owner, EventArgs.Empty });
-        }
-
-        private static bool PumpUntil(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            return condition();
         }
 
         private static ulong NewTag()

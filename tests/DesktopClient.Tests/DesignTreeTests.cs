@@ -13,6 +13,7 @@ using CaldaVan.ISClientDialogs;
 using CaldaVan.ISTree;
 using CaldaVan.PropertyPageEditor;
 using Xunit;
+using static CaldaVan.DesktopClient.Tests.TestUi;
 
 namespace CaldaVan.DesktopClient.Tests
 {
@@ -137,18 +138,6 @@ namespace CaldaVan.DesktopClient.Tests
             }
 
             return null;
-        }
-
-        private static bool PumpUntil(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            return condition();
         }
 
         /// <summary>

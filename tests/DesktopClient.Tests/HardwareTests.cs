@@ -8,6 +8,7 @@ using CaldaVan.ClientManager;
 using CaldaVan.ISClientDialogs;
 using CaldaVan.ISTree;
 using Xunit;
+using static CaldaVan.DesktopClient.Tests.TestUi;
 
 namespace CaldaVan.DesktopClient.Tests
 {
@@ -55,11 +56,6 @@ namespace CaldaVan.DesktopClient.Tests
         private ISRTU DoorPanel
         {
             get { return this.session.Project.FindChild<ISRTU>("Door Panel", true); }
-        }
-
-        private static bool PumpUntil(Func<bool> condition)
-        {
-            return ActivityTests.PumpUntil(condition);
         }
 
         private T Field<T>(string name)

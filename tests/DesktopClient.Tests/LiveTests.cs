@@ -9,6 +9,7 @@ using CaldaVan.ClientManager;
 using CaldaVan.ISClientDialogs;
 using CaldaVan.ISTree;
 using Xunit;
+using static CaldaVan.DesktopClient.Tests.TestUi;
 
 namespace CaldaVan.DesktopClient.Tests
 {
@@ -84,35 +85,6 @@ namespace CaldaVan.DesktopClient.Tests
                 typeof(DesktopClientForm).GetMethod("OnLogon", Private).Invoke(form, new object[] { form, EventArgs.Empty });
             Assert.True(PumpUntil(() => form.LiveView.Session != null && form.LiveView.Visible));
             return form.LiveView;
-        }
-
-        private static T Find<T>(Control parent, string text) where T : Control
-        {
-            foreach (Control child in parent.Controls)
-            {
-                T found = child is T && child.Text == text ? (T)child : Find<T>(child, text);
-                if (found != null)
-                    return found;
-            }
-
-            return null;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Private).GetValue(owner);
-        }
-
-        private static bool PumpUntil(Func<bool> condition, double seconds = 10)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            return condition();
         }
 
         /// <summary>

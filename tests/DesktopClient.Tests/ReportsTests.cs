@@ -14,6 +14,7 @@ using CaldaVan.ISTree;
 using CaldaVan.PropertyPageEditor;
 using Microsoft.Reporting.WinForms;
 using Xunit;
+using static CaldaVan.DesktopClient.Tests.TestUi;
 
 namespace CaldaVan.DesktopClient.Tests
 {
@@ -86,30 +87,6 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.True(PumpUntil(() => form.ReportsView.Session != null));
             typeof(DesktopClientForm).GetMethod("ViewChange", Private).Invoke(form, new object[] { form.ReportsView });
             return form;
-        }
-
-        private static T Find<T>(Control parent, string text) where T : Control
-        {
-            foreach (Control child in parent.Controls)
-            {
-                T found = child is T && child.Text == text ? (T)child : Find<T>(child, text);
-                if (found != null)
-                    return found;
-            }
-
-            return null;
-        }
-
-        private static bool PumpUntil(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            return condition();
         }
 
         public void Dispose()

@@ -10,6 +10,7 @@ using CaldaVan.ISClientDialogs;
 using CaldaVan.ISTree;
 using Xunit;
 using WPoint = System.Windows.Point;
+using static CaldaVan.DesktopClient.Tests.TestUi;
 
 namespace CaldaVan.DesktopClient.Tests
 {
@@ -284,35 +285,6 @@ namespace CaldaVan.DesktopClient.Tests
         private static void Invoke(object owner, string handler)
         {
             owner.GetType().GetMethod(handler, Private).Invoke(owner, new object[] { owner, EventArgs.Empty });
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Private).GetValue(owner);
-        }
-
-        private static T Find<T>(Control parent, string text) where T : Control
-        {
-            foreach (Control child in parent.Controls)
-            {
-                T found = child is T && child.Text == text ? (T)child : Find<T>(child, text);
-                if (found != null)
-                    return found;
-            }
-
-            return null;
-        }
-
-        private static bool PumpUntil(Func<bool> condition, double seconds = 10)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            return condition();
         }
     }
 }

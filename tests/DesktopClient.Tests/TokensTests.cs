@@ -132,14 +132,7 @@ namespace CaldaVan.DesktopClient.Tests
 
         internal static bool PumpUntil(Func<bool> condition)
         {
-            DateTime end = DateTime.Now.AddSeconds(15);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            return condition();
+            return TestUi.PumpUntil(condition, 15);
         }
 
         internal static void Click(Control parent, string text)

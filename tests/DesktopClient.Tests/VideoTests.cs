@@ -10,6 +10,7 @@ using CaldaVan.ISMessaging;
 using CaldaVan.ISTree;
 using CaldaVan.WinForms.VideoView;
 using Xunit;
+using static CaldaVan.DesktopClient.Tests.TestUi;
 
 namespace CaldaVan.DesktopClient.Tests
 {
@@ -79,21 +80,6 @@ namespace CaldaVan.DesktopClient.Tests
         private static void ViewChange(DesktopClientForm form, IClientView view)
         {
             ViewChangeMethod.Invoke(form, new object[] { view });
-        }
-
-        /// <summary>
-        /// Runs the message loop until the condition holds or ten seconds pass
-        /// </summary>
-        private static bool PumpUntil(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            return condition();
         }
 
         public void Dispose()
