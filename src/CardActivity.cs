@@ -179,14 +179,14 @@ namespace CaldaVan.DesktopClient
                 ISDraw draw = null;
                 Control parent = Parent;
                 var designMode = false;
-                // The loop stops as soon as a known host view is found; if neither view is an
-                // ancestor, draw stays null and the drawing step below cannot run.
+                // The loop stops as soon as a host view is found: a live view (the Live or the
+                // Brineno view) or the design surface.
                 while (parent != null && draw == null)
                 {
-                    if (parent == DesktopClientForm.MainForm.LiveView)
+                    if (parent is ISLiveView)
                     {
-                        draw = DesktopClientForm.MainForm.LiveView.Draw;
-                        controls = DesktopClientForm.MainForm.LiveView.CustomControls;
+                        draw = ((ISLiveView)parent).Draw;
+                        controls = ((ISLiveView)parent).CustomControls;
                     }
                     else if (parent == DesktopClientForm.MainForm.DesignView.Design)
                     {
@@ -288,11 +288,11 @@ namespace CaldaVan.DesktopClient
                                 break;
 
                             case "site_code":
-                                dataValue = args.CardRead.CardNumber;
+                                dataValue = args.CardRead.SiteCode;
                                 break;
 
                             case "card_format":
-                                dataValue = args.CardRead.CardNumber;
+                                dataValue = args.CardRead.Format;
                                 break;
 
                             // A read whose cardholder is not found has no name data, so the

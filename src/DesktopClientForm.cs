@@ -554,6 +554,7 @@ namespace CaldaVan.DesktopClient
                 {
                     ClientManager = logonForm.ClientManager;
                     ClientManager.ConnectionLoss += OnConnectionLoss;
+                    ClientManager.DebugOutput += OutputDebug;
                     Session = logonForm.Session;
 
                     Session.DBError += OnDBError;

@@ -231,7 +231,9 @@ namespace CaldaVan.DesktopClient {
                         // The stream stays open because Image.FromStream needs it for the image's
                         // lifetime.
                         Image img = Image.FromStream(new System.IO.MemoryStream((byte[])image.FileData.get_BinaryData()));
+                        this.Image = img;
                         this.pictureBox.Image = img;
+                        EnableControls();
                     }
                 } else {
                     MessageBox.Show("Result: no device selected or device could not be read. ");

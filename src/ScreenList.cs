@@ -50,6 +50,9 @@ namespace CaldaVan.DesktopClient
             {
                 List<ISScreen> screens = new List<ISScreen>();
                 ISLiveView.GetLiveScreens(this.Session, this.Session.Project.Root_SystemLayout, screens);
+                // As FindLiveScreen: with none in the system layout, the project's screens.
+                if (screens.Count == 0)
+                    ISLiveView.GetLiveScreens(this.Session, this.Session.Project, screens);
                 foreach (ISScreen screen in screens)
                     this.List.Items.Add(screen);
                 if (this.Session.LiveScreen != null)

@@ -43,6 +43,11 @@ namespace CaldaVan.ClientManager
         public event EventHandler<ErrorArgs> ConnectionLoss;
 
         /// <summary>
+        /// Raised with each line that OutputDebug logs
+        /// </summary>
+        public event EventHandler<LogMessageArgs> DebugOutput;
+
+        /// <summary>
         /// The server's host name or address
         /// </summary>
         public string Host { get; set; }
@@ -138,11 +143,12 @@ namespace CaldaVan.ClientManager
         }
 
         /// <summary>
-        /// Writes a debug line
+        /// Writes a debug line to Trace and to DebugOutput
         /// </summary>
         public void OutputDebug(string caption, string text)
         {
             Trace.WriteLine(caption + text);
+            this.DebugOutput?.Invoke(this, new LogMessageArgs(caption + text));
         }
 
         /// <summary>

@@ -900,7 +900,9 @@ namespace CaldaVan.ClientManager
             }
             else if (message is CardReadMessage)
             {
+                var read = (CardReadMessage)message;
                 this.Activity?.Invoke(this, new MessageArgs(message));
+                this.CardActivity?.Invoke(this, new CardActivityArgs(read, read.CardColumns, read.CardData));
             }
             else if (message is FileDataMessage)
             {

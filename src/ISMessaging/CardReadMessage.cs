@@ -70,5 +70,15 @@ namespace CaldaVan.ISMessaging
         /// The status text shown in activity lists.
         /// </summary>
         public string StatusText { get; set; }
+
+        /// <summary>
+        /// The columns of the cardholder's record, or null when the card is not on record.
+        /// </summary>
+        public ColumnInfo[] CardColumns { get; set; }
+
+        /// <summary>
+        /// The values of the cardholder's record in the order of CardColumns, or null.
+        /// </summary>
+        public object[] CardData { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for WPF's PresentationCore assembly, which Mono lacks: only the members that the
 // desktop client calls. It travels inside serialized tree nodes, so it is [Serializable].
 using System;
+using System.ComponentModel;
 
 namespace System.Windows.Media
 {
@@ -8,6 +9,7 @@ namespace System.Windows.Media
     /// An sRGB colour with an alpha channel.
     /// </summary>
     [Serializable]
+    [TypeConverter(typeof(ColorConverter))]
     public struct Color : IEquatable<Color>
     {
         private byte a;

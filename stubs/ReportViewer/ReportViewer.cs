@@ -34,6 +34,11 @@ namespace Microsoft.Reporting.WinForms
         private DisplayMode displayMode;
 
         /// <summary>
+        /// Whether a report has been set and processed since the last Reset.
+        /// </summary>
+        private bool processed;
+
+        /// <summary>
         /// Creates an empty viewer in local processing mode.
         /// </summary>
         public ReportViewer()
@@ -87,6 +92,7 @@ namespace Microsoft.Reporting.WinForms
         public void Reset()
         {
             this.LocalReport = new LocalReport();
+            this.processed = false;
             this.ClearPage();
             this.headingLabel.Text = string.Empty;
         }
@@ -96,6 +102,7 @@ namespace Microsoft.Reporting.WinForms
         /// </summary>
         public void RefreshReport()
         {
+            this.processed = !string.IsNullOrEmpty(this.LocalReport.ReportPath);
             this.pagePanel.SuspendLayout();
             this.ClearPage();
 
@@ -155,10 +162,13 @@ namespace Microsoft.Reporting.WinForms
         }
 
         /// <summary>
-        /// Asks the owner through ReportRefresh, then shows the report again unless cancelled.
+        /// Asks the owner through ReportRefresh, then shows the report again unless cancelled;
+        /// before a report is set and processed there is nothing to refresh.
         /// </summary>
         private void OnRefreshClick(object sender, EventArgs e)
         {
+            if (!this.processed)
+                return;
             CancelEventArgs args = new CancelEventArgs();
             CancelEventHandler handler = this.ReportRefresh;
             if (handler != null)

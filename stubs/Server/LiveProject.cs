@@ -11,8 +11,9 @@ namespace CaldaVan.ServerStandIn
     /// Adds the Live View's screens: on "Main Screen" indicators of "Point 1" and "Point 2"
     /// (grey while low; red, flashing yellow, while high; a click opens the point's alarm) and
     /// buttons that show "Database Screen", open the pop-up screen "Popup 1" and the pop-up queue
-    /// "Popup Queue 1"; on "Database Screen" a grid of extra."AllPersonnel" with its field
-    /// controls and buttons for its record commands.
+    /// "Popup Queue 1", a list of the screens and the card activity of "Reader 1"; on "Database
+    /// Screen" a grid of extra."AllPersonnel" with its field controls and buttons for its record
+    /// commands; on "Video Screen" the video of "Camera 1".
     /// </summary>
     public static class LiveProject
     {
@@ -51,6 +52,12 @@ namespace CaldaVan.ServerStandIn
             popupState.PopUpX = 300;
             popupState.PopUpY = 300;
             AddButton(project, main, "Open Popup Queue", 440, 180, Action(ActionType.ATPopup, queue, null));
+            AddNode(project, main, Place(new ISScreenListControl { Name = "Screen List" }, 660, 70, 200, 150));
+
+            ISScreen video = AddNode(project, main.Parent, new ISScreen { Name = "Video Screen" });
+            AddLabel(project, video, "Video Screen", 20, 20, 300);
+            AddNode(project, video, Place(new ISVideoDisplay { Name = "Camera 1 Display", Camera = project.FindChild<ISGenProtoCamera>("Camera 1", true) }, 20, 60, 320, 240));
+            AddButton(project, video, "Main Screen", 20, 320, Action(ActionType.ATScreenChange, main, null));
 
             AddLabel(project, popup, "Pop-up screen", 20, 20, 300);
             AddIndicator(project, popup, point1, 20, 60);
@@ -128,6 +135,33 @@ namespace CaldaVan.ServerStandIn
                 Action(ActionType.ATDBGrid, grid, "RemoveFilterActions"),
                 Action(ActionType.ATDBGrid, grid, "Filter"));
             AddButton(project, screen, "Main Screen", 380, 370, Action(ActionType.ATScreenChange, project.FindChild<ISScreen>("Main Screen", true), null));
+        }
+
+        /// <summary>
+        /// Adds to "Main Screen" the card activity control of "Reader 1": four cells, each drawn
+        /// with the card data screen "Card Activity" (the holder's name and card number), once
+        /// the tables are described and the card data screens' folder is there.
+        /// </summary>
+        public static void AddCardActivity(ISProject project)
+        {
+            ISScreen main = project.FindChild<ISScreen>("Main Screen", true);
+            ISPlaceholder screens = project.FindChild<ISPlaceholder>("Card Data Screens", true);
+            ISDBTable personnel = project.MainDatabase.FindChild<ISDBTable>("AllPersonnel", true);
+            ISDBTable token = project.MainDatabase.FindChild<ISDBTable>("CardToken", true);
+            if (main == null || screens == null || personnel == null || token == null || main.FindChild<ISCardActivityControl>("Card Activity", false) != null)
+            {
+                return;
+            }
+
+            var cell = AddNode(project, screens, new ISCardDataScreen { Name = "Card Activity", Width = 160, Height = 70, BackgroundColor = Color.FromRgb(255, 255, 255) });
+            TokensProject.AddDisplay(project, cell, 4, 8, 152, 24, personnel.GetField("name_first"), personnel.GetField("name_last"));
+            TokensProject.AddDisplay(project, cell, 4, 38, 152, 24, token.GetField("card_number"));
+            AddNode(project, main, Place(new ISCardActivityControl
+            {
+                Name = "Card Activity",
+                Screen = cell,
+                Reader = project.FindChild<ISReader>("Reader 1", true),
+            }, 40, 250, 640, 70));
         }
 
         /// <summary>

@@ -18,7 +18,8 @@ namespace CaldaVan.ServerStandIn
     /// </summary>
     /// <remarks>
     /// Alarms: every I/O point (ISIOPoint) alarms when it goes high, as a panel reports an input
-    /// in alarm; the point keeps one alarm in the list until it is cleared. Every alarm must be
+    /// in alarm; the point keeps one alarm in the list until it is cleared. A reader alarms on
+    /// each card read that the panel reports in alarm. Every alarm must be
     /// acknowledged before it is cleared; it requires a report (a comment) when its point has
     /// operator instructions, which ask the operator to act on it. Each alarm is told to every
     /// client and recorded in history."Activity" (event type 2, which the Video view lists);
@@ -99,20 +100,26 @@ namespace CaldaVan.ServerStandIn
                     return;
                 }
 
-                alarm = new AlarmData
-                {
-                    AlarmID = this.nextAlarmID++,
-                    PointID = point.ID,
-                    Description = point.Name + " " + (string.IsNullOrEmpty(point.HighQueueLabel) ? "high" : point.HighQueueLabel),
-                    AckRequired = true,
-                    ReportRequired = !string.IsNullOrEmpty(point.OperatorInstructions),
-                };
-                this.alarms.Add(alarm);
-                this.Server.Broadcast(new AlarmChangeMessage { Alarm = alarm, BringToFront = true });
+                alarm = this.AddAlarm(point, string.IsNullOrEmpty(point.HighQueueLabel) ? "high" : point.HighQueueLabel, null);
             }
 
-            Console.WriteLine("Alarm {0}: {1}", alarm.AlarmID, alarm.Description);
             this.RecordAlarm(node, alarm);
+        }
+
+        /// <summary>
+        /// A card read that the panel reports in alarm (not on record, deactivated, a Brineno
+        /// tag): one alarm per read, on the reader, carrying the card as "name (C:card S:site
+        /// F:format)".
+        /// </summary>
+        public void CardAlarm(ISReader reader, string status, string card)
+        {
+            AlarmData alarm;
+            lock (this.Server.SyncRoot)
+            {
+                alarm = this.AddAlarm(reader, status, card);
+            }
+
+            this.RecordAlarm(reader, alarm);
         }
 
         /// <summary>
@@ -128,7 +135,13 @@ namespace CaldaVan.ServerStandIn
                 return;
             }
 
-            ISObject target = args.Count > 1 ? this.Server.FindNode<ISObject>(args[1]) : null;
+            // The target is looked up as the node type that the action needs, so a screen is found
+            // before a button of the same name.
+            ISObject target = args.Count < 2 ? null
+                : action == ActionType.ATScreenChange ? this.Server.FindNode<ISScreen>(args[1])
+                : action == ActionType.ATDBGrid ? this.Server.FindNode<ISDBGridControl>(args[1])
+                : action == ActionType.ATPopup ? (ISObject)this.Server.FindNode<ISPopupScreen>(args[1]) ?? this.Server.FindNode<ISPopupQueue>(args[1])
+                : this.Server.FindNode<ISObject>(args[1]);
             if (args.Count > 1 && target == null)
             {
                 Console.WriteLine("No node \"{0}\".", args[1]);
@@ -443,10 +456,30 @@ namespace CaldaVan.ServerStandIn
         }
 
         /// <summary>
-        /// Records an alarm in history."Activity" (event type 2).
+        /// Adds an alarm of a point to the list and tells every client (under the server's lock).
+        /// </summary>
+        private AlarmData AddAlarm(ISIOPoint point, string label, string card)
+        {
+            var alarm = new AlarmData
+            {
+                AlarmID = this.nextAlarmID++,
+                PointID = point.ID,
+                Description = point.Name + " " + label,
+                Card = card,
+                AckRequired = true,
+                ReportRequired = !string.IsNullOrEmpty(point.OperatorInstructions),
+            };
+            this.alarms.Add(alarm);
+            this.Server.Broadcast(new AlarmChangeMessage { Alarm = alarm, BringToFront = true });
+            return alarm;
+        }
+
+        /// <summary>
+        /// Logs an alarm and records it in history."Activity" (event type 2).
         /// </summary>
         private void RecordAlarm(ISObject point, AlarmData alarm)
         {
+            Console.WriteLine("Alarm {0}: {1}{2}", alarm.AlarmID, alarm.Description, alarm.Card == null ? null : " " + alarm.Card);
             try
             {
                 using (var connection = new NpgsqlConnection(this.Server.Settings.ConnectionString))

@@ -20,8 +20,8 @@ namespace CaldaVan.ServerStandIn
     ///   low &lt;point&gt;                           the I/O point's input goes low (StateSetMessage)
     ///   card &lt;reader&gt; &lt;card number&gt; [site code]  a card is read at the reader (CardReadMessage)
     ///   online &lt;panel&gt;                        the panel (ISRTU) goes online (its node's Online changes:
-    ///                                         NodeNoticeMessage Changed, then StateSetMessage)
-    ///   offline &lt;panel&gt;                       the panel goes offline (StateSetMessage)
+    ///                                         NodeNoticeMessage Changed)
+    ///   offline &lt;panel&gt;                       the panel goes offline (NodeNoticeMessage Changed)
     ///   report &lt;report&gt; [print]              every client shows the report in a pop-up (or prints it)
     ///   action &lt;action&gt; [target] [value]     every client carries out a screen action (ActionType)
     ///   help                                  lists the commands
@@ -211,7 +211,8 @@ namespace CaldaVan.ServerStandIn
                 return;
             }
 
-            // The project's copy changes too, so clients are told of the node as of any change.
+            // The project's copy changes too, so clients are told of the node as of any change;
+            // a StateSetMessage carries an I/O point only.
             this.Server.ChangeProject(() => panel.Online = online);
             this.Server.Broadcast(new NodeNoticeMessage
             {
@@ -220,14 +221,14 @@ namespace CaldaVan.ServerStandIn
                 NodeID = panel.ID,
                 ParentID = panel.Parent == null ? 0 : panel.Parent.ID,
             });
-            this.Server.Broadcast(new StateSetMessage { Time = DateTime.UtcNow, PointId = panel.ID, State = online, SetType = StateSetMessage.StateType.Limit });
             this.Server.Live.PointChanged(panel, online);
             Console.WriteLine("Panel {0} \"{1}\" {2}", panel.ID, panel.Name, online ? "online" : "offline");
         }
 
         /// <summary>
         /// card: a card is read at a reader: granted when the database holds the card, else
-        /// denied as not in the database.
+        /// denied as not in the database; a card not on record, a deactivated card and a
+        /// Brineno tag raise an alarm on the reader that carries the card.
         /// </summary>
         private void CardRead(List<string> args)
         {
@@ -260,9 +261,14 @@ namespace CaldaVan.ServerStandIn
                 StatusText = "Not in database",
             };
             // [Tokens] A card on record is granted with its token; every read joins the history.
-            TokensCardReads.Complete(this.Server, read, reader);
+            string alarm = TokensCardReads.Complete(this.Server, read, reader);
             this.Server.Broadcast(read);
             Console.WriteLine("Card {0} (site {1}) read at reader {2} \"{3}\"", cardNumber, siteCode, reader.ID, reader.Name);
+            if (alarm != null)
+            {
+                this.Server.Live.CardAlarm(reader, alarm, string.Format("{0} (C:{1} S:{2} F:{3})",
+                    string.IsNullOrEmpty(read.CardholderName) ? "Unknown" : read.CardholderName, cardNumber, siteCode, read.Format));
+            }
         }
     }
 }

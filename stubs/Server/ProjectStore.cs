@@ -98,8 +98,10 @@ namespace CaldaVan.ServerStandIn
                 // database fields, so they are added once the tables are described.
                 TokensProject.Add(project);
 
-                // [Live] The grid, field controls and record buttons of "Database Screen".
+                // [Live] The grid, field controls and record buttons of "Database Screen", and the
+                // card activity control of "Main Screen".
                 LiveProject.AddDatabaseScreen(project);
+                LiveProject.AddCardActivity(project);
             }
 
             if (changed)
@@ -283,6 +285,9 @@ namespace CaldaVan.ServerStandIn
             popups.AddChild(project.FindChild<ISPopupScreen>("Popup 1", true));
             Add(project, popups, new ISPopupScreen { Name = "Door Panel Status", BaseObject = doorPanel });
             // [Hardware] end
+
+            // [Brineno] A Brineno LS receiver, the area that the tag form downloads a tag to.
+            Add(project, project.Root_Drivers, new ISBrinenoLSDriver { Name = "Brineno Receiver" });
             return project;
         }
 

@@ -192,7 +192,7 @@ namespace CaldaVan.ServerStandIn
         /// <summary>
         /// A display of database fields' values (text, or a picture for a photo).
         /// </summary>
-        private static void AddDisplay(ISProject project, ISObject layout, double left, double top, double width, double height, params ISDBField[] fields)
+        internal static void AddDisplay(ISProject project, ISObject layout, double left, double top, double width, double height, params ISDBField[] fields)
         {
             var display = Place(new ISDBFieldDisplay { Name = fields[0].FieldName }, left, top, width, height);
             var sources = new List<SourceField>();

@@ -157,6 +157,23 @@ namespace CaldaVan.DesktopClient.Tests
         }
 
         [Fact]
+        public void APanelGoingOfflineAndOnlineLeavesTheWindowsWhole()
+        {
+            DesktopClientForm form = this.LogOn(f => f.ActivityView);
+            ISActivityView view = form.ActivityView;
+            ActivityWindow io = AddWindow(view, "All Sites", false, true);
+            var logged = new List<string>();
+            form.ClientManager.DebugOutput += (sender, e) => logged.Add(e.Message);
+            ISRTU panel = view.Session.Project.FindChild<ISRTU>("Door Panel", true);
+            this.server.Type("offline Door Panel");
+            Assert.True(PumpUntil(() => !panel.Online));
+            this.server.Type("online Door Panel");
+            this.server.Type("high Point 1");
+            Assert.True(PumpUntil(() => panel.Online && Lines(io).Count == 1));
+            Assert.Empty(logged);
+        }
+
+        [Fact]
         public void AValidCardReadGoesOnlyToWindowsShowingValidReads()
         {
             DesktopClientForm form = this.LogOn(f => f.ActivityView);

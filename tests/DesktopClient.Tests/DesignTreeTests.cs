@@ -247,6 +247,24 @@ namespace CaldaVan.DesktopClient.Tests
         }
 
         [Fact]
+        public void ScreenBackgroundColourIsEditedInItsProperties()
+        {
+            ISScreen screen = this.session.Project.FindChild<ISScreen>("Main Screen", true);
+            this.view.OnEditProperties(screen);
+            PropertiesForm page = OpenPage<ISScreen>();
+            // The property grid edits the colour as its text.
+            PropertyDescriptor colour = TypeDescriptor.GetProperties(page.EditObject)["BackgroundColor"];
+            Assert.True(colour.Converter.CanConvertFrom(typeof(string)));
+            colour.SetValue(page.EditObject, colour.Converter.ConvertFromString("#FF102030"));
+            Assert.Equal("#FF102030", colour.Converter.ConvertToString(colour.GetValue(page.EditObject)));
+            Assert.Throws<FormatException>(() => colour.Converter.ConvertFromString("red"));
+            Find<Button>(page, "OK").PerformClick();
+
+            // The Live View draws the screen from the session's copy.
+            Assert.True(PumpUntil(() => screen.BackgroundColor == System.Windows.Media.Color.FromRgb(0x10, 0x20, 0x30)));
+        }
+
+        [Fact]
         public void AddMultipleAddsTheQuantityAsked()
         {
             ISSite site = this.Add(this.session.Project.Root_SystemLayout, new ISSite { Name = "Multiple Site" });

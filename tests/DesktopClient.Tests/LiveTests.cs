@@ -129,6 +129,89 @@ namespace CaldaVan.DesktopClient.Tests
             });
         }
 
+        /// <summary>
+        /// A card number of its own, far above the Brineno tags
+        /// </summary>
+        private static uint NewCard()
+        {
+            return (uint)new Random(Guid.NewGuid().GetHashCode()).Next(1000000, int.MaxValue);
+        }
+
+        /// <summary>
+        /// Adds a person with a card (site 0, format 26) through a session and waits for both rows
+        /// </summary>
+        private static void AddCard(SessionInfo session, uint card, string first, string last, DateTime? deactivate)
+        {
+            Guid person = Guid.NewGuid();
+            int added = 0;
+            session.DBRowAdded += (sender, e) => added += e.Values.Contains(person) ? 1 : 0;
+            Func<string, CaldaVan.ISMessaging.FieldType, CaldaVan.ISMessaging.ColumnInfo> column = (name, type) => new CaldaVan.ISMessaging.ColumnInfo(name, type);
+            session.DBAddRow(session.Project.MainDatabase.ID, "extra", "AllPersonnel",
+                new[] { column("id", CaldaVan.ISMessaging.FieldType.Guid), column("name_first", CaldaVan.ISMessaging.FieldType.String), column("name_last", CaldaVan.ISMessaging.FieldType.String) },
+                new object[] { person, first, last });
+            session.DBAddRow(session.Project.MainDatabase.ID, "extra", "CardToken",
+                new[] { column("token_id", CaldaVan.ISMessaging.FieldType.Guid), column("personnel_id", CaldaVan.ISMessaging.FieldType.Guid), column("card_number", CaldaVan.ISMessaging.FieldType.Int64),
+                    column("site_code", CaldaVan.ISMessaging.FieldType.Int64), column("card_format", CaldaVan.ISMessaging.FieldType.Int16), column("deactivate_date", CaldaVan.ISMessaging.FieldType.DateTime) },
+                new object[] { Guid.NewGuid(), person, (long)card, 0L, (short)26, deactivate });
+            Assert.True(PumpUntil(() => added == 2));
+        }
+
+        [Fact]
+        public void CardReadsShowInTheCardActivityControlAtEveryClient()
+        {
+            ISLiveView view = this.LogOn();
+            SessionInfo other = this.server.Logon();
+            var otherReads = new List<CardActivityArgs>();
+            other.CardActivity += (sender, e) => otherReads.Add(e);
+            CardActivity activity = view.CustomControls.Values.OfType<CardActivity>().Single();
+            uint known = NewCard(), unknown = NewCard();
+            AddCard(other, known, "Ann", "Reader", null);
+
+            this.server.Type("card \"Reader 1\" " + known);
+            this.server.Type("card \"Reader 1\" " + unknown);
+            // Newest first: the holder's name and card number, else the fallbacks of a card not on record.
+            Assert.True(PumpUntil(() => activity.CardReads[0] != null && activity.CardReads[0].CardNumber == unknown));
+            Assert.Equal(new object[] { "** Not In DB **", "** Not In DB **", unknown }, activity.Rows[0]);
+            Assert.Equal(new object[] { "Ann", "Reader", (long)known }, activity.Rows[1]);
+            Assert.Equal(new[] { false, true }, activity.CardReads.Take(2).Select(read => read.IsValidRead));
+            Assert.True(PumpUntil(() => otherReads.Count == 2));
+            Assert.Equal(new[] { true, false }, otherReads.Select(e => e.CardData != null));
+            other.ClientManager.Dispose();
+        }
+
+        [Fact]
+        public void UnknownAndDeactivatedCardsAlarmWithTheCard()
+        {
+            ISLiveView view = this.LogOn();
+            uint unknown = NewCard(), deactivated = NewCard();
+            AddCard(view.Session, deactivated, "Old", "Card", DateTime.Now.AddDays(-1));
+            this.server.Type("card \"Reader 1\" " + unknown);
+            this.server.Type("card \"Reader 1\" " + deactivated);
+            Func<uint, AlarmData> alarm = card =>
+            {
+                lock (view.Session.AlarmList)
+                {
+                    return view.Session.AlarmList.FirstOrDefault(a => a.Card != null && a.Card.Contains("(C:" + card + " "));
+                }
+            };
+            Assert.True(PumpUntil(() => alarm(unknown) != null && alarm(deactivated) != null));
+            Assert.Equal(new[] { "Reader 1 Not in database", "Unknown (C:" + unknown + " S:0 F:26)" }, new[] { alarm(unknown).Description, alarm(unknown).Card });
+            Assert.Equal(new[] { "Reader 1 Card deactivated", "Old Card (C:" + deactivated + " S:0 F:26)" }, new[] { alarm(deactivated).Description, alarm(deactivated).Card });
+
+            // The alarm's dialog offers its card record.
+            bool viewCardRecord = false;
+            this.onAlarmDialog = dialog =>
+            {
+                viewCardRecord = Field<Button>(dialog, "viewCardRecordButton").Visible;
+                dialog.Close();
+            };
+            AlarmQueueControl queue = this.Queue();
+            Assert.True(PumpUntil(() => queue.AlarmIndex(alarm(unknown).AlarmID) >= 0));
+            queue.ChangeSelectedByIndex(queue.AlarmIndex(alarm(unknown).AlarmID));
+            queue.OnSelect(queue, EventArgs.Empty);
+            Assert.True(viewCardRecord);
+        }
+
         [Fact]
         public void LiveViewShowsAHighPointsObjectInItsFlashingState()
         {
@@ -252,6 +335,15 @@ namespace CaldaVan.DesktopClient.Tests
         }
 
         [Fact]
+        public void ConsoleActionChangesToTheScreenThatItNames()
+        {
+            ISLiveView view = this.LogOn();
+            // Main Screen holds a button of the same name; the action needs the screen.
+            this.server.Type("action ScreenChange \"Database Screen\"");
+            Assert.True(PumpUntil(() => view.Session.LiveScreen.Name == "Database Screen"));
+        }
+
+        [Fact]
         public void DatabaseGridLoadsRowsAndRunsItsRecordCommands()
         {
             ISLiveView view = this.LogOn();
@@ -312,6 +404,11 @@ namespace CaldaVan.DesktopClient.Tests
             view.OnZoneReport(view, new MessageArgs(new CaldaVan.ISMessaging.InformationalMessage { Text = "Zone 3" }));
             TextBox output = debugTab.Controls.OfType<TextBox>().Single();
             Assert.True(PumpUntil(() => output.Text.Contains("Zone report: InformationalMessage") && output.Text.Contains("Zone 3")));
+
+            // A handler's exception on the reading thread, which the client manager logs.
+            view.Session.VersionInfo += (sender, e) => { throw new InvalidOperationException("Handler failed"); };
+            view.Session.GetVersionInfo();
+            Assert.True(PumpUntil(() => output.Text.Contains("Message VersionInfoMessage: System.InvalidOperationException: Handler failed")));
         }
     }
 }

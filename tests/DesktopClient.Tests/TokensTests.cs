@@ -225,7 +225,7 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.Equal("Select" + card, Field(tab, "name_last").EditControl.Text);
             Assert.Equal(card.ToString(), Grid(form, "tokenGrid").Rows[0].Cells[0].Value);
             TabControl pages = Find<TabControl>(tab, "PageTabControl");
-            Assert.Equal(new[] { "Personnel", "Access", "Activity", "Badge", "Card Groups", "Action", "Vehicles", "Visitors" }, pages.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray());
+            Assert.Equal(new[] { "Personnel", "Card Activity", "Access", "Activity", "Badge", "Card Groups", "Action", "Vehicles", "Visitors" }, pages.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray());
             Assert.True(tab.IsMultiID);
             Close(form);
         }
@@ -559,6 +559,7 @@ namespace CaldaVan.DesktopClient.Tests
                 var box = Find<PictureBox>(capture, null);
                 Click(capture, "WIA Import");
                 Assert.Equal(new Size(640, 480), box.Image.Size);
+                Assert.True(Find<Button>(capture, "Edit Image").Enabled);
 
                 Click(capture, "Video Capture");
                 Assert.True(PumpUntil(() => box.Image != null && box.Image.Width == 320));

@@ -154,17 +154,31 @@ namespace CaldaVan.DesktopClient.Tests
         }
 
         [Fact]
-        public void VideoDisplayOnTheLiveScreenShowsItsCamera()
+        public void ScreenListShowsTheVideoScreenWhoseDisplayPlaysItsCamera()
         {
             DesktopClientForm form = this.LogOn();
-            SessionInfo session = form.VideoView.Session;
-            ISScreen screen = session.LiveScreen;
+            SessionInfo session = form.LiveView.Session;
             ISGenProtoCamera camera = session.Project.FindChild<ISGenProtoCamera>("Camera 1", true);
-            session.AddNode(screen.ID, new ISVideoDisplay { Name = "Video Display", CameraID = camera.ID }, 0, 1);
+            ScreenList list = form.LiveView.CustomControls.Values.OfType<ScreenList>().Single();
+            Assert.Equal(new[] { "Main Screen", "Database Screen", "Video Screen" }, list.List.Items.Cast<ISScreen>().Select(screen => screen.Name));
 
+            // Enter on a screen of the list shows it.
+            list.List.SelectedIndex = 2;
+            typeof(ScreenList).GetMethod("OnListKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { list.List, new KeyEventArgs(Keys.Enter) });
             Func<VideoDisplay> display = () => form.LiveView.CustomControls.Values.OfType<VideoDisplay>().FirstOrDefault();
-            Assert.True(PumpUntil(() => display() != null && display().Controls.OfType<VideoControl>().Single().CurrentFrame != null));
+            Assert.True(PumpUntil(() => session.LiveScreen.Name == "Video Screen" && display() != null && display().Controls.OfType<VideoControl>().Single().CurrentFrame != null));
             Assert.Same(camera, display().Camera);
+            VideoControl video = display().Controls.OfType<VideoControl>().Single();
+            try
+            {
+                this.server.Type("offline Camera 1");
+                Assert.True(PumpUntil(() => !video.Connected));
+            }
+            finally
+            {
+                this.server.Type("online Camera 1");
+                PumpUntil(() => camera.Online);
+            }
         }
 
         [Fact]
