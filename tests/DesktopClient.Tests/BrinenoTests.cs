@@ -150,10 +150,21 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.True(PumpUntil(() => !grid.Rows.Cast<DataGridViewRow>().Any(r => (Guid)r.Tag == id)));
         }
 
-        [Fact]
-        public void SelectingAnAlarmShowsTheHoldersNameAndPhoto()
+        /// <summary>
+        /// Adds, through a session, the tag of Ann Lee with a photo at a number that no card of site
+        /// 0 has (asked of the database), and waits for it; returns the number
+        /// </summary>
+        private static ulong AddTag(SessionInfo session, Guid id)
         {
-            ISBrinenoView view = this.LogOn();
+            List<List<object>> used = null;
+            bool added = false;
+            session.DBTableData += (sender, e) => used = e.QueryID == "UsedTags" ? e.Rows : used;
+            session.DBRowAdded += (sender, e) => added |= e.Values.Contains(id);
+            session.DBSQLQuery(session.Project.MainDatabase.ID, "UsedTags",
+                "SELECT card_number FROM extra.\"SingleCard\" WHERE site_code = 0 UNION SELECT card_number FROM extra.\"CardToken\" WHERE site_code = 0",
+                null, null, 0u, uint.MaxValue);
+            Assert.True(PumpUntil(() => used != null));
+            ulong tag = Enumerable.Range(1, 249).Select(n => (ulong)n).Except(used.Select(row => Convert.ToUInt64(row[0]))).First();
             byte[] photo;
             using (var bitmap = new Bitmap(4, 4))
             using (var stream = new MemoryStream())
@@ -162,12 +173,74 @@ namespace CaldaVan.DesktopClient.Tests
                 photo = stream.ToArray();
             }
 
-            view.AddTagGridRow(Guid.NewGuid(), 42, "Ann", "Lee", "12", photo);
-            Field<AlarmQueueControl>(view, "AlarmQueue").AlarmChange(new ObservableCollection<AlarmData> { new AlarmData { AlarmID = 1, Card = "Ann Lee (C:42 S:0 F:26)" } });
-            Field<AlarmQueueControl>(view, "AlarmQueue").ChangeSelectedByIndex(0);
-            Assert.Equal("Ann Lee", Field<Label>(view, "tagHolderNameLabel").Text);
-            Assert.NotNull(Field<PictureBox>(view, "tagHolderPictureBox").Image);
-            Assert.True(Field<PictureBox>(view, "tagHolderPictureBox").Visible);
+            var columns = new List<ColumnInfo> { new ColumnInfo("token_id", FieldType.UUID), new ColumnInfo("name_last", FieldType.String), new ColumnInfo("name_first", FieldType.String), new ColumnInfo("card_number", FieldType.Int64), new ColumnInfo("site_code", FieldType.Int64), new ColumnInfo("card_format", FieldType.Byte), new ColumnInfo("photo", FieldType.Json) };
+            session.DBAddRow(session.Project.MainDatabase.ID, "extra", "SingleCard", columns, new List<object> { id, "Lee", "Ann", (long)tag, 0L, (byte)26, photo });
+            Assert.True(PumpUntil(() => added));
+            return tag;
+        }
+
+        /// <summary>
+        /// Deletes a tag through a session
+        /// </summary>
+        private static void DeleteTag(SessionInfo session, Guid id)
+        {
+            session.DBDeleteRow(session.Project.MainDatabase.ID, "extra", "SingleCard", new List<ColumnInfo> { new ColumnInfo("token_id", FieldType.UUID) }, new List<object> { id });
+        }
+
+        [Fact]
+        public void ATagReadAlarmShowsTheHoldersNameAndPhotoWhenSelected()
+        {
+            ISBrinenoView view = this.LogOn();
+            Guid id = Guid.NewGuid();
+            ulong tag = AddTag(view.Session, id);
+            try
+            {
+                this.server.Type("card \"Reader 1\" " + tag);
+                var queue = Field<AlarmQueueControl>(view, "AlarmQueue");
+                AlarmData alarm = null;
+                Assert.True(PumpUntil(() => (alarm = view.Session.AlarmList.FirstOrDefault(a => a.Card == "Ann Lee (C:" + tag + " S:0 F:26)")) != null && queue.AlarmIndex(alarm.AlarmID) >= 0));
+                Assert.True(PumpUntil(() => Field<DataGridView>(view, "tagGrid").Rows.Cast<DataGridViewRow>().Any(r => (ulong)r.Cells[0].Value == tag)));
+                queue.ChangeSelectedByIndex(queue.AlarmIndex(alarm.AlarmID));
+                Assert.Equal("Ann Lee", Field<Label>(view, "tagHolderNameLabel").Text);
+                Assert.NotNull(Field<PictureBox>(view, "tagHolderPictureBox").Image);
+                Assert.True(Field<PictureBox>(view, "tagHolderPictureBox").Visible);
+            }
+            finally
+            {
+                DeleteTag(view.Session, id);
+            }
+        }
+
+        [Fact]
+        public void TagFormDownloadsTheSelectedTagThroughTheReceiver()
+        {
+            ISBrinenoView view = this.LogOn();
+            Guid id = Guid.NewGuid();
+            ulong tag = AddTag(view.Session, id);
+            var edit = new BrinenoTagEditForm(view.Session);
+            try
+            {
+                edit.Show();
+                Assert.True(Field<GroupBox>(edit, "downloadGroup").Visible);
+                Assert.Equal("Brineno Receiver", Field<ComboBox>(edit, "downloadAreaCombo").Text);
+                DataGridView grid = Field<DataGridView>(edit, "tagGrid");
+                Assert.True(PumpUntil(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (Guid)r.Tag == id)));
+                grid.ClearSelection();
+                grid.Rows.Cast<DataGridViewRow>().Single(r => (Guid)r.Tag == id).Selected = true;
+                Assert.True(Field<GroupBox>(edit, "downloadGroup").Enabled);
+                Call(edit, "OnDownload");
+                uint receiver = view.Session.Project.Root_Drivers.GetChild<CaldaVan.ISTree.ISDriver>("Brineno Receiver").ID;
+                Assert.True(PumpUntil(() =>
+                {
+                    lock (this.server.Output)
+                        return this.server.Output.Any(line => line != null && line.Contains("download of card " + id + " through receiver " + receiver));
+                }));
+            }
+            finally
+            {
+                edit.Close();
+                DeleteTag(view.Session, id);
+            }
         }
 
         [Fact]

@@ -135,6 +135,9 @@ namespace CaldaVan.DesktopClient.Tests
         {
             DesktopClientForm form = this.LogOn();
             ISReportsView view = form.ReportsView;
+            Func<ReportViewer, ToolStripButton> refresh = shown => (ToolStripButton)typeof(ReportViewer).GetField("refreshButton", Private).GetValue(shown);
+            // Before a report is opened there is nothing to refresh.
+            refresh(Field<ReportViewer>(view, "reportViewer")).PerformClick();
             string first = AddActivity(view.Session);
 
             DoubleClick(view, "Activity.rdl");
@@ -143,7 +146,7 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.Equal(1, this.parameterDialogs);
 
             string second = AddActivity(view.Session);
-            ((ToolStripButton)typeof(ReportViewer).GetField("refreshButton", Private).GetValue(viewer)).PerformClick();
+            refresh(viewer).PerformClick();
             Assert.True(PumpUntil(() => Values(viewer).Contains(second)));
             Assert.Equal(1, this.parameterDialogs);
         }
