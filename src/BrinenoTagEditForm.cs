@@ -149,11 +149,11 @@ namespace CaldaVan.DesktopClient
         public void OnDBRowAdded(object sender, DBRowArgs args)
         {
             // The success message is shown on the first SingleCard add from this session after
-            // OnAddTags, then the count is reset so the rest of the batch does not repeat it. This
-            // runs on the event's thread, before marshalling.
+            // OnAddTags, then the count is reset so the rest of the batch does not repeat it. The
+            // count is read on the event's thread; the box is shown on the form's.
             if (args.SessionID == Session.SessionID && args.Table == "SingleCard" && AddedCardCount != 0)
             {
-                MessageBox.Show(String.Format("{0} Tag(s) added successfully.", AddedCardCount));
+                BeginInvoke(new Action<string>(text => MessageBox.Show(text)), String.Format("{0} Tag(s) added successfully.", AddedCardCount));
                 AddedCardCount = 0;
             }
             switch (args.Table)

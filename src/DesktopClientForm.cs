@@ -1005,11 +1005,22 @@ namespace CaldaVan.DesktopClient
 
         public void OnDBError(object sender, DBErrorArgs args)
         {
+            // The session raises its events on the reading thread; boxes are shown on this window's.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler<DBErrorArgs>(OnDBError), sender, args);
+                return;
+            }
             MessageBox.Show(args.ToString() + Environment.NewLine + Environment.NewLine, "Database Error");
         }
 
         public void OnClientInformational(object sender, ClientInformationalArgs args)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler<ClientInformationalArgs>(OnClientInformational), sender, args);
+                return;
+            }
             // Only messages that are not spoken get a message box.
             if (!args.Speak)
             {

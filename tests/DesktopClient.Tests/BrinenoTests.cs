@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CaldaVan.ClientManager;
+using CaldaVan.ISClientDialogs;
 using CaldaVan.ISMessaging;
 using Xunit;
 using static CaldaVan.DesktopClient.Tests.TestUi;
@@ -16,8 +17,8 @@ using static CaldaVan.DesktopClient.Tests.TestUi;
 namespace CaldaVan.DesktopClient.Tests
 {
     /// <summary>
-    /// The Brineno view and its tag forms, from the main window's logon (LiveTests.LogOn). The
-    /// Reports button is tested in ReportsTests.
+    /// The Brineno view and its tag forms, from the main window's logon (as in LiveTests.LogOn).
+    /// The Reports button is tested in ReportsTests.
     /// </summary>
     public class BrinenoTests : IClassFixture<ServerFixture>, IDisposable
     {
@@ -27,10 +28,8 @@ namespace CaldaVan.DesktopClient.Tests
 
         private readonly ServerFixture server;
 
-        private readonly LiveTests live;
-
         /// <summary>
-        /// The texts of the message boxes seen (LiveTests' timer answers them)
+        /// The texts of the message boxes seen (the dialog timer answers them)
         /// </summary>
         private readonly List<string> messages = new List<string>();
 
@@ -41,40 +40,59 @@ namespace CaldaVan.DesktopClient.Tests
 
         private System.Windows.Forms.Timer timer;
 
+        /// <summary>
+        /// The main window of the test, closed after it
+        /// </summary>
+        private DesktopClientForm form;
+
         public BrinenoTests(ServerFixture server)
         {
             this.server = server;
-            this.live = new LiveTests(server);
         }
 
         public void Dispose()
         {
             this.timer?.Dispose();
-            this.live.Dispose();
+            if (this.form != null)
+            {
+                this.form.ClientManager?.Dispose();
+                this.form.Dispose();
+            }
         }
 
         /// <summary>
-        /// Logs on and shows the Brineno view; a timer, started before LiveTests' one, keeps the
-        /// texts of message boxes and hands the forms' dialogs to this.dialog
+        /// Shows the main window, which logs on and shows the Live View, and shows the Brineno
+        /// view. One timer answers every dialog (with a second one, whichever is due first would
+        /// answer the backup prompt): it fills the logon dialog, keeps the texts of message boxes,
+        /// answers No to the backup prompt and Yes to the others, and hands the forms' dialogs to
+        /// this.dialog
         /// </summary>
         private ISBrinenoView LogOn()
         {
+            var form = this.form = new DesktopClientForm { ClientSettings = this.server.Settings() };
             this.timer = new System.Windows.Forms.Timer { Interval = 10 };
             this.timer.Tick += (sender, e) =>
             {
                 foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
                 {
-                    if (open.GetType().Name.Contains("MessageBox"))
+                    var logon = open as LogonForm;
+                    if (logon != null && logon.Session == null)
                     {
-                        string text = open.GetType().GetFields(Private).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(open)).FirstOrDefault(t => t != null && t.Length > 0 && !this.messages.Contains(t));
-                        if (text != null)
+                        var boxes = logon.Controls.OfType<TextBox>().ToList();
+                        boxes[0].Text = "operator";
+                        boxes[1].Text = "caldavan";
+                        logon.AcceptButton.PerformClick();
+                    }
+                    else if (open.GetType().Name.Contains("MessageBox"))
+                    {
+                        string text = open.GetType().GetFields(Private).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(open)).FirstOrDefault(t => t != null && t.Length > 0);
+                        if (text != null && !this.messages.Contains(text))
                             this.messages.Add(text);
-                        // No to the backup prompt; the added-tags box is shown on the session's
-                        // reading thread.
+                        // No to the backup prompt.
                         if (text != null && text.StartsWith("Backup"))
                             open.Close();
-                        else if (open.InvokeRequired)
-                            open.BeginInvoke(new Action(open.Close));
+                        else
+                            (Find<Button>(open, "Yes") ?? Find<Button>(open, "&Yes") ?? Find<Button>(open, "OK")).PerformClick();
                     }
                     else if ((open is BrinenoAddTagsForm || open is BrinenoTagReassignForm || open is ImageCaptureForm) && this.dialog != null)
                     {
@@ -85,9 +103,11 @@ namespace CaldaVan.DesktopClient.Tests
                 }
             };
             this.timer.Start();
-            this.live.LogOn();
+            form.Show();
+            if (form.ClientManager == null)
+                typeof(DesktopClientForm).GetMethod("OnLogon", Private).Invoke(form, new object[] { form, EventArgs.Empty });
+            Assert.True(PumpUntil(() => form.LiveView.Session != null && form.LiveView.Visible));
             Assert.True(PumpUntil(() => this.messages.Count > 0));
-            DesktopClientForm form = Field<DesktopClientForm>(this.live, "form");
             var watch = Stopwatch.StartNew();
             typeof(DesktopClientForm).GetMethod("ViewChange", Private).Invoke(form, new object[] { form.BrinenoView });
             // Showing the view must not stall.
@@ -251,8 +271,9 @@ namespace CaldaVan.DesktopClient.Tests
             edit.Show();
             DataGridView grid = Field<DataGridView>(edit, "tagGrid");
             Func<ulong, DataGridViewRow> row = n => grid.Rows.Cast<DataGridViewRow>().LastOrDefault(r => (ulong)r.Cells[0].Value == n);
-            // Tags left by earlier runs stay in the database, so the two new numbers must be unlisted.
-            PumpUntil(() => grid.Rows.Count > 0);
+            // Tags left by earlier runs stay in the database, so the two new numbers must be unlisted:
+            // the first load (which counts the tags, none too) must be in.
+            Assert.True(PumpUntil(() => Field<RadioButton>(edit, "allTags").Text.StartsWith("All (")));
             ulong first = Enumerable.Range(1, 249).Select(n => (ulong)n).Where(n => row(n) == null && row(n + 1) == null).OrderBy(n => NewTag()).First(), second = first + 1;
             this.dialog = form =>
             {
@@ -263,19 +284,26 @@ namespace CaldaVan.DesktopClient.Tests
                 Call(add, "OnAddTags");
             };
             Call(edit, "OnAddTags");
-            // The tags whose details the form has been sent (and has shown, once pumped).
+            // The tags whose details the form has asked for (on each selection change) and has been
+            // sent (and has shown, once pumped). A tag's details are in once every request for them
+            // is answered: a tag added to an empty grid is selected, and asked for, before the test
+            // selects it, and that answer must not pass for the later one, which would overwrite
+            // what the test types.
+            var requested = new List<Guid>();
             var shown = new List<Guid>();
+            grid.SelectionChanged += (o, e) => requested.Add(edit.SelectedTagID);
             view.Session.DBTableData += (o, e) =>
             {
                 if (e.QueryID == "DCAVTagDetailsLoad" && e.Rows.Count > 0)
                     edit.BeginInvoke(new Action(() => shown.Add((Guid)e.Rows[0][0])));
             };
+            Func<DataGridViewRow, bool> loaded = r => shown.Contains((Guid)r.Tag) && shown.Count(id => id == (Guid)r.Tag) == requested.Count(id => id == (Guid)r.Tag);
             Assert.True(PumpUntil(() => row(first) != null && row(second) != null && this.messages.Contains("2 Tag(s) added successfully.")), string.Join("|", Rows(grid)));
 
             // Assign the first tag: names, room, notes and admission date, then Apply.
             grid.ClearSelection();
             row(first).Selected = true;
-            Assert.True(PumpUntil(() => shown.Contains((Guid)row(first).Tag)));
+            Assert.True(PumpUntil(() => loaded(row(first))));
             Call(edit, "OnAdmit");
             Field<TextBox>(edit, "lastNameEdit").Text = "Lee";
             Field<TextBox>(edit, "firstNameEdit").Text = "Ann";
@@ -288,11 +316,10 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.True(PumpUntil(() => (string)row(first).Cells[1].Value == "Lee, Ann" && (string)row(first).Cells[2].Value == "12"));
             Assert.True(PumpUntil(() => Rows(Field<DataGridView>(view, "tagGrid")).Contains(first + " Lee, Ann 12")));
 
-            // Reassign to the second tag, then unassign it (LiveTests' timer answers Yes).
+            // Reassign to the second tag, then unassign it (the timer answers Yes).
             grid.ClearSelection();
             row(first).Selected = true;
-            shown.Clear();
-            Assert.True(PumpUntil(() => shown.Contains((Guid)row(first).Tag)));
+            Assert.True(PumpUntil(() => loaded(row(first))));
             Assert.Equal("quiet", Field<TextBox>(edit, "descriptionEdit").Text);
             this.dialog = form =>
             {
@@ -303,7 +330,7 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.True(PumpUntil(() => (string)row(second).Cells[1].Value == "Lee, Ann" && (string)row(first).Cells[1].Value == "Unassigned"));
             grid.ClearSelection();
             row(second).Selected = true;
-            Assert.True(PumpUntil(() => Field<TextBox>(edit, "lastNameEdit").Text == "Lee" && Field<ComboBox>(edit, "assignedToCombo").SelectedIndex == 1));
+            Assert.True(PumpUntil(() => loaded(row(second)) && Field<TextBox>(edit, "lastNameEdit").Text == "Lee" && Field<ComboBox>(edit, "assignedToCombo").SelectedIndex == 1));
             Call(edit, "OnDischarge");
             Assert.True(PumpUntil(() => (string)row(second).Cells[1].Value == "Unassigned"));
 

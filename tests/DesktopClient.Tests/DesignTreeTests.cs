@@ -84,7 +84,7 @@ namespace CaldaVan.DesktopClient.Tests
             typeof(DesktopClientForm).GetMethod("ViewChange", Private).Invoke(this.form, new object[] { this.form.DesignView });
             this.view = this.form.DesignView;
             this.session = this.view.Session;
-            // The window's handler would show these in message boxes on the reading thread.
+            // The window's handler would show these in message boxes.
             this.session.ClientInformational -= this.form.OnClientInformational;
             this.session.ClientInformational += (sender, e) => this.messages.Add(e.Message);
             this.messages.Clear();

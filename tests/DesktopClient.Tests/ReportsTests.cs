@@ -50,8 +50,9 @@ namespace CaldaVan.DesktopClient.Tests
 
         /// <summary>
         /// Shows the main window, which logs on when first shown, and shows the Reports view; a
-        /// timer fills the logon dialog, presses OK in the parameter dialog, picks "Tags" in the
-        /// Brineno report picker and closes message boxes (keeping their texts)
+        /// timer fills the logon dialog, presses OK in the parameter dialog (not in the property
+        /// pages that other classes' tests leave open), picks "Tags" in the Brineno report picker
+        /// and closes message boxes (keeping their texts)
         /// </summary>
         private DesktopClientForm LogOn()
         {
@@ -69,7 +70,7 @@ namespace CaldaVan.DesktopClient.Tests
                         boxes[1].Text = "caldavan";
                         logon.AcceptButton.PerformClick();
                     }
-                    else if (open is PropertiesForm || open is BrinenoReportsForm)
+                    else if ((open is PropertiesForm && ((PropertiesForm)open).EditObject is ReportParameters) || open is BrinenoReportsForm)
                     {
                         this.parameterDialogs += open is PropertiesForm ? 1 : 0;
                         Find<Button>(open, open is PropertiesForm ? "OK" : "Tags").PerformClick();
@@ -185,10 +186,17 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.DoesNotContain(popup.ReportData, view.Reports);
 
             // Printing renders through LocalReport.Render, which records no page under Mono, and
-            // drops the report from the list when done.
-            this.server.Type("report Activity print");
+            // drops the report from the list when done. The print job is taken from the list when
+            // the notice has been handled, before its rows are read: it can come and go between
+            // two looks at the list.
             ReportData printed = null;
-            Assert.True(PumpUntil(() => (printed = view.Reports.FirstOrDefault(r => r.PrintReport)) != null));
+            view.Session.Report += (sender, e) =>
+            {
+                if (e.Print)
+                    printed = view.Reports.FirstOrDefault(r => r.PrintReport);
+            };
+            this.server.Type("report Activity print");
+            Assert.True(PumpUntil(() => printed != null));
             Assert.True(PumpUntil(() => !view.Reports.Contains(printed)));
             Assert.NotNull(printed.PrintStreams);
         }
