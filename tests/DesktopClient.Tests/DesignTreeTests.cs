@@ -61,10 +61,7 @@ namespace CaldaVan.DesktopClient.Tests
                     var logon = open as LogonForm;
                     if (logon != null)
                     {
-                        var boxes = logon.Controls.OfType<TextBox>().ToList();
-                        boxes[0].Text = "operator";
-                        boxes[1].Text = "caldavan";
-                        logon.AcceptButton.PerformClick();
+                        FillLogon(logon);
                     }
                     else if (open.GetType().Name.Contains("MessageBox"))
                     {

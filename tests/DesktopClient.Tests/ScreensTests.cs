@@ -55,10 +55,7 @@ namespace CaldaVan.DesktopClient.Tests
                     var logon = open as LogonForm;
                     if (logon != null)
                     {
-                        var boxes = logon.Controls.OfType<TextBox>().ToList();
-                        boxes[0].Text = "operator";
-                        boxes[1].Text = "caldavan";
-                        logon.AcceptButton.PerformClick();
+                        FillLogon(logon);
                     }
                     else if (this.answers.Count > 0)
                     {

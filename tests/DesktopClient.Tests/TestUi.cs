@@ -1,13 +1,15 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using CaldaVan.ISClientDialogs;
 
 namespace CaldaVan.DesktopClient.Tests
 {
     /// <summary>
-    /// What the UI tests share: waiting with the message loop running, finding controls and
-    /// reading private fields.
+    /// What the UI tests share: waiting with the message loop running, logging on, finding
+    /// controls and reading private fields.
     /// </summary>
     internal static class TestUi
     {
@@ -24,6 +26,17 @@ namespace CaldaVan.DesktopClient.Tests
             }
 
             return condition();
+        }
+
+        /// <summary>
+        /// Fills the README's user into a logon dialog and presses OK
+        /// </summary>
+        internal static void FillLogon(LogonForm logon)
+        {
+            var boxes = logon.Controls.OfType<TextBox>().ToList();
+            boxes[0].Text = "operator";
+            boxes[1].Text = "caldavan";
+            logon.AcceptButton.PerformClick();
         }
 
         /// <summary>

@@ -68,10 +68,7 @@ namespace CaldaVan.DesktopClient.Tests
                     {
                         if (logon.Session == null)
                         {
-                            var boxes = logon.Controls.OfType<TextBox>().ToList();
-                            boxes[0].Text = "operator";
-                            boxes[1].Text = "caldavan";
-                            logon.AcceptButton.PerformClick();
+                            TestUi.FillLogon(logon);
                         }
                     }
                     else if (open.GetType().Name.Contains("MessageBox"))
