@@ -26,7 +26,7 @@ namespace CaldaVan.ServerStandIn
         {
             ISIOPoint point1 = project.FindChild<ISIOPoint>("Point 1", true);
             ISRTU panel = point1.FindParent<ISRTU>();
-            ISIOPoint point2 = AddNode(project, panel, new ISIOPoint
+            ISIOPoint point2 = ProjectStore.Add(project, panel, new ISIOPoint
             {
                 Name = "Point 2",
                 HighQueueLabel = "High",
@@ -40,9 +40,9 @@ namespace CaldaVan.ServerStandIn
             layout.ResponseComments = new List<string> { "Checked on site, all in order.", "False alarm." };
 
             ISScreen main = project.FindChild<ISScreen>("Main Screen", true);
-            ISScreen database = AddNode(project, main.Parent, new ISScreen { Name = "Database Screen" });
-            ISPopupScreen popup = AddNode(project, project.Root_PopupScreens, new ISPopupScreen { Name = "Popup 1" });
-            ISPopupQueue queue = AddNode(project, project.Root_PopupQueues, new ISPopupQueue { Name = "Popup Queue 1", PopupX = 200, PopupY = 200 });
+            ISScreen database = ProjectStore.Add(project, main.Parent, new ISScreen { Name = "Database Screen" });
+            ISPopupScreen popup = ProjectStore.Add(project, project.Root_PopupScreens, new ISPopupScreen { Name = "Popup 1" });
+            ISPopupQueue queue = ProjectStore.Add(project, project.Root_PopupQueues, new ISPopupQueue { Name = "Popup Queue 1", PopupX = 200, PopupY = 200 });
 
             AddLabel(project, main, "Main Screen", 20, 20, 300);
             AddIndicator(project, main, point1, 40, 70);
@@ -52,11 +52,11 @@ namespace CaldaVan.ServerStandIn
             popupState.PopUpX = 300;
             popupState.PopUpY = 300;
             AddButton(project, main, "Open Popup Queue", 440, 180, Action(ActionType.ATPopup, queue, null));
-            AddNode(project, main, Place(new ISScreenListControl { Name = "Screen List" }, 660, 70, 200, 150));
+            ProjectStore.Add(project, main, Place(new ISScreenListControl { Name = "Screen List" }, 660, 70, 200, 150));
 
-            ISScreen video = AddNode(project, main.Parent, new ISScreen { Name = "Video Screen" });
+            ISScreen video = ProjectStore.Add(project, main.Parent, new ISScreen { Name = "Video Screen" });
             AddLabel(project, video, "Video Screen", 20, 20, 300);
-            AddNode(project, video, Place(new ISVideoDisplay { Name = "Camera 1 Display", Camera = project.FindChild<ISGenProtoCamera>("Camera 1", true) }, 20, 60, 320, 240));
+            ProjectStore.Add(project, video, Place(new ISVideoDisplay { Name = "Camera 1 Display", Camera = project.FindChild<ISGenProtoCamera>("Camera 1", true) }, 20, 60, 320, 240));
             AddButton(project, video, "Main Screen", 20, 320, Action(ActionType.ATScreenChange, main, null));
 
             AddLabel(project, popup, "Pop-up screen", 20, 20, 300);
@@ -93,7 +93,7 @@ namespace CaldaVan.ServerStandIn
                 new DBField(personnel.GetField("name_last"), 120, true, null),
                 new DBField(personnel.GetField("notes"), 200, true, null),
             };
-            AddNode(project, screen, grid);
+            ProjectStore.Add(project, screen, grid);
 
             int y = 60;
             foreach (string[] field in new[] { new[] { "First Name", "name_first" }, new[] { "Last Name", "name_last" }, new[] { "Notes", "notes" } })
@@ -101,7 +101,7 @@ namespace CaldaVan.ServerStandIn
                 AddLabel(project, screen, field[0], 520, y, 100);
                 var control = Place(new ISDBFieldControl { Name = field[1], ControlType = DBControlType.TextBox }, 630, y, 220, 22);
                 control.DBField = personnel.GetField(field[1]);
-                AddNode(project, screen, control);
+                ProjectStore.Add(project, screen, control);
                 y += 30;
             }
 
@@ -153,10 +153,10 @@ namespace CaldaVan.ServerStandIn
                 return;
             }
 
-            var cell = AddNode(project, screens, new ISCardDataScreen { Name = "Card Activity", Width = 160, Height = 70, BackgroundColor = Color.FromRgb(255, 255, 255) });
+            var cell = ProjectStore.Add(project, screens, new ISCardDataScreen { Name = "Card Activity", Width = 160, Height = 70, BackgroundColor = Color.FromRgb(255, 255, 255) });
             TokensProject.AddDisplay(project, cell, 4, 8, 152, 24, personnel.GetField("name_first"), personnel.GetField("name_last"));
             TokensProject.AddDisplay(project, cell, 4, 38, 152, 24, token.GetField("card_number"));
-            AddNode(project, main, Place(new ISCardActivityControl
+            ProjectStore.Add(project, main, Place(new ISCardActivityControl
             {
                 Name = "Card Activity",
                 Screen = cell,
@@ -187,7 +187,7 @@ namespace CaldaVan.ServerStandIn
             high.ActionArrays[0].Add(Action(ActionType.ATAlarmQueueSelect, point, null));
             var flash = new ObjectState { Name = "Flash", Label = point.Name + " HIGH", InteriorColor = Color.FromRgb(255, 255, 0) };
             indicator.States = new List<ObjectState> { normal, high, flash };
-            AddNode(project, screen, indicator);
+            ProjectStore.Add(project, screen, indicator);
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace CaldaVan.ServerStandIn
             state.Label = text;
             state.ActionArrays[1].AddRange(actions);
             button.States = button.States;
-            return AddNode(project, screen, button);
+            return ProjectStore.Add(project, screen, button);
         }
 
         /// <summary>
@@ -215,23 +215,13 @@ namespace CaldaVan.ServerStandIn
             state.LabelHorizJust = HorizontalAlignment.Left;
             state.FillStyle = FillStyles.None;
             state.OutsideBorderWidth = 0;
-            AddNode(project, screen, label);
-        }
-
-        /// <summary>
-        /// Gives a node the next free ID and adds it under a parent.
-        /// </summary>
-        private static T AddNode<T>(ISProject project, ISObject parent, T node) where T : ISObject
-        {
-            node.ID = ProjectStore.NextID(project);
-            parent.AddChild(node);
-            return node;
+            ProjectStore.Add(project, screen, label);
         }
 
         /// <summary>
         /// Sets a screen object's box.
         /// </summary>
-        private static T Place<T>(T node, double left, double top, double width, double height) where T : ISScreenObject
+        internal static T Place<T>(T node, double left, double top, double width, double height) where T : ISScreenObject
         {
             node.Left = left;
             node.Top = top;

@@ -159,7 +159,7 @@ namespace CaldaVan.ServerStandIn
         /// <summary>
         /// Gives a node the next free ID and adds it under a parent.
         /// </summary>
-        private static T Add<T>(ISProject project, ISObject parent, T node) where T : ISObject
+        internal static T Add<T>(ISProject project, ISObject parent, T node) where T : ISObject
         {
             node.ID = NextID(project);
             parent.AddChild(node);

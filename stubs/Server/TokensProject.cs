@@ -32,8 +32,8 @@ namespace CaldaVan.ServerStandIn
             // VehiclePage asks the main database for the fields of the table node "Vehicle".
             vehicle.Name = "Vehicle";
 
-            ISPlaceholder screens = AddNode(project, project, new ISPlaceholder { Name = "Card Data Screens", PlaceholderType = PlaceholderType.Group, ChildType = typeof(ISCardDataScreen) });
-            var screen = AddNode(project, screens, new ISCardDataScreen { Name = "Personnel", Width = 500, Height = 440 });
+            ISPlaceholder screens = ProjectStore.Add(project, project, new ISPlaceholder { Name = "Card Data Screens", PlaceholderType = PlaceholderType.Group, ChildType = typeof(ISCardDataScreen) });
+            var screen = ProjectStore.Add(project, screens, new ISCardDataScreen { Name = "Personnel", Width = 500, Height = 440 });
             int y = 10;
             foreach (string[] field in new[]
             {
@@ -64,43 +64,43 @@ namespace CaldaVan.ServerStandIn
                 y += 30;
             }
 
-            var vehicleScreen = AddNode(project, screens, new ISCardDataScreen { Name = "Vehicle", Width = 500, Height = 265 });
+            var vehicleScreen = ProjectStore.Add(project, screens, new ISCardDataScreen { Name = "Vehicle", Width = 500, Height = 265 });
             AddLabel(project, vehicleScreen, "Make", 10, 10);
             AddField(project, vehicleScreen, vehicle.GetField("make"), 120, 10, 220, 22);
             AddLabel(project, vehicleScreen, "Model", 10, 40);
             AddField(project, vehicleScreen, vehicle.GetField("model"), 120, 40, 220, 22);
 
-            ISBadge badge = AddNode(project, project.Root_Badges, new ISBadge { Name = "Standard Badge" });
-            ISBadgeLayout front = AddNode(project, badge, new ISBadgeLayout { Name = "Front" });
+            ISBadge badge = ProjectStore.Add(project, project.Root_Badges, new ISBadge { Name = "Standard Badge" });
+            ISBadgeLayout front = ProjectStore.Add(project, badge, new ISBadgeLayout { Name = "Front" });
             AddDisplay(project, front, 56, 20, 100, 120, personnel.GetField("photo"));
             AddDisplay(project, front, 6, 160, 200, 30, personnel.GetField("name_first"), personnel.GetField("name_last"));
             AddDisplay(project, front, 6, 200, 200, 30, token.GetField("card_number"));
-            ISBadgeLayout back = AddNode(project, badge, new ISBadgeLayout { Name = "Back" });
+            ISBadgeLayout back = ProjectStore.Add(project, badge, new ISBadgeLayout { Name = "Back" });
             AddLabel(project, back, "If found, please return.", 6, 20).Width = 200;
             AddDisplay(project, back, 6, 60, 200, 30, token.GetField("card_number"));
 
-            ISSite site = project.Root_SystemLayout.FindChild<ISSite>("Site 1", false) ?? AddNode(project, project.Root_SystemLayout, new ISSite { Name = "Site 1" });
-            ISArea area = site.FindChild<ISArea>("Area 1", false) ?? AddNode(project, site, new ISArea { Name = "Area 1" });
-            ISAccessPanelRTU panel = AddNode(project, area, new ISAccessPanelRTU { Name = "Access Panel 1" });
-            ISReader enrollment = AddNode(project, panel, new ISReader { Name = "Enrollment Reader" });
-            AddNode(project, panel, new ISReader { Name = "Front Door Reader" });
+            ISSite site = project.Root_SystemLayout.FindChild<ISSite>("Site 1", false) ?? ProjectStore.Add(project, project.Root_SystemLayout, new ISSite { Name = "Site 1" });
+            ISArea area = site.FindChild<ISArea>("Area 1", false) ?? ProjectStore.Add(project, site, new ISArea { Name = "Area 1" });
+            ISAccessPanelRTU panel = ProjectStore.Add(project, area, new ISAccessPanelRTU { Name = "Access Panel 1" });
+            ISReader enrollment = ProjectStore.Add(project, panel, new ISReader { Name = "Enrollment Reader" });
+            ProjectStore.Add(project, panel, new ISReader { Name = "Front Door Reader" });
 
             // [AccessSets] The panel's access entries (under a folder of its own) and global time
             // zones (one panel type with one time zone), and a holiday, for the Access Sets and
             // Holidays & Time Zones tabs. Every download starts as required.
-            ISPlaceholder entries = AddNode(project, panel, new ISPlaceholder { Name = "Access Entries", PlaceholderType = PlaceholderType.Group, ChildType = typeof(ISAccessEntry) });
-            AddNode(project, entries, new ISAccessEntry { Name = "Front Door" });
-            AddNode(project, entries, new ISAccessEntry { Name = "Back Door" });
+            ISPlaceholder entries = ProjectStore.Add(project, panel, new ISPlaceholder { Name = "Access Entries", PlaceholderType = PlaceholderType.Group, ChildType = typeof(ISAccessEntry) });
+            ProjectStore.Add(project, entries, new ISAccessEntry { Name = "Front Door" });
+            ProjectStore.Add(project, entries, new ISAccessEntry { Name = "Back Door" });
             panel.AccessEntryParent = entries;
             panel.DownloadAccessEntriesRequired = true;
             panel.DownloadTimeZonesRequired = true;
             panel.DownloadHolidaysRequired = true;
             project.Root_Setup.GlobalTimeZones = true;
-            ISPlaceholder panelType = AddNode(project, project.Root_TimeZones, new ISPlaceholder { Name = "Access Panel", PlaceholderType = PlaceholderType.Group, ChildType = typeof(ISTimeZone) });
+            ISPlaceholder panelType = ProjectStore.Add(project, project.Root_TimeZones, new ISPlaceholder { Name = "Access Panel", PlaceholderType = PlaceholderType.Group, ChildType = typeof(ISTimeZone) });
             var hours = new ISTimeZone { Name = "Business Hours" };
             hours.Intervals.Add(new TimeZoneInterval { Days = "Mon-Fri", Start = TimeSpan.FromHours(8), End = TimeSpan.FromHours(17) });
-            AddNode(project, panelType, hours);
-            AddNode(project, project.Root_Holidays[1], new ISHoliday { Name = "New Year", Date = new DateTime(2027, 1, 1) });
+            ProjectStore.Add(project, panelType, hours);
+            ProjectStore.Add(project, project.Root_Holidays[1], new ISHoliday { Name = "New Year", Date = new DateTime(2027, 1, 1) });
             // A user level that the operator holds, first in the list: AccessSetForm gives a new set
             // the first level, and a set of a level the user does not hold is not shown.
             var operators = new ISUserLevel { Name = "Operators", ID = ProjectStore.NextID(project) };
@@ -110,7 +110,7 @@ namespace CaldaVan.ServerStandIn
 
             // The client logs on with its machine name; the stand-in runs on the same machine.
             ISObject computers = project.FindChild<ISPlaceholder>("Computers", false) ?? (ISObject)project;
-            AddNode(project, computers, new ISComputer
+            ProjectStore.Add(project, computers, new ISComputer
             {
                 Name = Environment.MachineName,
                 ShutdownAction = ShutdownActions.LogoffWorkstation,
@@ -144,39 +144,17 @@ namespace CaldaVan.ServerStandIn
         }
 
         /// <summary>
-        /// Gives a node the next free ID and adds it under a parent.
-        /// </summary>
-        private static T AddNode<T>(ISProject project, ISObject parent, T node) where T : ISObject
-        {
-            node.ID = ProjectStore.NextID(project);
-            parent.AddChild(node);
-            return node;
-        }
-
-        /// <summary>
-        /// Sets a screen object's box.
-        /// </summary>
-        private static T Place<T>(T node, double left, double top, double width, double height) where T : ISScreenObject
-        {
-            node.Left = left;
-            node.Top = top;
-            node.Width = width;
-            node.Height = height;
-            return node;
-        }
-
-        /// <summary>
         /// A text label without border or fill, left aligned.
         /// </summary>
         private static ISScreenObject AddLabel(ISProject project, ISObject screen, string text, double left, double top)
         {
-            var label = Place(new ISScreenObject { Name = text }, left, top, 105, 22);
+            var label = LiveProject.Place(new ISScreenObject { Name = text }, left, top, 105, 22);
             ObjectState state = label.States[0];
             state.Label = text;
             state.LabelHorizJust = HorizontalAlignment.Left;
             state.FillStyle = FillStyles.None;
             state.OutsideBorderWidth = 0;
-            return AddNode(project, screen, label);
+            return ProjectStore.Add(project, screen, label);
         }
 
         /// <summary>
@@ -184,9 +162,9 @@ namespace CaldaVan.ServerStandIn
         /// </summary>
         private static void AddField(ISProject project, ISObject screen, ISDBField field, double left, double top, double width, double height, DBControlType type = DBControlType.TextBox)
         {
-            var control = Place(new ISDBFieldControl { Name = field.FieldName, ControlType = type, CanBulkModify = true }, left, top, width, height);
+            var control = LiveProject.Place(new ISDBFieldControl { Name = field.FieldName, ControlType = type, CanBulkModify = true }, left, top, width, height);
             control.DBField = field;
-            AddNode(project, screen, control);
+            ProjectStore.Add(project, screen, control);
         }
 
         /// <summary>
@@ -194,7 +172,7 @@ namespace CaldaVan.ServerStandIn
         /// </summary>
         internal static void AddDisplay(ISProject project, ISObject layout, double left, double top, double width, double height, params ISDBField[] fields)
         {
-            var display = Place(new ISDBFieldDisplay { Name = fields[0].FieldName }, left, top, width, height);
+            var display = LiveProject.Place(new ISDBFieldDisplay { Name = fields[0].FieldName }, left, top, width, height);
             var sources = new List<SourceField>();
             foreach (ISDBField field in fields)
             {
@@ -206,7 +184,7 @@ namespace CaldaVan.ServerStandIn
             state.FillStyle = FillStyles.None;
             state.OutsideBorderWidth = 0;
             state.LabelColor = Color.FromRgb(0, 0, 0);
-            AddNode(project, layout, display);
+            ProjectStore.Add(project, layout, display);
         }
     }
 }
