@@ -169,9 +169,10 @@ namespace CaldaVan.DesktopClient
             // licence brand whenever LicenseInfo is set.
             productLabel.Text = ProductInfo.Current.Brand;
 
-            // The licensee line is hidden for the company prefix compared here. Otherwise the name
-            // is appended to the designer text, which happens only once because OnLoad runs once.
-            licenseLabel.Visible = ProductInfo.Current.CompanyName.Substring(0, 4) != "MELVANIA";
+            // The licensee line is hidden for a company name that starts with the prefix compared
+            // here. Otherwise the name is appended to the designer text, which happens only once
+            // because OnLoad runs once.
+            licenseLabel.Visible = !ProductInfo.Current.CompanyName.StartsWith("MELVANIA");
             if ( licenseLabel.Visible )
             {
                 licenseLabel.Text += ProductInfo.Current.CompanyName;

@@ -180,6 +180,13 @@ namespace CaldaVan.DesktopClient
       /// </summary>
       public void ResetActivityLabels(ISObject changed)
       {
+        // The windows are enumerated on the view's thread, where they are added and closed.
+        if( InvokeRequired )
+        {
+          BeginInvoke( new Action<ISObject>( ResetActivityLabels ), changed );
+          return;
+        }
+
         foreach(Control control in activityLayoutPanel.Controls)
         {
           if(control is ActivityWindow)
@@ -237,7 +244,7 @@ namespace CaldaVan.DesktopClient
           BeginInvoke( new UpdateItemDelegate( UpdateItem ), Panels, changed );
         }
 
-        // This is called directly, because ResetActivityLabels marshals each window itself.
+        // This is called directly, because ResetActivityLabels moves itself onto the view's thread.
         ResetActivityLabels( changed );
       }
 
@@ -269,6 +276,14 @@ namespace CaldaVan.DesktopClient
 
       public void OnActivity( object sender, MessageArgs args )
       {
+        // Session events arrive on the reading thread; the windows are enumerated on the view's
+        // thread, where they are added and closed.
+        if( InvokeRequired )
+        {
+          BeginInvoke( new EventHandler<MessageArgs>( OnActivity ), sender, args );
+          return;
+        }
+
         ActivityWindow.ActivityItem item = new ActivityWindow.ActivityItem();
 
         switch( args.Message.Type )
@@ -356,7 +371,7 @@ namespace CaldaVan.DesktopClient
 
             if(addItem)
             {
-              // BeginInvoke because this is a callback from a non-UI thread
+              // The item is queued on the window, which adds it from its message loop.
               activityWindow.BeginInvoke(new ActivityWindow.AddActivityDelegate(activityWindow.AddActivity), item);
             }
           }

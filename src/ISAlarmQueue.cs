@@ -305,13 +305,13 @@ namespace CaldaVan.DesktopClient
                             {
                                 // If no newline is left, the whole old text is dropped and only
                                 // the new output is kept.
-                                index = textBox.Text.Length - 1;
+                                index = textBox.Text.Length - Environment.NewLine.Length;
                                 break;
                             }
                         }
                         // Text is cut just after the newline at index, so the kept part starts on
                         // a line boundary.
-                        textBox.Text = textBox.Text.Substring(index + 1, textBox.Text.Length - index - 1) + output;
+                        textBox.Text = textBox.Text.Substring(index + Environment.NewLine.Length) + output;
                     }
                     else
                         textBox.Text += output;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
+using System.Linq;
 using System.Timers;
 using CaldaVan.ISTree;
 using CaldaVan.UIFramework;
@@ -404,9 +405,18 @@ namespace CaldaVan.DesktopClient
             // once at ResumeLayout.
             driverLayoutPanel.SuspendLayout();
             // The tooltips for the old buttons are cleared along with them, because every button
-            // gets new ones on rebuild.
+            // gets new ones on rebuild. The old rows are disposed with their buttons, labels and
+            // the labels' fonts.
             toolTip.RemoveAll();
+            List<Control> oldRows = driverLayoutPanel.Controls.Cast<Control>().ToList();
             driverLayoutPanel.Controls.Clear();
+            foreach (Control oldRow in oldRows)
+            {
+                foreach (Control oldButton in oldRow.Controls)
+                    foreach (Control oldLabel in oldButton.Controls)
+                        oldLabel.Font.Dispose();
+                oldRow.Dispose();
+            }
             // The starting width is the visible width minus a scrollbar. It only grows when a
             // driver row is wider, and the result caps the flow panel below.
             int width = panel.Width - SystemInformation.VerticalScrollBarWidth;
@@ -797,8 +807,8 @@ namespace CaldaVan.DesktopClient
             if (button != null && button.Tag is ISDriver)
             {
                 ISDriver current = (ISDriver)button.Tag;
-                // The panel and comm-method checks only block enabling. The unconfigured-method
-                // check below runs in both directions.
+                // The panel and comm-method checks, and the unconfigured-method check below, only
+                // block enabling.
                 if (!current.IsEnabled && current.RTUList.Count == 0)
                 {
                     MessageBox.Show("This driver cannot be enabled because it does not have any Panels.");
@@ -811,7 +821,7 @@ namespace CaldaVan.DesktopClient
                 }
                 foreach (ISCommMethod method in current)
                 {
-                    if (!method.Configured)
+                    if (!current.IsEnabled && !method.Configured)
                     {
                         MessageBox.Show(string.Format("This driver cannot be enabled because the Comm Method '{0}' has not been configured.", method.Name));
                         return;
@@ -958,9 +968,9 @@ namespace CaldaVan.DesktopClient
 
         private void OnConfigSites(object sender, EventArgs e)
         {
-            // The button's location is converted from its parent's coordinates to the form's, so
+            // The button's location is converted from its parent's coordinates to the screen's, so
             // the menu opens at the button.
-            Point point = configSitesButton.FindForm().PointToClient(configSitesButton.Parent.PointToScreen(configSitesButton.Location));
+            Point point = configSitesButton.Parent.PointToScreen(configSitesButton.Location);
             sitesContextMenuStrip.Show(point);
         }
 
@@ -1084,6 +1094,7 @@ namespace CaldaVan.DesktopClient
             OrphanedPanels orphanedPanels = new OrphanedPanels(Session.Project, GetOrphanedPanels());
             PropertiesForm propertiesForm = new PropertiesForm(Session, orphanedPanels, DesktopClientForm.MainForm);
             propertiesForm.ShowDialog();
+            propertiesForm.Dispose();
         }
 
         protected override void Dispose(bool disposing)

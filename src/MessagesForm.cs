@@ -145,31 +145,36 @@ namespace CaldaVan.DesktopClient
         {
             OutputText("Disconnect");
 
-            // Cleared so that the next connection only follows a fresh DriverQuery reply.
-            Computer = null;
-            // The disconnect message is sent before either stream is disposed. MessageStream
-            // exists whenever SocketStream does, because a failed connect disposes the socket.
-            if (SocketStream != null && SocketStream.Connected)
+            // The reader thread and the UI thread can both disconnect; the lock that Connect
+            // takes keeps them from using the streams while the other disposes them.
+            lock (Driver)
             {
-                MessageStream.SendMessage(new DisconnectMessage());
-            }
+                // Cleared so that the next connection only follows a fresh DriverQuery reply.
+                Computer = null;
+                // The disconnect message is sent before either stream is disposed. MessageStream
+                // exists whenever SocketStream does, because a failed connect disposes the socket.
+                if (SocketStream != null && SocketStream.Connected)
+                {
+                    MessageStream.SendMessage(new DisconnectMessage());
+                }
 
-            // Each step checks for null, so calling this again (error and reader stop together)
-            // does nothing more.
-            if (MessageStream != null)
-            {
-                // A new delegate with the same target and method removes the one registered
-                // earlier.
-                MessageStream.MessageReceived -= new EventHandler<EventArgs>(MessageReceived);
-                MessageStream.ReadMessageError -= new EventHandler<ErrorArgs>(OnReadMessageError);
-                MessageStream.ReadMessagesStopped -= new EventHandler<EventArgs>(OnReadMessagesStopped);
-                MessageStream.Dispose();
-                MessageStream = null;
-            }
-            if (SocketStream != null)
-            {
-                SocketStream.Dispose();
-                SocketStream = null;
+                // Each step checks for null, so calling this again (error and reader stop
+                // together) does nothing more.
+                if (MessageStream != null)
+                {
+                    // A new delegate with the same target and method removes the one registered
+                    // earlier.
+                    MessageStream.MessageReceived -= new EventHandler<EventArgs>(MessageReceived);
+                    MessageStream.ReadMessageError -= new EventHandler<ErrorArgs>(OnReadMessageError);
+                    MessageStream.ReadMessagesStopped -= new EventHandler<EventArgs>(OnReadMessagesStopped);
+                    MessageStream.Dispose();
+                    MessageStream = null;
+                }
+                if (SocketStream != null)
+                {
+                    SocketStream.Dispose();
+                    SocketStream = null;
+                }
             }
         }
 
@@ -232,8 +237,9 @@ namespace CaldaVan.DesktopClient
         private void OnFormClosing(object sender, FormClosingEventArgs e)
         {
             // Set before Disconnect so that its messages, and any late reader callbacks, no longer
-            // post text to a closing form.
+            // post text to a closing form. Later driver query replies no longer reach it either.
             ClosingForm = true;
+            Session.DriverQueryResponse -= new EventHandler<MessageArgs>(OnDriverQueryResponse);
             Disconnect();
         }
 
@@ -347,9 +353,10 @@ namespace CaldaVan.DesktopClient
                 else
                 {
                     outputTextBox.SuspendLayout();
-                    // toss out the first set of flags plus extra in the text
-                    int index = outputTextBox.Text.IndexOf(Environment.NewLine, availableLength - 32768);
-                    outputTextBox.Text = outputTextBox.Text.Substring(index + 1) + output;
+                    // toss out the first set of flags plus extra in the text; when the new output
+                    // alone passes the cap, none of the old text is kept
+                    int index = outputTextBox.Text.IndexOf(Environment.NewLine, Math.Min(availableLength - 32768, outputTextBox.Text.Length));
+                    outputTextBox.Text = (index == -1 ? string.Empty : outputTextBox.Text.Substring(index + Environment.NewLine.Length)) + output;
                     // Assigning Text moves the caret to the start, so it is put back at the end
                     // and scrolled into view.
                     outputTextBox.SelectionStart = outputTextBox.Text.Length;

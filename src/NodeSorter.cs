@@ -26,7 +26,7 @@ namespace CaldaVan.DesktopClient
 
 			// System Tools always goes at the start of the list
 			if( tx.Text == "System Tools" )
-				return -1;
+				return ( ty.Text == "System Tools" ) ? 0 : -1;
 			else if( ty.Text == "System Tools" )
 				return 1;
 

@@ -102,8 +102,11 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.Equal("Hardware Area", this.Field<ComboBox>("areaCombo").Text);
             Assert.NotNull(this.view.FindButton(this.DoorPanel));
 
+            // A rebuild disposes the old buttons.
+            Button old = this.view.FindButton(this.Driver1);
             this.Field<ToolStripMenuItem>("smallButton").PerformClick();
             Assert.Equal(new Size(32, 32), this.view.FindButton(this.Driver1).Size);
+            Assert.True(old.IsDisposed);
         }
 
         [Fact]
@@ -132,6 +135,13 @@ namespace CaldaVan.DesktopClient.Tests
 
             this.Click(driver, "driverContextMenuStrip", "enableDriverButton");
             Assert.Contains("This driver cannot be enabled because the Comm Method 'Serial' has not been configured.", this.host.messages);
+            // Once enabled (elsewhere), it can be disabled whatever its comm methods.
+            var enabled = (ISDriver)this.session.Project.Clone(driver, false);
+            enabled.IsEnabled = true;
+            this.session.SaveChanges(enabled);
+            Assert.True(PumpUntil(() => driver.IsEnabled));
+            this.Click(driver, "driverContextMenuStrip", "enableDriverButton");
+            Assert.True(PumpUntil(() => !driver.IsEnabled));
             this.Click(driver.RTUList[0], "panelContextMenuStrip", "deletePanelButton");
             Assert.True(PumpUntil(() => driver.RTUList.Count == 0));
             this.Click(driver, "driverContextMenuStrip", "deleteDriverButton");
@@ -197,11 +207,18 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.True(PumpUntil(() => (messages = Application.OpenForms.OfType<MessagesForm>().FirstOrDefault()) != null));
             var output = (TextBox)messages.GetType().GetField("outputTextBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(messages);
             Assert.True(PumpUntil(() => output.Text.Contains("Messages window connected to driver \"Driver 1\"")));
+            // A batch longer than the box's cap replaces the old text.
+            string batch = new string('x', 40000) + Environment.NewLine;
+            messages.OutputText(batch);
+            Assert.True(PumpUntil(() => output.Text == batch));
             this.server.Type("offline Door Panel");
             Assert.True(PumpUntil(() => output.Text.Contains("panel \"Door Panel\": offline")));
             this.server.Type("online Door Panel");
             messages.Close();
             Assert.True(PumpUntil(() => { lock (this.server.Output) { return this.server.Output.Contains("Messages window disconnected"); } }));
+            // The closed window no longer hears the session's driver query replies.
+            var replies = (Delegate)typeof(SessionInfo).GetField("DriverQueryResponse", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.session);
+            Assert.DoesNotContain(replies?.GetInvocationList() ?? new Delegate[0], handler => handler.Target == messages);
         }
 
         [Fact]

@@ -283,6 +283,14 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.True(PumpUntil(() => enabled.Count == 3));
             Assert.Equal(new[] { "False/False", "False/False", "True/False" }, enabled);
             Assert.True(PumpUntil(() => AlarmOf(view.Session, "Point 2") == null));
+
+            // Acknowledged elsewhere without a comment: the comment enables Clear, not Acknowledge.
+            using (var acked = new AlarmDialog(view.Session, view.Session.IMLayout, new AlarmData { AckRequired = true, Acked = true, ReportRequired = true, Comments = string.Empty }))
+            {
+                acked.Show();
+                Field<TextBox>(acked, "comments").Text = "Door closed";
+                Assert.Equal("False/True", Field<Button>(acked, "ackClearButton1").Enabled + "/" + Field<Button>(acked, "ackClearButton2").Enabled);
+            }
         }
 
         [Fact]
