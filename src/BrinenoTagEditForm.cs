@@ -530,7 +530,9 @@ namespace CaldaVan.DesktopClient
                 {
                     try
                     {
-                        photo = Image.FromStream(photoStream);
+                        // A copy, which does not depend on the stream closed below.
+                        using (Image streamed = Image.FromStream(photoStream))
+                            photo = new Bitmap(streamed);
                     }
                     catch (Exception exc)
                     {

@@ -346,6 +346,7 @@ namespace CaldaVan.DesktopClient
                                 as1.Name = accessSet.Name;
                                 as1.UserLevel = accessSet.UserLevel;
                                 as1.Notes = accessSet.Notes;
+                                as1.DownloadRequired = accessSet.DownloadRequired;
                                 found = true;
                                 break;
                             }
@@ -669,7 +670,7 @@ namespace CaldaVan.DesktopClient
 
             // The search narrows as the parsed card gives more values. For example, card 1234 with
             // code 0 and format 0 searches on card_number only. The same card with code 56 and
-            // format 0 adds site_code. With any nonzero code, card_format is added as a third
+            // format 0 adds site_code. With any nonzero format, card_format is added as a third
             // filter.
             if(code == 0 && format == 0)
             {
@@ -683,7 +684,7 @@ namespace CaldaVan.DesktopClient
                     card,
                 };
             }
-            else if(code == 0)
+            else if(format == 0)
             {
                 columns = new ColumnInfo[]
                 {

@@ -125,6 +125,8 @@ namespace CaldaVan.DesktopClient
                 GraphicsPath path = new GraphicsPath(FillMode.Alternate);
                 path.AddRectangle(new Rectangle(0, 0, Width, Height));
                 e.Graphics.FillPath(brush, path);
+                brush.Dispose();
+                path.Dispose();
                 // Lock order is LiveScreen first, then CustomControls. Any other code that takes
                 // both locks must use the same order, or the two threads can deadlock.
                 lock (Session.LiveScreen)
@@ -440,8 +442,10 @@ namespace CaldaVan.DesktopClient
                             try
                             {
                                 // Bytes that are not a readable image leave image null, and the
-                                // picture box is cleared.
-                                image = System.Drawing.Image.FromStream(stream);
+                                // picture box is cleared. The picture box gets a copy, which does
+                                // not depend on the stream closed below.
+                                using (Image streamed = System.Drawing.Image.FromStream(stream))
+                                    image = new Bitmap(streamed);
                             }
                             catch (Exception ex)
                             {
@@ -483,6 +487,7 @@ namespace CaldaVan.DesktopClient
             // is shown.
             if (form.SelectedReport != null)
                 DesktopClientForm.MainForm.ReportsView.OnShowReport(form.SelectedReport);
+            form.Dispose();
         }
 
         private void OnQuickTransfer(object sender, EventArgs e)

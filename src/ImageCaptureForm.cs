@@ -94,13 +94,14 @@ namespace CaldaVan.DesktopClient {
         }
 
         /// <summary>
-        /// The adjusted copy is built from Image, which reads the current picture box image, and is
-        /// shown without changing _image. Brightness is slider/100 (-1.0 to 1.0) added to R, G and
-        /// B. Contrast is 1 + slider/100 (0.0 to 2.0) multiplied into them. A contrast slider at 50
-        /// scales each channel by 1.5. Alpha passes through unchanged.
+        /// The adjusted copy is built from _image, the image as it was before the sliders moved,
+        /// and is shown without changing _image, so each step matches the sliders. Brightness is
+        /// slider/100 (-1.0 to 1.0) added to R, G and B. Contrast is 1 + slider/100 (0.0 to 2.0)
+        /// multiplied into them. A contrast slider at 50 scales each channel by 1.5. Alpha passes
+        /// through unchanged.
         /// </summary>
         private void OnSliderChanged(Object sender, EventArgs e) {
-            Image bmImg = (Image)Image.Clone();
+            Image bmImg = (Image)_image.Clone();
             float brightness = brightnessSlider.Value / 100.0f;
             float contrast = 1.0f + contrastSlider.Value / 100.0f;
 
@@ -117,7 +118,9 @@ namespace CaldaVan.DesktopClient {
             imgAttributes.SetColorMatrix(new ColorMatrix(matrixItems), ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
             Graphics g = Graphics.FromImage(bmImg);
-            g.DrawImage(Image, new System.Drawing.Rectangle(0, 0, bmImg.Width, bmImg.Height), 0, 0, Image.Width, Image.Height, GraphicsUnit.Pixel, imgAttributes);
+            g.DrawImage(_image, new System.Drawing.Rectangle(0, 0, bmImg.Width, bmImg.Height), 0, 0, _image.Width, _image.Height, GraphicsUnit.Pixel, imgAttributes);
+            g.Dispose();
+            imgAttributes.Dispose();
             pictureBox.Image = bmImg;
         }
 
@@ -160,6 +163,8 @@ namespace CaldaVan.DesktopClient {
 
                 Rectangle r = new Rectangle((int)(posL / resizeRatio), (int)(posT / resizeRatio), (int)((posR - posL) / resizeRatio), (int)((posB - posT) / resizeRatio));
                 Bitmap cRop = bitmap.Clone(r, bitmap.PixelFormat);
+                // The unadjusted image is cut the same way, so the sliders go on from the crop.
+                this._image = new Bitmap(this._image).Clone(r, bitmap.PixelFormat);
 
                 this.CropRect.ClearPictureBox();
                 this.CropRect = null;

@@ -223,15 +223,12 @@ namespace CaldaVan.DesktopClient
 
 			AssignedAccessSets.Clear();
 
-			// A row whose set is not in the available tree is still recorded in
-			// AssignedAccessSets. SaveAccess will then see it as missing from the tree and delete
-			// it.
+			// A row whose set is not in the available tree, such as a set that this user may not
+			// see, is not recorded in AssignedAccessSets, so SaveAccess leaves it as it is.
 			for (int icx = 0; icx < rows.Count; icx++)
 			{
 				Guid _accessSetID;
 				GetDBMessageParts(columns, rows[icx], out _tokenID, out _accessSetID);
-
-				AssignedAccessSets.Add(_accessSetID);
 
 				// The loop breaks straight after changing the collection, so the enumerator is
 				// never advanced again.
@@ -239,6 +236,7 @@ namespace CaldaVan.DesktopClient
 				{
 					if (((AccessSet)node.Tag).ID == _accessSetID)
 					{
+						AssignedAccessSets.Add(_accessSetID);
 						availableTree.Nodes.Remove(node);
 						assignedTree.Nodes.Add(node);
 						break;

@@ -55,8 +55,8 @@ namespace CaldaVan.DesktopClient
             Database = Session.Project.MainDatabase;
 
             typeCombo.DisplayMember = "Name";
-            // Only badge types the session may access are offered; SelectedIndex 0 throws when
-            // none are accessible.
+            // Only badge types the session may access are offered; when none are accessible,
+            // nothing is selected and cards are saved without a badge type.
             foreach (ISBadge badge in Session.Project.Root_Badges)
             {
                 if (Session.HasAccess(badge))
@@ -64,7 +64,8 @@ namespace CaldaVan.DesktopClient
                     typeCombo.Items.Add(badge);
                 }
             }
-            typeCombo.SelectedIndex = 0;
+            if (typeCombo.Items.Count > 0)
+                typeCombo.SelectedIndex = 0;
 
             ShowFront = true;
 
@@ -102,9 +103,10 @@ namespace CaldaVan.DesktopClient
                 if (columns[index].Name == "badge_id")
                 {
                     // badge_id is stored as a signed Int32 and reinterpreted as the unsigned node
-                    // ID; an unknown ID falls back to the first listed badge type.
-                    ISObject badge = Session.Project.FindNodeByID((UInt32) (int) row[index]);
-                    if (badge == null)
+                    // ID; an unknown ID, or none for a card saved without a badge type, falls
+                    // back to the first listed badge type, if any.
+                    ISObject badge = row[index] == null ? null : Session.Project.FindNodeByID((UInt32) (int) row[index]);
+                    if (badge == null && typeCombo.Items.Count > 0)
                     {
                         badge = typeCombo.Items[0] as ISObject;
                     }
@@ -139,7 +141,7 @@ namespace CaldaVan.DesktopClient
 
         public void GetControlValues(string tableName, List<ColumnInfo> columns, List<object> row, bool searching = false)
         {
-            if (tableName == "CardToken")
+            if (tableName == "CardToken" && typeCombo.SelectedItem != null)
             {
                 columns.Add(new ColumnInfo("badge_id", FieldType.Int32, 0, true, false, 0));
                 // Writes the selected badge's node ID back as Int32, mirroring the cast used when
@@ -150,7 +152,7 @@ namespace CaldaVan.DesktopClient
 
         public void GetDefaultValues(string tableName, List<ColumnInfo> columns, List<object> row)
         {
-            if (tableName == "CardToken")
+            if (tableName == "CardToken" && typeCombo.Items.Count > 0)
             {
                 columns.Add(new ColumnInfo("badge_id", FieldType.Int32, 0, true, false, 0));
                 row.Add((Int32) ((ISObject) typeCombo.Items[0]).ID);
@@ -159,7 +161,9 @@ namespace CaldaVan.DesktopClient
 
         public void OnBadgePaint(object sender, PaintEventArgs e)
         {
-            ISBadge badge = typeCombo.Items[typeCombo.SelectedIndex] as ISBadge;
+            // With no badge type selected, for example after the selected one was deleted,
+            // nothing is drawn.
+            ISBadge badge = typeCombo.SelectedItem as ISBadge;
             if (badge != null)
             {
                 // While printing, PrintPageIndex picks the layout; otherwise front is layout 0 and
@@ -174,6 +178,8 @@ namespace CaldaVan.DesktopClient
                     GraphicsPath geometry = new GraphicsPath(FillMode.Alternate);
                     geometry.AddRectangle(new Rectangle(0, 0, (int) layout.Width, (int) layout.Height));
                     e.Graphics.FillPath(brush, geometry);
+                    brush.Dispose();
+                    geometry.Dispose();
 
                     // The layout is locked while its children are drawn so a change to the layout
                     // cannot alter the collection mid-enumeration.
@@ -216,6 +222,8 @@ namespace CaldaVan.DesktopClient
                 PrintPageIndex = 0;
                 document.Print();
             }
+            dialog.Dispose();
+            document.Dispose();
         }
 
         private void OnPrintPage(object sender, PrintPageEventArgs e)

@@ -277,6 +277,8 @@ namespace CaldaVan.DesktopClient
         System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath(System.Drawing.Drawing2D.FillMode.Alternate);
         path.AddRectangle(new Rectangle(0, 0, (int)CardDataScreen.Width, (int)CardDataScreen.Height));
         e.Graphics.FillPath(solidBrush, path);
+        solidBrush.Dispose();
+        path.Dispose();
         // The screen is locked while its objects are enumerated so the design cannot change during
         // drawing.
         lock (CardDataScreen)
@@ -375,6 +377,7 @@ namespace CaldaVan.DesktopClient
       if (CustomControls.ContainsKey(fieldControl))
       {
         Controls.Remove(CustomControls[fieldControl]);
+        CustomControls[fieldControl].Dispose();
         CustomControls.Remove(fieldControl);
       }
     }

@@ -123,6 +123,8 @@ namespace CaldaVan.DesktopClient {
 				GraphicsPath backgroundColorBackRect = new GraphicsPath ( FillMode.Alternate );
 				backgroundColorBackRect.AddRectangle ( new Rectangle ( 0, 0, (int)this.VehicleDataScreen.Width, (int)this.VehicleDataScreen.Height ) );
 				e.Graphics.FillPath ( backgroundColorBrush, backgroundColorBackRect );
+				backgroundColorBrush.Dispose ( );
+				backgroundColorBackRect.Dispose ( );
 				// Custom controls are created by the first paint of the data screen, so an empty
 				// dictionary means this paint builds them. Once they exist, VehicleID is cleared
 				// and the selection handler is rerun so the new controls get the selected

@@ -208,7 +208,8 @@ namespace CaldaVan.DesktopClient.Tests
             Select(Find<TreeView>(tab, "AccessEntriesTree"), "Front Door");
             Rectangle bounds = Node(sets, name).Bounds;
             Point drop = sets.PointToScreen(new Point(bounds.X + 2, bounds.Y + 2));
-            Invoke(tab, "OnAccessSetsDragDrop", sets, new DragEventArgs(new DataObject(), 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move));
+            // The drop reaches the tab through the tree's DragDrop event.
+            typeof(Control).GetMethod("OnDragDrop", Private).Invoke(sets, new object[] { new DragEventArgs(new DataObject(), 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move) });
             Assert.True(PumpUntil(() => Node(sets, name).Nodes.Cast<TreeNode>().Any(n => n.Text == "Front Door")));
             Close(form);
         }
@@ -266,6 +267,13 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.True(PumpUntil(() => !Panel(form).DownloadTimeZonesRequired));
             Click(tab, "downloadTimeZonesButton");
             Assert.True(PumpUntil(() => this.tokens.messages.Contains("No changes detected. To download all Time Zones, please go to the Panel.")));
+
+            // Time zones per panel (in the local copy): the tree lists the sites, each whole.
+            ISSetup setup = form.AccessManagementView.Session.Project.Root_Setup;
+            setup.GlobalTimeZones = false;
+            Invoke(tab, "LoadTimeZones");
+            setup.GlobalTimeZones = true;
+            Assert.Equal(form.AccessManagementView.Session.Project.Root_SystemLayout.Children.Select(site => site.Name), zones.Nodes.Cast<TreeNode>().Select(n => n.Text));
 
             // Without an access panel (no panel type in the local copy) there is nothing to add to.
             ISObject root = form.AccessManagementView.Session.Project.Root_TimeZones;

@@ -398,6 +398,20 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.Single(Load(session, "AccessSetsToTokens", "token_id", token));
             Press(tab, "Remove Access");
             Assert.True(PumpUntil(() => Load(session, "AccessSetsToTokens", "token_id", token).Count == 0));
+
+            // A set that this user may not see keeps its assignment when the card is saved.
+            var hidden = Guid.NewGuid();
+            int supervisor = (int)session.Project.Root_UserLevels.FindChild<ISUserLevel>("Supervisor", false).ID;
+            session.DBAddRow(session.Project.MainDatabase.ID, "extra", "AllAccessSet",
+                new List<ColumnInfo> { new ColumnInfo("id", FieldType.Guid), new ColumnInfo("name", FieldType.String), new ColumnInfo("user_level", FieldType.Int32) }, new List<object> { hidden, "Hidden " + hidden, supervisor });
+            foreach (Guid assignedSet in new[] { hidden, set })
+                session.DBAddRow(session.Project.MainDatabase.ID, "AccessSetsToTokens", new List<ColumnInfo> { new ColumnInfo("access_set_id", FieldType.Guid), new ColumnInfo("token_id", FieldType.Guid) }, new List<object> { assignedSet, token });
+            tab.TokenAccessPage.OnTokenSelection(tab.PersonnelID, token);
+            Assert.True(PumpUntil(() => tab.TokenAccessPage.AssignedAccessSets.Contains(set)));
+            Press(tab, "Edit");
+            Press(tab, "Save");
+            Assert.True(PumpUntil(() => !tab.EditingPersonnel));
+            Assert.Equal(2, Load(session, "AccessSetsToTokens", "token_id", token).Count);
             Close(form);
         }
 
@@ -457,7 +471,27 @@ namespace CaldaVan.DesktopClient.Tests
             AddPerson(form, "Max", "Other" + card, NewCard(), 6);
             type.SelectedItem = type.Items.Cast<ISBadge>().Single(b => b.Name == "Standard Badge");
             Assert.NotEqual(Pixels(front), Pixels(picture()));
+
+            // The selected badge type is deleted: nothing is selected and the page still paints.
+            SessionInfo session = form.AccessManagementView.Session;
+            string name = "Temporary " + card;
+            session.AddNode(session.Project.Root_Badges.ID, new ISBadge { Name = name }, 0, 1);
+            Assert.True(PumpUntil(() => type.Items.Cast<ISBadge>().Any(b => b.Name == name)));
+            type.SelectedItem = type.Items.Cast<ISBadge>().Single(b => b.Name == name);
+            session.DeleteNode(((ISBadge)type.SelectedItem).ID);
+            Assert.True(PumpUntil(() => type.SelectedIndex == -1));
+            picture();
             Close(form);
+
+            // A user who may see no badge type still gets the page; cards get no badge type.
+            SessionInfo other = this.server.Logon();
+            other.Project.Root_Badges.Children.Clear();
+            var page = new TokenBadgePage(other, null);
+            var columns = new List<ColumnInfo>();
+            page.GetDefaultValues("CardToken", columns, new List<object>());
+            Assert.Empty(columns);
+            page.Dispose();
+            other.ClientManager.Dispose();
         }
 
         private static string Pixels(Bitmap bitmap)
@@ -566,14 +600,38 @@ namespace CaldaVan.DesktopClient.Tests
 
                 Click(capture, "Edit Image");
                 Color before = ((Bitmap)box.Image).GetPixel(5, 5);
-                Find<TrackBar>(capture, "brightnessSlider").Value = 50;
+                TrackBar brightness = Find<TrackBar>(capture, "brightnessSlider");
+                brightness.Value = 50;
                 Assert.NotEqual(before, ((Bitmap)box.Image).GetPixel(5, 5));
+                // Each step starts from the unadjusted image: back at 0, the picture is as before.
+                brightness.Value = 25;
+                brightness.Value = 0;
+                Assert.Equal(before, ((Bitmap)box.Image).GetPixel(5, 5));
+                brightness.Value = 50;
                 Find<TrackBar>(capture, "contrastSlider").Value = -50;
                 Click(capture, "Crop");
                 Click(capture, "Crop");
                 Assert.NotEqual(new Size(320, 240), box.Image.Size);
                 Click(capture, "Save Image");
                 Assert.Same(box.Image, capture.Image);
+
+                // A file imported with the sliders still moved shows as it is.
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "capture-" + Guid.NewGuid().ToString("N") + ".png");
+                snapshot.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                var pick = new System.Windows.Forms.Timer { Interval = 50 };
+                pick.Tick += (sender, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal);
+                    if (dialog == null)
+                        return;
+                    pick.Stop();
+                    Descendants(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    dialog.AcceptButton.PerformClick();
+                };
+                pick.Start();
+                Click(capture, "File Import");
+                pick.Dispose();
+                Assert.Equal(((Bitmap)snapshot).GetPixel(5, 5), ((Bitmap)box.Image).GetPixel(5, 5));
             }
         }
     }
