@@ -225,7 +225,8 @@ namespace CaldaVan.DesktopClient
 
                     //Send all of the paint commands to the renderer...
                     //If we are designing and there is no data we should show a graphic for the unknown card....
-                    if (CardReads[e.ColumnIndex] != null || designMode)
+                    //Outside a host view there is nothing to draw with.
+                    if ((CardReads[e.ColumnIndex] != null || designMode) && draw != null)
                     {
                         draw.Columns = Columns;
                         draw.Row = null;

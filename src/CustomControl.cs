@@ -27,7 +27,9 @@ namespace CaldaVan.DesktopClient
 			// children, so the panel can still receive events.
 			this.Enabled = true;
 
-			this.ToolTip = new ToolTip();
+			// The tool tip belongs to the control's components, which are disposed with it.
+			this.components = new Container();
+			this.ToolTip = new ToolTip(this.components);
 			this.SetEnabled(false);
 		}
 
@@ -125,12 +127,12 @@ namespace CaldaVan.DesktopClient
 
 			if (control != this)
 			{
-				// Sums the locations of every container between the sender and this control,
-				// stopping at this control or at the top if the sender is not nested inside it;
-				// added to this control's own location, it maps sender coordinates to the
-				// DesignPanel. Example: this at (100,50), sender inside a child at (10,5), click
-				// at (3,4) gives (113,59).
-				for (Control cc = control.Parent; ((cc != this) && (cc != null)); cc = cc.Parent)
+				// Sums the locations of the sender and of every container between it and this
+				// control, stopping at this control or at the top if the sender is not nested
+				// inside it; added to this control's own location, it maps sender coordinates to
+				// the DesignPanel. Example: this at (100,50), sender at (0,0) inside a child at
+				// (10,5), click at (3,4) gives (113,59).
+				for (Control cc = control; ((cc != this) && (cc != null)); cc = cc.Parent)
 				{
 					x += cc.Location.X;
 					y += cc.Location.Y;

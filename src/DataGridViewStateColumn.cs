@@ -46,7 +46,7 @@ namespace CaldaVan.DesktopClient
         {
             // The background is painted on every call, so an empty or non-ISScreenObject value
             // still leaves a white or grey cell.
-            graphics.FillRectangle(new SolidBrush(Selected ? Color.White: Color.LightGray), cellBounds);
+            graphics.FillRectangle(Selected ? Brushes.White : Brushes.LightGray, cellBounds);
             ISDraw drawObjectScaled = new ISDraw(DesktopClientForm.MainForm.Session, true);
             ISScreenObject screenObject = Value as ISScreenObject;
             if (screenObject != null)
@@ -60,7 +60,7 @@ namespace CaldaVan.DesktopClient
                 // Width and height are shrunk by one because DrawRectangle covers one extra pixel
                 // right and down, which would fall outside the cell.
                 Rectangle iRect = new Rectangle(cellBounds.Left, cellBounds.Top, cellBounds.Width - 1, cellBounds.Height - 1);
-                graphics.DrawRectangle(new Pen(Color.Black, 1), iRect);
+                graphics.DrawRectangle(Pens.Black, iRect);
             }
         }
     }

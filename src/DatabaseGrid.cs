@@ -229,6 +229,8 @@ namespace CaldaVan.DesktopClient
       {
         DataGridViewRow dataGridRow = new DataGridViewRow();
         List<object> row = new List<object>();
+        // The grid row keeps its entry of Rows, so Rows can follow the grid when it is sorted.
+        dataGridRow.Tag = row;
         foreach (DataGridViewColumn column in Grid.Columns)
         {
           DBField dbField = (DBField)column.Tag;
@@ -258,7 +260,7 @@ namespace CaldaVan.DesktopClient
         Rows.Add(row);
       }
 
-      if (Grid.Rows.Count > 1)
+      if (Grid.Rows.Count > 0)
       {
         Grid.Rows[0].Selected = true;
       }
@@ -313,14 +315,14 @@ namespace CaldaVan.DesktopClient
         int firstDisplayedRowIndex = Grid.FirstDisplayedScrollingRowIndex;
         int displayedRowCount = Grid.DisplayedRowCount(false);
         // Scrolls only when the target is outside the visible block; moving down puts the target
-        // near the bottom, clamped at 0.
+        // on the bottom row, clamped at 0.
         if (index < firstDisplayedRowIndex)
         {
           Grid.FirstDisplayedScrollingRowIndex = index;
         }
-        else if (index > firstDisplayedRowIndex + displayedRowCount)
+        else if (index >= firstDisplayedRowIndex + displayedRowCount)
         {
-          int newFirstDisplayedRowIndex = index - displayedRowCount;
+          int newFirstDisplayedRowIndex = index - displayedRowCount + 1;
           if (newFirstDisplayedRowIndex < 0)
           {
             newFirstDisplayedRowIndex = 0;
@@ -403,6 +405,11 @@ namespace CaldaVan.DesktopClient
               if (Grid.Columns[i].HeaderText == obj.Name)
               {
                 Grid.Sort(Grid.Columns[i], ListSortDirection.Ascending);
+                // Rows is put in the grid's new order, so a grid index still picks its own row.
+                for (int r = 0; r < Grid.Rows.Count; r++)
+                {
+                  Rows[r] = (List<object>)Grid.Rows[r].Tag;
+                }
               }
             }
           }
@@ -459,6 +466,13 @@ namespace CaldaVan.DesktopClient
 
     public void OnSave()
     {
+      // Only an add or an edit is saved; at any other time, searching among them, there is no
+      // row to save.
+      if (!Adding && !Editing)
+      {
+        return;
+      }
+
       // When editing, the row list in Rows itself is filled in place; when adding, a new list is
       // sized to Columns with nulls.
       List<object> row = Editing ? Rows[Grid.SelectedRows[0].Index] : new List<object>();
@@ -666,6 +680,7 @@ namespace CaldaVan.DesktopClient
         List<object> row = LoadRowData(args);
         Rows.Add(row);
         DataGridViewRow dataGridRow = new DataGridViewRow();
+        dataGridRow.Tag = row;
         for (int i = 0; i < row.Count; ++i)
         {
           DataGridViewTextBoxCell cell = new DataGridViewTextBoxCell();

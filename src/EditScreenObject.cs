@@ -429,7 +429,9 @@ namespace CaldaVan.DesktopClient
         private void OnOK(object sender, EventArgs e)
 		{
 			EditObject.Name = name.Text;
-			EditObject.UserLevel = ((ComboItem)userLevel.Items[userLevel.SelectedIndex]).Value as ISUserLevel;
+			// With no item selected (the object's level matched none in OnLoad), the level is kept.
+			if (userLevel.SelectedIndex != -1)
+				EditObject.UserLevel = ((ComboItem)userLevel.Items[userLevel.SelectedIndex]).Value as ISUserLevel;
 			EditObject.LogOnClick = logWhenSelected.Checked;
 			EditObject.FreezeEdit = freezeEdit.Checked;
 			EditObject.LockWindow = lockWindow.Checked;
@@ -733,6 +735,14 @@ namespace CaldaVan.DesktopClient
 				MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
 				EditObject.States[CurrentState].Update(EditObject.States[CurrentState + 1]);
+				var activeExpression = new List<Expression>();
+				foreach (var exp in EditObject.States[CurrentState].ActiveExpression)
+				{
+					// As in OnAddState, the copy gets lists of its own.
+					activeExpression.Add(new Expression(exp));
+				}
+				EditObject.States[CurrentState].ActiveExpression = activeExpression;
+				EditObject.States[CurrentState].ActionArrays = EditObject.States[CurrentState].ActionArrays.Clone();
 			}
             EditObject.States[CurrentState].Name = $"State {CurrentState}"; 
             LoadStatesGrid();

@@ -763,7 +763,8 @@ namespace CaldaVan.DesktopClient
 			if (stateChangedObj == null || !stateChangedObj.HasParent(Session.DesignScreen))
 				return;
 
-			this.Invalidate(new Rectangle((int)stateChangedObj.Left, (int)stateChangedObj.Top, (int)stateChangedObj.Width, (int)stateChangedObj.Height));
+			// The object's rectangle is in the canvas's coordinates, so the canvas is invalidated.
+			Design.Invalidate(new Rectangle((int)stateChangedObj.Left, (int)stateChangedObj.Top, (int)stateChangedObj.Width, (int)stateChangedObj.Height));
 		}
 
 		public void BeginEdit(object sender, RefreshArgs args)
@@ -1406,7 +1407,7 @@ namespace CaldaVan.DesktopClient
 						"Confirm Delete", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 					{
 						ISDBField field = (ISDBField)deleteObject;
-						Session.DeleteDBColumn(table, "extra", field);
+						Session.DeleteDBColumn(table, table.Schema, field);
 					}
 				}
 				else
@@ -1613,7 +1614,8 @@ namespace CaldaVan.DesktopClient
 			PropertiesForm propertiesForm = new PropertiesForm(Session, fnbn, mainForm);
 
 			result = propertiesForm.ShowDialog();
-			if (result == DialogResult.OK)
+			// The search starts at the selected node; with none selected there is nothing to search.
+			if (result == DialogResult.OK && ContextMenuSource.SelectedNode != null)
 			{
 				ISObject context = ContextMenuSource.SelectedNode.Tag as ISObject;
 				// Turns a wildcard name into an anchored regular expression. Regex.Escape turns *
@@ -1628,6 +1630,8 @@ namespace CaldaVan.DesktopClient
 					ContextMenuSource.SelectedNode = foundNode;
 				}
 			}
+
+			ContextMenuSource = null;
 		}
 
 		private void OnFindAllReferencing(object sender, EventArgs e)

@@ -48,8 +48,10 @@ namespace CaldaVan.DesktopClient
                 using(MemoryStream ms = Session.LoadFile(image))
                 {
                     Image img = null;
+                    // The cache keeps a copy, which does not depend on the stream closed below.
                     if(ms != null)
-                        img = Image.FromStream(ms);
+                        using(Image streamed = Image.FromStream(ms))
+                            img = new Bitmap(streamed);
                     Images[image] = img;
                 }
             }
@@ -881,15 +883,16 @@ namespace CaldaVan.DesktopClient
                     else
                     {
                         ctrl = CreateCustomControl(screenObject);
-                        ctrl.RegisterEventHandlers(ctrl);
                         if(ctrl != null)
                         {
+                            ctrl.RegisterEventHandlers(ctrl);
                             ctrl.Size = new Size(rect.Width, rect.Height);
                             ctrl.Location = new Point(rect.Left, rect.Top);
                             customControls[screenObject] = ctrl;
                         }
                     }
-                    if(!control.Controls.Contains(ctrl))
+                    // An object of a kind that has no control is not drawn.
+                    if(ctrl != null && !control.Controls.Contains(ctrl))
                         control.Controls.Add(ctrl);
 
                     if(selectedItems != null && selectedItems.Contains(screenObject))
@@ -947,7 +950,8 @@ namespace CaldaVan.DesktopClient
 
                 if(screenObject is ISPolyScreenObject)
                 {
-                    DrawAlarmLocations((ISPolyScreenObject)screenObject, g, offset);
+                    // The first point already carries the offset, so the markers get none more.
+                    DrawAlarmLocations((ISPolyScreenObject)screenObject, g, Point.Empty);
 
                     // This restores the first point shifted above.
                     if(offset.X != 0 || offset.Y != 0)
@@ -965,8 +969,11 @@ namespace CaldaVan.DesktopClient
                     // non-empty byte array.
                     if(imageBytes != null && (imageBytes is byte[]) && ((byte[])imageBytes).Length > 0)
                     {
+                        // A copy, which does not depend on the stream closed here; it is
+                        // disposed once drawn.
                         using(MemoryStream stream = new MemoryStream((byte[])imageBytes))
-                            image = Image.FromStream(stream);
+                        using(Image streamed = Image.FromStream(stream))
+                            image = new Bitmap(streamed);
                     }
                 }
                 else if(state.Image != null)
@@ -996,6 +1003,8 @@ namespace CaldaVan.DesktopClient
                         }
                     }
                     g.DrawImage(image, drawRect);
+                    if(screenObject is ISDBFieldDisplay)
+                        image.Dispose();
                 }
                 else if(!(screenObject is ISDBFieldDisplay) && state.Image != null)
                 {
@@ -1558,10 +1567,13 @@ namespace CaldaVan.DesktopClient
                                 calculatedY = y1 + differencePixels;
                         }
                         ISImage curImage = isActive ? polyScreenObject.ActiveImage : polyScreenObject.InactiveImage;
-                        // With no image for this alarm state, no marker is drawn.
+                        // With no image for this alarm state, or one that cannot be loaded, no
+                        // marker is drawn.
                         if(curImage == null)
                             break;
                         Image img = GetImage(curImage);
+                        if(img == null)
+                            break;
                         // The marker image is centred on the computed point, shifted by the
                         // drawing offset.
                         Rectangle imgrect = new Rectangle((int)(calculatedX + offset.X - img.Size.Width / 2), (int)(calculatedY + offset.Y - img.Size.Height / 2), img.Size.Width, img.Size.Height);

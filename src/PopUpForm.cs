@@ -55,6 +55,8 @@ namespace CaldaVan.DesktopClient
                 GraphicsPath path = new GraphicsPath(FillMode.Alternate);
                 path.AddRectangle(new Rectangle(0, 0, (int)PopupScreen.Width, (int)PopupScreen.Height));
                 e.Graphics.FillPath(brush, path);
+                brush.Dispose();
+                path.Dispose();
 
                 // Objects are drawn under the screen's lock, so the enumeration does not overlap
                 // other code holding the same lock.
@@ -179,6 +181,7 @@ namespace CaldaVan.DesktopClient
                 Invalidate(invalidateRegion);
                 // Paints the invalidated region now instead of waiting for the message queue.
                 Update();
+                invalidateRegion.Dispose();
             }
         }
     }

@@ -264,6 +264,8 @@ namespace CaldaVan.DesktopClient
                     button.BackColor = dialog.Color;
                 }
 
+                dialog.Dispose();
+
                 // The preview is refreshed even if the colour dialog was cancelled. In that case
                 // the button colour is unchanged.
                 OnChanged(sender, e);
@@ -321,7 +323,7 @@ namespace CaldaVan.DesktopClient
                 fillNone.Enabled = EditObject.Style != ScreenObjectStyle.Raised;
                 fillSolid.Enabled = EditObject.Style != ScreenObjectStyle.Raised;
                 fillGradient.Enabled = EditObject.Style != ScreenObjectStyle.Raised;
-                fillTexture.Enabled = EditObject.Style != ScreenObjectStyle.Raised;
+                fillTexture.Enabled = EditObject.Style != ScreenObjectStyle.Raised && texture.Items.Count > 1;
 
                 solidColorLabel.Enabled = (EditObject.Style != ScreenObjectStyle.Raised) && fillSolid.Checked;
                 solidColor.Enabled = (EditObject.Style != ScreenObjectStyle.Raised) && fillSolid.Checked;

@@ -386,6 +386,11 @@ namespace CaldaVan.DesktopClient.Tests
             this.answers.Enqueue(Ok<FindNodeByName>(dialog => dialog.Name = "find ?rea"));
             this.Run("OnFindByName", area.Parent);
             Assert.Same(area, this.view.Tree.SelectedNode.Tag);
+            // With no node selected there is nothing to search under.
+            this.view.Tree.SelectedNode = null;
+            this.answers.Enqueue(Ok<FindNodeByName>(dialog => dialog.Name = "find ?rea"));
+            typeof(ISDesignView).GetMethod("OnFindByName", Private).Invoke(this.view, new object[] { this.view, EventArgs.Empty });
+            Assert.Null(this.view.Tree.SelectedNode);
 
             this.answers.Enqueue(Yes);
             this.Run("OnFindAllReferencing", driver);

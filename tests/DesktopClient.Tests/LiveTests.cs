@@ -353,23 +353,29 @@ namespace CaldaVan.DesktopClient.Tests
         {
             ISLiveView view = this.LogOn();
             string last = "Live" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // Bob's key sorts before Ann's.
+            Guid[] keys = { Guid.NewGuid(), Guid.NewGuid() };
+            Array.Sort(keys);
             var columns = new List<CaldaVan.ISMessaging.ColumnInfo>
             {
                 new CaldaVan.ISMessaging.ColumnInfo("id", CaldaVan.ISMessaging.FieldType.Guid),
                 new CaldaVan.ISMessaging.ColumnInfo("name_first", CaldaVan.ISMessaging.FieldType.String),
                 new CaldaVan.ISMessaging.ColumnInfo("name_last", CaldaVan.ISMessaging.FieldType.String),
             };
-            view.Session.DBAddRow(view.Session.Project.MainDatabase.ID, "extra", "AllPersonnel", columns, new List<object> { Guid.NewGuid(), "Ann", last });
-            view.Session.DBAddRow(view.Session.Project.MainDatabase.ID, "extra", "AllPersonnel", columns, new List<object> { Guid.NewGuid(), "Bob", last });
+            view.Session.DBAddRow(view.Session.Project.MainDatabase.ID, "extra", "AllPersonnel", columns, new List<object> { keys[1], "Ann", last });
+            view.Session.DBAddRow(view.Session.Project.MainDatabase.ID, "extra", "AllPersonnel", columns, new List<object> { keys[0], "Bob", last });
             Click(view, "Database Screen");
             Assert.True(PumpUntil(() => view.CustomControls.Values.OfType<DatabaseGrid>().Any(g => g.Rows != null)));
             DatabaseGrid grid = view.CustomControls.Values.OfType<DatabaseGrid>().Single();
             Func<string, DatabaseField> field = name => view.CustomControls.Values.OfType<DatabaseField>().Single(f => f.FieldControl.Name == name);
             Func<int> rows = () => grid.Rows.Count;
 
-            // Search: the field controls take the criteria.
+            // Search: the field controls take the criteria; Save saves nothing meanwhile.
+            var dataGrid = (DataGridView)typeof(DatabaseGrid).GetProperty("Grid", Private).GetValue(grid);
             Click(view, "Search");
             Assert.True(PumpUntil(() => grid.Searching));
+            grid.OnSave();
+            Assert.True(grid.Searching && !dataGrid.Enabled);
             field("name_last").EditControl.Text = last;
             Click(view, "Search");
             Assert.True(PumpUntil(() => rows() == 2 && field("name_first").EditControl.Text == "Ann"));
@@ -383,6 +389,16 @@ namespace CaldaVan.DesktopClient.Tests
             field("notes").EditControl.Text = "Edited";
             Click(view, "Save");
             Assert.True(PumpUntil(() => grid.Rows[0].Contains("Edited")));
+
+            // Ordering by a field sorts the grid (by first name, then by key: Bob before Ann);
+            // each grid row still picks its own entry of Rows.
+            foreach (string name in new[] { "name_first", "id" })
+            {
+                grid.OnDBGridMessage(new CaldaVan.ISMessaging.DBGridMessage { Command = CaldaVan.ISMessaging.DBGridMessage.CommandType.OrderBy, TargetID = grid.Table.GetField(name).ID });
+                Assert.All(Enumerable.Range(0, rows()), i => Assert.Equal(grid.Rows[i][0], dataGrid.Rows[i].Cells[0].Value));
+            }
+
+            Assert.Contains("Bob", grid.Rows[0]);
             Click(view, "Add");
             Assert.True(PumpUntil(() => grid.Adding));
             field("name_first").EditControl.Text = "Cy";

@@ -103,6 +103,47 @@ namespace CaldaVan.DesktopClient.Tests
                 Assert.Equal(background.ToArgb(), bitmap.GetPixel(this.Canvas.Width - 2, this.Canvas.Height - 2).ToArgb());
                 Assert.NotEqual(background.ToArgb(), bitmap.GetPixel((int)(indicator.Left + indicator.Width / 2), (int)(indicator.Top + 5)).ToArgb());
             }
+
+            // An object of a control kind that has no control is left out.
+            var controls = new Dictionary<ISScreenObject, CustomControl>();
+            using (var bitmap = new Bitmap(200, 100))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                this.Canvas.Draw.Draw(new UnknownControl(), g, this.Canvas, controls, Point.Empty);
+            Assert.Empty(controls);
+
+            // A poly object's alarm marker sits on its path, also when drawn with an offset; a
+            // marker image that cannot be loaded draws none.
+            var marker = new ISImage();
+            var poly = new ISPolyScreenObject { DrawingRegion = new List<WPoint> { new WPoint(10, 10), new WPoint(100, 0) }, EndMeter = 99, ActiveImage = marker };
+            poly.AlarmLocations.Add(50);
+            poly.AlarmsActive.Add(true);
+            var draw = new ISDraw(this.session);
+            using (var red = new Bitmap(4, 4))
+            using (var bitmap = new Bitmap(200, 100))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                using (Graphics r = Graphics.FromImage(red))
+                    r.Clear(Color.Red);
+                draw.Images[marker] = red;
+                draw.Draw(poly, g, null, null, new Point(20, 20));
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(80, 30).ToArgb());
+                draw.Images[marker] = null;
+                draw.Draw(poly, g, null, null, new Point(20, 20));
+            }
+        }
+
+        [Fact]
+        public void StateChange_RepaintsTheObjectOnTheCanvas()
+        {
+            ISScreenObject indicator = this.screen.FindChild<ISScreenObject>("Point 1 Indicator", false);
+            var place = new Rectangle((int)indicator.Left, (int)indicator.Top, (int)indicator.Width, (int)indicator.Height);
+            bool painted = false;
+            this.Canvas.Paint += (sender, e) => painted |= e.ClipRectangle.IntersectsWith(place);
+            PumpUntil(() => false, 0.5);
+            painted = false;
+            this.server.Type("high Point 1");
+            Assert.True(PumpUntil(() => painted));
+            this.server.Type("low Point 1");
         }
 
         [Fact]
@@ -179,11 +220,16 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.Equal("Added", target.States[states].Name);
 
             dialog = this.Edit(target);
+            this.answers.Enqueue(Yes);
+            Invoke(dialog, "OnInsertState");
             Field<TextBox>(dialog, "name").Text = "Dropped";
             Invoke(dialog, "OnCancel");
             Assert.True(dialog.IsDisposed);
             PumpUntil(() => false, 0.5);
             Assert.Equal("Renamed", target.Name);
+            // The state inserted as a copy got lists of its own.
+            Assert.NotSame(dialog.EditObject.States[1].ActiveExpression, dialog.EditObject.States[0].ActiveExpression);
+            Assert.NotSame(dialog.EditObject.States[1].ActionArrays, dialog.EditObject.States[0].ActionArrays);
         }
 
         [Fact]
@@ -239,6 +285,24 @@ namespace CaldaVan.DesktopClient.Tests
             Assert.Equal(0, draw.HitTestHandles(new Point(6, 6)));
             Assert.Equal(9, draw.HitTestHandles(new Point(30, 30)));
             Assert.Equal(-1, draw.HitTestHandles(new Point(100, 100)));
+
+            // The mouse on a control's child, away from its corner, maps to the canvas there.
+            var control = new CustomControl(this.session, item) { Location = new Point(100, 50) };
+            var child = new Label { Location = new Point(30, 20) };
+            control.Controls.Add(child);
+            Assert.Equal(new Point(130, 70), typeof(CustomControl).GetMethod("ParentOffset", Private).Invoke(control, new object[] { child }));
+            control.Dispose();
+        }
+
+        /// <summary>
+        /// A screen object shown as a control of a kind that the drawing has none for
+        /// </summary>
+        private sealed class UnknownControl : ISScreenObject
+        {
+            public override bool IsCustomControl
+            {
+                get { return true; }
+            }
         }
 
         /// <summary>
