@@ -157,10 +157,11 @@ namespace CaldaVan.DesktopClient
         // Runs on GUI thread.  May need to add node somewhere besides the root of the Documentation tree.
         public void AddItem(ISObject added)
         {
-            // Looks up the parent's node, not the item's own. If the parent is not shown in the
-            // tree, the add is dropped; when found, the item's whole subtree is built under it.
+            // Looks up the parent's node, not the item's own. An item of the documentation root
+            // goes at the top of the tree, whose root is not shown; any other parent not shown in
+            // the tree drops the add. The item's whole subtree is built under its node.
             TreeNode node = FindTreeNode(added.Parent);
-            if (node != null)
+            if (node != null || added.Parent == Session.Project.Root_Documentation)
             {
                 FillTree(node, added, false);
             }

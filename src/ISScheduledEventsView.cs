@@ -197,10 +197,9 @@ namespace CaldaVan.DesktopClient
             if ( added is ISScheduledEvent )
             {
                 ScheduledEventList.Add( new ComboItem( added.Name, added ) );
-                // Event types always sit under a group, so the group node must already be in the
-                // tree. If it is missing, for example because access to the group is denied,
-                // FindNode returns null here.
-                FindNode( scheduledEventTree.Nodes, added.Parent ).Nodes.Add( treeNode );
+                // Event types always sit under a group. If the group node is missing, for example
+                // because access to the group is denied, the event type is not shown in the tree.
+                FindNode( scheduledEventTree.Nodes, added.Parent )?.Nodes.Add( treeNode );
                 foreach ( ISObject child in ( added as ISScheduledEvent ).AlarmZoneAndOutputList )
                 {
                     if ( Session.HasAccess( child ) )
@@ -215,12 +214,12 @@ namespace CaldaVan.DesktopClient
             else
                 scheduledEventTree.Nodes.Add( treeNode );
 
-            // Add Group and Add Event Type record the parent they add under. When a new child of
-            // that parent arrives, it is selected and its editor opens straight away. This also
-            // happens for a child that was added elsewhere under the same parent, because
-            // AddAndEditParent is never cleared.
+            // Add Group and Add Event Type record the parent they add under. When the next child of
+            // that parent arrives, it is selected and its editor opens straight away; the record
+            // is then cleared, so a child added later elsewhere opens no editor.
             if ( AddAndEditParent == added.Parent )
             {
+                AddAndEditParent = null;
                 scheduledEventTree.SelectedNode = treeNode;
                 OnEdit( this, new EventArgs( ) );
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 using CaldaVan.CommonUtil;
 using CaldaVan.VideoCommon;
@@ -118,7 +119,7 @@ namespace CaldaVan.DesktopClient
             ISObject camera = control.CameraInfo as ISObject;
 
             string sql = "SELECT id, \"time\", rtu_name, point_id, point_name, state, status FROM history.\"Activity\" WHERE event_type_id = 2"
-                + " AND \"time\" >= '" + e.StartTime.ToString("yyyy/MM/dd HH:mm:ss") + "' AND \"time\" <= '" + e.EndTime.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                + " AND \"time\" >= '" + e.StartTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' AND \"time\" <= '" + e.EndTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
             // Query ID layout is "VVGetAlarms:[controlIndex]:cameraID:sessionID"; OnDBTableData
             // reads field 2 of the colon split as the camera ID, so the field order must not
@@ -204,10 +205,10 @@ namespace CaldaVan.DesktopClient
                     {
                         text = pointName + " (" + status + ")";
                         // Example: an event at 10:00:30 with PreAlarmDuration 10 and
-                        // PostAlarmDuration 20 gives a window 10:00:20 to 10:00:40, because the
-                        // end is measured from the shifted start.
+                        // PostAlarmDuration 20 gives a window 10:00:20 to 10:00:50, because the
+                        // end is measured from the event time.
                         startTime -= new TimeSpan(0, 0, (int)point.PreAlarmDuration);
-                        endTime = startTime + new TimeSpan(0, 0, (int)point.PostAlarmDuration);
+                        endTime += new TimeSpan(0, 0, (int)point.PostAlarmDuration);
 
                         VideoAlarm alarm = new VideoAlarm(type, text, startTime, endTime);
                         videoAlarms.Add(alarm);

@@ -402,6 +402,7 @@ namespace CaldaVan.DesktopClient
 
             // Draw the report content
             ev.Graphics.DrawImage(pageImage, adjustedRect);
+            pageImage.Dispose();
 
             // Prepare for the next page. Make sure we haven't hit the end.
             this.CurrentPageIndex++;

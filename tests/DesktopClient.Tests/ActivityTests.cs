@@ -258,6 +258,10 @@ namespace CaldaVan.DesktopClient.Tests
             tree.SelectedNode = node("Missing.html");
             doubleClick.Invoke(view, new object[] { tree, EventArgs.Empty });
             Assert.True(PumpUntil(() => this.messages.Contains("Could not load documentation file")));
+
+            // An item added to the documentation root goes at the top of the tree.
+            view.Session.AddNode(view.Session.Project.Root_Documentation.ID, new ISDocument { Name = "Top.html" }, 0, 1);
+            Assert.True(PumpUntil(() => tree.Nodes.Cast<TreeNode>().Any(n => n.Text == "Top.html")));
         }
     }
 }

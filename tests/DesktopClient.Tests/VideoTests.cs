@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -141,9 +142,24 @@ namespace CaldaVan.DesktopClient.Tests
             tile.RequestAlarms(time.AddSeconds(-1), time.AddSeconds(1));
             var alarm = tile.VideoAlarms.Single();
             Assert.Equal("Camera 1 Motion (Alarm)", alarm.Text);
+            // The point's 10 s before and 20 s after the event.
             Assert.Equal(time.AddSeconds(-10), alarm.StartTime);
-            Assert.Equal(time.AddSeconds(10), alarm.EndTime);
+            Assert.Equal(time.AddSeconds(20), alarm.EndTime);
             Assert.Empty(this.messages);
+
+            // The same under a culture whose time separator is a dot (asked on another thread,
+            // which the wait blocks).
+            var dotted = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            dotted.DateTimeFormat.TimeSeparator = ".";
+            tile.VideoAlarms = null;
+            var asking = new Thread(() =>
+            {
+                Thread.CurrentThread.CurrentCulture = dotted;
+                tile.RequestAlarms(time.AddSeconds(-1), time.AddSeconds(1));
+            }) { IsBackground = true };
+            asking.Start();
+            Assert.True(PumpUntil(() => !asking.IsAlive));
+            Assert.Equal("Camera 1 Motion (Alarm)", tile.VideoAlarms.Single().Text);
 
             tile.RequestAlarms(new DateTime(2001, 1, 1), new DateTime(2001, 1, 2));
             Assert.Empty(tile.VideoAlarms);
