@@ -207,7 +207,7 @@ namespace CaldaVan.ServerStandIn
         /// <summary>
         /// A text label without border or fill, left aligned.
         /// </summary>
-        private static void AddLabel(ISProject project, ISObject screen, string text, double left, double top, double width)
+        internal static void AddLabel(ISProject project, ISObject screen, string text, double left, double top, double width)
         {
             var label = Place(new ISScreenObject { Name = text }, left, top, width, 22);
             ObjectState state = label.States[0];

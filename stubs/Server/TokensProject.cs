@@ -43,7 +43,7 @@ namespace CaldaVan.ServerStandIn
                 new[] { "Notes", "notes" },
             })
             {
-                AddLabel(project, screen, field[0], 10, y);
+                LiveProject.AddLabel(project, screen, field[0], 10, y, 105);
                 AddField(project, screen, personnel.GetField(field[1]), 120, y, 220, 22);
                 y += 30;
             }
@@ -58,16 +58,16 @@ namespace CaldaVan.ServerStandIn
                 new[] { "Expires", "deactivate_date" },
             })
             {
-                AddLabel(project, screen, field[0], 10, y);
+                LiveProject.AddLabel(project, screen, field[0], 10, y, 105);
                 // The card format is chosen among the formats on record ("***" when searching).
                 AddField(project, screen, token.GetField(field[1]), 120, y, 220, 22, field[1] == "card_format" ? DBControlType.ComboBox : DBControlType.TextBox);
                 y += 30;
             }
 
             var vehicleScreen = ProjectStore.Add(project, screens, new ISCardDataScreen { Name = "Vehicle", Width = 500, Height = 265 });
-            AddLabel(project, vehicleScreen, "Make", 10, 10);
+            LiveProject.AddLabel(project, vehicleScreen, "Make", 10, 10, 105);
             AddField(project, vehicleScreen, vehicle.GetField("make"), 120, 10, 220, 22);
-            AddLabel(project, vehicleScreen, "Model", 10, 40);
+            LiveProject.AddLabel(project, vehicleScreen, "Model", 10, 40, 105);
             AddField(project, vehicleScreen, vehicle.GetField("model"), 120, 40, 220, 22);
 
             ISBadge badge = ProjectStore.Add(project, project.Root_Badges, new ISBadge { Name = "Standard Badge" });
@@ -76,7 +76,7 @@ namespace CaldaVan.ServerStandIn
             AddDisplay(project, front, 6, 160, 200, 30, personnel.GetField("name_first"), personnel.GetField("name_last"));
             AddDisplay(project, front, 6, 200, 200, 30, token.GetField("card_number"));
             ISBadgeLayout back = ProjectStore.Add(project, badge, new ISBadgeLayout { Name = "Back" });
-            AddLabel(project, back, "If found, please return.", 6, 20).Width = 200;
+            LiveProject.AddLabel(project, back, "If found, please return.", 6, 20, 200);
             AddDisplay(project, back, 6, 60, 200, 30, token.GetField("card_number"));
 
             ISSite site = project.Root_SystemLayout.FindChild<ISSite>("Site 1", false) ?? ProjectStore.Add(project, project.Root_SystemLayout, new ISSite { Name = "Site 1" });
@@ -141,20 +141,6 @@ namespace CaldaVan.ServerStandIn
             }
 
             return null;
-        }
-
-        /// <summary>
-        /// A text label without border or fill, left aligned.
-        /// </summary>
-        private static ISScreenObject AddLabel(ISProject project, ISObject screen, string text, double left, double top)
-        {
-            var label = LiveProject.Place(new ISScreenObject { Name = text }, left, top, 105, 22);
-            ObjectState state = label.States[0];
-            state.Label = text;
-            state.LabelHorizJust = HorizontalAlignment.Left;
-            state.FillStyle = FillStyles.None;
-            state.OutsideBorderWidth = 0;
-            return ProjectStore.Add(project, screen, label);
         }
 
         /// <summary>
