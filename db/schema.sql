@@ -11,16 +11,15 @@ SET client_min_messages = warning;
 CREATE SCHEMA IF NOT EXISTS extra;
 CREATE SCHEMA IF NOT EXISTS history;
 
--- Requests that name no schema (AccessSetsTab.Designer.cs:490 "AllAccessSet", VehiclePage.cs:337
--- and 490 "AllVehicle") find the extra and history tables too.
+-- Requests that name no schema (AccessSetsTab.cs "AllAccessSet", VehiclePage.cs "AllVehicle")
+-- find the extra and history tables too.
 DO $$
 BEGIN
     EXECUTE format('ALTER DATABASE %I SET search_path = public, extra, history', current_database());
 END
 $$;
 
--- Access sets: AccessSetForm.cs:348, 400; AccessSetsTab.Designer.cs:490;
--- ISAccessManagementView.cs:151, 283-299.
+-- Access sets: AccessSetForm.cs, AccessSetsTab.cs, ISAccessManagementView.cs.
 CREATE TABLE IF NOT EXISTS extra."AllAccessSet"
 (
     id                uuid PRIMARY KEY,
@@ -30,9 +29,9 @@ CREATE TABLE IF NOT EXISTS extra."AllAccessSet"
     download_required boolean NOT NULL DEFAULT false
 );
 
--- Access set to access entry (project node ID) links: AccessSetForm.cs:360, 420, 441;
--- AccessSetsTab.Designer.cs:524; ISAccessManagementView.cs:158, 308-321.
--- A deleted access set takes its links along (AccessSetsTab.Designer.cs:490 deletes only the set).
+-- Access set to access entry (project node ID) links: AccessSetForm.cs, AccessSetsTab.cs,
+-- ISAccessManagementView.cs. A deleted access set takes its links along (AccessSetsTab.cs deletes
+-- only the set).
 CREATE TABLE IF NOT EXISTS "AccessSetsToAccessEntries"
 (
     access_set_id   uuid    NOT NULL REFERENCES extra."AllAccessSet" (id) ON DELETE CASCADE,
@@ -40,7 +39,7 @@ CREATE TABLE IF NOT EXISTS "AccessSetsToAccessEntries"
     PRIMARY KEY (access_set_id, access_entry_id)
 );
 
--- Access set to token links: TokenAccessPage.cs:136, 153, 208.
+-- Access set to token links: TokenAccessPage.cs.
 CREATE TABLE IF NOT EXISTS "AccessSetsToTokens"
 (
     access_set_id uuid NOT NULL REFERENCES extra."AllAccessSet" (id) ON DELETE CASCADE,
@@ -48,7 +47,7 @@ CREATE TABLE IF NOT EXISTS "AccessSetsToTokens"
     PRIMARY KEY (access_set_id, token_id)
 );
 
--- Personnel: ISAccessManagementView.cs:439-452 (row key "id"); TokensTab.cs. The photo is taken
+-- Personnel: ISAccessManagementView.cs (row key "id"); TokensTab.cs. The photo is taken
 -- with ImageCaptureForm through the card data screen's photo field (DatabaseField).
 CREATE TABLE IF NOT EXISTS extra."AllPersonnel"
 (
@@ -61,8 +60,8 @@ CREATE TABLE IF NOT EXISTS extra."AllPersonnel"
 );
 ALTER TABLE extra."AllPersonnel" ADD COLUMN IF NOT EXISTS photo bytea;
 
--- Tokens (cards) of personnel: ISAccessManagementView.cs:456-467 (token_id);
--- TokenBadgePage.cs:92-155 (badge_id); TokenDataPage.cs:93-95, 224.
+-- Tokens (cards) of personnel: ISAccessManagementView.cs (token_id); TokenBadgePage.cs (badge_id);
+-- TokenDataPage.cs.
 CREATE TABLE IF NOT EXISTS extra."CardToken"
 (
     token_id        uuid PRIMARY KEY,
@@ -78,8 +77,8 @@ CREATE TABLE IF NOT EXISTS extra."CardToken"
 -- card is refused (TokensTab shows the Database Error and keeps the edit open).
 CREATE UNIQUE INDEX IF NOT EXISTS "CardToken_card" ON extra."CardToken" (card_number, site_code);
 
--- One card per person, person and card fields in one row: BrinenoTagEditForm.cs:126, 474, 620,
--- 736, 824, 863 and 215-271; ISBrinenoView.cs:112; ISAccessManagementView.cs:471-490, 723.
+-- One card per person, person and card fields in one row: BrinenoTagEditForm.cs, ISBrinenoView.cs,
+-- ISAccessManagementView.cs.
 CREATE TABLE IF NOT EXISTS extra."SingleCard"
 (
     token_id        uuid PRIMARY KEY,
@@ -100,7 +99,7 @@ CREATE TABLE IF NOT EXISTS extra."SingleCard"
     deactivate_date timestamp
 );
 
--- Several cards per person, read only: ISAccessManagementView.cs:687-723 (View Card Record) and
+-- Several cards per person, read only: ISAccessManagementView.cs (View Card Record) and
 -- TokensTab's search, which filters on person and card fields together. A person without a card
 -- has one row with no token. (Columns may only be added at the end.)
 CREATE OR REPLACE VIEW extra."MultiCard" AS
@@ -109,7 +108,7 @@ CREATE OR REPLACE VIEW extra."MultiCard" AS
     FROM extra."AllPersonnel" p
     LEFT JOIN extra."CardToken" t ON t.personnel_id = p.id;
 
--- Vehicles of personnel: VehiclePage.cs:199, 211, 315, 337, 456, 463, 490.
+-- Vehicles of personnel: VehiclePage.cs.
 CREATE TABLE IF NOT EXISTS extra."AllVehicle"
 (
     id           uuid PRIMARY KEY,
@@ -118,9 +117,9 @@ CREATE TABLE IF NOT EXISTS extra."AllVehicle"
     model        text
 );
 
--- Timed scheduled events (event_id is a project node ID): ISScheduledEventsView.cs:123, 325-352,
--- 490, 528, 557. "active" is never written by the code; the stand-in runs no event, so none is
--- active (as the grid shows a row that it has just added).
+-- Timed scheduled events (event_id is a project node ID): ISScheduledEventsView.cs. "active" is
+-- never written by the code; the stand-in runs no event, so none is active (as the grid shows a
+-- row that it has just added).
 CREATE TABLE IF NOT EXISTS "ScheduledEvent"
 (
     id       uuid PRIMARY KEY,
@@ -130,8 +129,8 @@ CREATE TABLE IF NOT EXISTS "ScheduledEvent"
     active   boolean NOT NULL DEFAULT false
 );
 
--- Activity history (point changes and card reads): ISVideoView.cs:120 (event_type_id 2, alarms);
--- TokenActivityPage.cs:52 (event_type_id 1, card reads); ISAccessManagementView.cs:418.
+-- Activity history (point changes and card reads): ISVideoView.cs (event_type_id 2, alarms);
+-- TokenActivityPage.cs (event_type_id 1, card reads); ISAccessManagementView.cs.
 CREATE TABLE IF NOT EXISTS history."Activity"
 (
     id            bigserial PRIMARY KEY,

@@ -67,9 +67,7 @@ namespace CaldaVan.DesktopClient {
 
     private void OnEnter(object sender, EventArgs e) {
       var accessSets = DesktopClientForm.MainForm.AccessManagementView.AccessSets;
-      bool refresh = false;
-
-      refresh = !(this.AccessSetsTree.Nodes.Count == accessSets.Count);
+      bool refresh = !(this.AccessSetsTree.Nodes.Count == accessSets.Count);
       lock (this.AccessSetsTree.Nodes) {
         foreach (TreeNode node in this.AccessSetsTree.Nodes) {
           if (!accessSets.Contains(node.Tag as AccessSet)) {
@@ -410,7 +408,7 @@ namespace CaldaVan.DesktopClient {
 
     public void OnRefresh(uint objectID) {}
 
-    private void OnAccessEntrysMouseDown(object sender, MouseEventArgs e) {
+    private void OnAccessEntriesMouseDown(object sender, MouseEventArgs e) {
       if (e.Button == MouseButtons.Left) {
         /* Get the node underneath the mouse. */
         TreeNode node = this.AccessEntriesTree.GetNodeAt(e.X, e.Y);
@@ -423,7 +421,7 @@ namespace CaldaVan.DesktopClient {
       }
     }
 
-    private void OnAccessEntrysMouseMove(object sender, MouseEventArgs e) {
+    private void OnAccessEntriesMouseMove(object sender, MouseEventArgs e) {
       if (!this.IsDragging) {
         return;
       }
@@ -437,11 +435,11 @@ namespace CaldaVan.DesktopClient {
       }
     }
 
-    private void OnAccessEntrysMouseUp(object sender, MouseEventArgs e) {
+    private void OnAccessEntriesMouseUp(object sender, MouseEventArgs e) {
       this.IsDragging = false;
     }
 
-    private void OnAccessEntrysDragOver(object sender, DragEventArgs e) {
+    private void OnAccessEntriesDragOver(object sender, DragEventArgs e) {
       e.Effect = DragDropEffects.Move;
     }
 
@@ -713,10 +711,10 @@ namespace CaldaVan.DesktopClient {
       this.AccessEntriesTree.Size = new System.Drawing.Size(485, 342);
       this.AccessEntriesTree.TabIndex = 0;
       this.AccessEntriesTree.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.OnAccessEntrySelectionChanged);      
-      this.AccessEntriesTree.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntrysMouseDown);
-      this.AccessEntriesTree.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntrysMouseMove);
-      this.AccessEntriesTree.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntrysMouseUp);
-      this.AccessEntriesTree.DragOver += new System.Windows.Forms.DragEventHandler(this.OnAccessEntrysDragOver);
+      this.AccessEntriesTree.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntriesMouseDown);
+      this.AccessEntriesTree.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntriesMouseMove);
+      this.AccessEntriesTree.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnAccessEntriesMouseUp);
+      this.AccessEntriesTree.DragOver += new System.Windows.Forms.DragEventHandler(this.OnAccessEntriesDragOver);
       // 
       // accessEntriesButtonPanel
       // 
