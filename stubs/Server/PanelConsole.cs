@@ -260,13 +260,13 @@ namespace CaldaVan.ServerStandIn
                 CardholderName = string.Empty,
                 StatusText = "Not in database",
             };
-            // [Tokens] A card on record is granted with its token; every read joins the history.
-            string alarm = TokensCardReads.Complete(this.Server, read, reader);
+            // A card on record is granted with its token; every read joins the history.
+            string alarmStatus = TokensCardReads.Complete(this.Server, read, reader);
             this.Server.Broadcast(read);
             Console.WriteLine("Card {0} (site {1}) read at reader {2} \"{3}\"", cardNumber, siteCode, reader.ID, reader.Name);
-            if (alarm != null)
+            if (alarmStatus != null)
             {
-                this.Server.Live.CardAlarm(reader, alarm, string.Format("{0} (C:{1} S:{2} F:{3})",
+                this.Server.Live.CardAlarm(reader, alarmStatus, string.Format("{0} (C:{1} S:{2} F:{3})",
                     string.IsNullOrEmpty(read.CardholderName) ? "Unknown" : read.CardholderName, cardNumber, siteCode, read.Format));
             }
         }

@@ -93,12 +93,12 @@ namespace CaldaVan.ServerStandIn
             {
                 changed |= this.DescribeTables(project);
 
-                // [Tokens] The card data screens, badge and enrollment reader of the Access
+                // The card data screens, badge and enrollment reader of the Access
                 // Management view's Tokens tab (stubs/Server/TokensProject.cs). They bind the
                 // database fields, so they are added once the tables are described.
                 TokensProject.Add(project);
 
-                // [Live] The grid, field controls and record buttons of "Database Screen", and the
+                // The grid, field controls and record buttons of "Database Screen", and the
                 // card activity control of "Main Screen".
                 LiveProject.AddDatabaseScreen(project);
                 LiveProject.AddCardActivity(project);
@@ -228,7 +228,7 @@ namespace CaldaVan.ServerStandIn
                 IMLayoutID = layout.ID,
             });
 
-            // [Activity] For the Activity, Scheduled Events and Documentation views: a site with
+            // For the Activity, Scheduled Events and Documentation views: a site with
             // an area, a panel, a point and a reader (console: high/low "Point 1",
             // card "Reader 1" <number>); an event-type group with no event type yet; a
             // documentation folder with a document (its content: Files/Welcome.html) and one
@@ -244,32 +244,28 @@ namespace CaldaVan.ServerStandIn
             // A document that needs a user level the operator does not hold ("Access Denied").
             ISUserLevel supervisor = Add(project, project.Root_UserLevels, new ISUserLevel { Name = "Supervisor" });
             Add(project, manuals, new ISDocument { Name = "Restricted.html", UserLevel = supervisor });
-            // [Activity] end
 
-            // [Video] For the Video View: a site with an area holding the camera "Camera 1"
+            // For the Video View: a site with an area holding the camera "Camera 1"
             // (online, so the stand-in camera shows it; console: offline/online "Camera 1") and
             // its input "Camera 1 Motion", linked to the camera, whose alarms the view lists.
             ISSite videoSite = Add(project, project.Root_SystemLayout, new ISSite { Name = "Video Site" });
             ISArea videoArea = Add(project, videoSite, new ISArea { Name = "Video Area" });
             ISGenProtoCamera camera = Add(project, videoArea, new ISGenProtoCamera { Name = "Camera 1", Online = true });
             Add(project, camera, new ISIOPoint { Name = "Camera 1 Motion", CameraOrSystemMonitorID = camera.ID, PreAlarmDuration = 10, PostAlarmDuration = 20 });
-            // [Video] end
 
-            // [DesignTree] For the Design view: a badge that new badges are copied from, and a
+            // For the Design view: a badge that new badges are copied from, and a
             // user level for Replace All User Levels.
             Add(project, project.Root_Badges, new ISBadge { Name = "Badge 1" });
             Add(project, project.Root_UserLevels, new ISUserLevel { Name = "Level 1" });
-            // [DesignTree] end
 
-            // [Live] For the Live View (stubs/Server/LiveProject.cs): "Point 2" under "Panel 1"
+            // For the Live View (stubs/Server/LiveProject.cs): "Point 2" under "Panel 1"
             // (its alarms require a report); on "Main Screen" indicators of both points (high:
             // red, flashing; a click opens the alarm) and buttons to "Database Screen" (its grid
             // is added once the tables are described), the pop-up screen "Popup 1" and the
             // pop-up queue "Popup Queue 1"; the layout acknowledges, then clears with a comment.
             LiveProject.Add(project);
-            // [Live] end
 
-            // [Hardware] For the Hardware Management view: the computer "localhost" that the
+            // For the Hardware Management view: the computer "localhost" that the
             // driver services run on (their Messages windows connect to it), and the enabled
             // driver "Driver 1" with a configured comm method and the online panel "Door Panel"
             // in "Hardware Site"/"Hardware Area" (console: offline/online "Door Panel"); "Panel 1"
@@ -284,9 +280,8 @@ namespace CaldaVan.ServerStandIn
             ISPlaceholder popups = Add(project, project.Root_PopupScreens, Folder("Pop-ups", typeof(ISPopupScreen)));
             popups.AddChild(project.FindChild<ISPopupScreen>("Popup 1", true));
             Add(project, popups, new ISPopupScreen { Name = "Door Panel Status", BaseObject = doorPanel });
-            // [Hardware] end
 
-            // [Brineno] A Brineno LS receiver, the area that the tag form downloads a tag to.
+            // A Brineno LS receiver, the area that the tag form downloads a tag to.
             Add(project, project.Root_Drivers, new ISBrinenoLSDriver { Name = "Brineno Receiver" });
             return project;
         }

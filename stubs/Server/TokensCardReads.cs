@@ -23,7 +23,7 @@ namespace CaldaVan.ServerStandIn
         /// </summary>
         public static string Complete(StandInServer server, CardReadMessage read, ISReader reader)
         {
-            string alarm = read.StatusText;
+            string alarmStatus = read.StatusText;
             try
             {
                 using (var connection = new NpgsqlConnection(server.Settings.ConnectionString))
@@ -44,7 +44,7 @@ namespace CaldaVan.ServerStandIn
                             {
                                 if (row.Read())
                                 {
-                                    alarm = Found(read, row, sql.Contains("SingleCard"));
+                                    alarmStatus = Found(read, row, sql.Contains("SingleCard"));
                                     break;
                                 }
                             }
@@ -68,7 +68,7 @@ namespace CaldaVan.ServerStandIn
                 Console.WriteLine("Card {0} not looked up: {1}", read.CardNumber, e.Message);
             }
 
-            return alarm;
+            return alarmStatus;
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace CaldaVan.ServerStandIn
             ISReader enrollment = ProjectStore.Add(project, panel, new ISReader { Name = "Enrollment Reader" });
             ProjectStore.Add(project, panel, new ISReader { Name = "Front Door Reader" });
 
-            // [AccessSets] The panel's access entries (under a folder of its own) and global time
+            // The panel's access entries (under a folder of its own) and global time
             // zones (one panel type with one time zone), and a holiday, for the Access Sets and
             // Holidays & Time Zones tabs. Every download starts as required.
             ISPlaceholder entries = ProjectStore.Add(project, panel, new ISPlaceholder { Name = "Access Entries", PlaceholderType = PlaceholderType.Group, ChildType = typeof(ISAccessEntry) });
@@ -106,7 +106,6 @@ namespace CaldaVan.ServerStandIn
             var operators = new ISUserLevel { Name = "Operators", ID = ProjectStore.NextID(project) };
             project.Root_UserLevels.AddChild(operators, 0);
             project.FindChild<ISUser>("operator", true).UserLevels.Add(operators.ID);
-            // [AccessSets] end
 
             // The client logs on with its machine name; the stand-in runs on the same machine.
             ISObject computers = project.FindChild<ISPlaceholder>("Computers", false) ?? (ISObject)project;
