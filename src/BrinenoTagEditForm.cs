@@ -67,8 +67,8 @@ namespace CaldaVan.DesktopClient
             middleNameEdit.Enabled = tagSelected || Admitting;
             roomEdit.Enabled = tagSelected || Admitting;
             assignedToCombo.Enabled = tagSelected || Admitting;
-            // The admission date is never user-editable. It is only set by OnAdmit, LoadData and
-            // OnReassign.
+            // The admission date is never user-editable. It is only set by OnAdmit and LoadData;
+            // OnReassign reads it to carry the date over to the new tag.
             admissionDatePicker.Enabled = false;
             descriptionEdit.Enabled = tagSelected || Admitting;
             loadPhotoButton.Enabled = tagSelected || Admitting;
@@ -78,8 +78,8 @@ namespace CaldaVan.DesktopClient
             admitButton.Enabled = !tagSelected && !Admitting;
             dischargeButton.Enabled = tagSelected && !Admitting;
             reassignButton.Enabled = tagSelected && !Admitting;
-            bool aassignedTagSelected = tagGrid.SelectedRows.Count > 0 && (string)tagGrid.SelectedRows[0].Cells[1].Value != "Unassigned";
-            downloadGroup.Enabled = aassignedTagSelected && !Admitting;
+            bool assignedTagSelected = tagGrid.SelectedRows.Count > 0 && (string)tagGrid.SelectedRows[0].Cells[1].Value != "Unassigned";
+            downloadGroup.Enabled = assignedTagSelected && !Admitting;
             // Cell 3 holds the bool low-battery flag written by AddTagGridRow and RowUpdated.
             resetAlarmButton.Enabled = tagGrid.SelectedRows.Count > 0 && (bool)tagGrid.SelectedRows[0].Cells[3].Value && !Admitting;
             // While admitting, the grid and the view buttons are locked so the selection cannot
@@ -191,7 +191,7 @@ namespace CaldaVan.DesktopClient
                 case "AllPersonnel":
                 case "CardToken":
                 case "SingleCard":
-                    BeginInvoke(new TokensTab.RowDeletedDelegate(RowDeleted), args.Table, args.Columns, args.Values);
+                    BeginInvoke(new RowDeletedDelegate(RowDeleted), args.Table, args.Columns, args.Values);
                     break;
                 default:
                     break;
@@ -465,7 +465,7 @@ namespace CaldaVan.DesktopClient
             };
             List<ColumnInfo> whereColumns = new List<ColumnInfo>()
             {
-                new ColumnInfo("token_id", FieldType.UUID, 0, true, false, 0)
+                new ColumnInfo("token_id", FieldType.UUID, 0, true, false, UpdateFlags.None)
              };
             List<object> whereValues = new List<object>()
             {
@@ -603,16 +603,16 @@ namespace CaldaVan.DesktopClient
               // overwritten, including the photo.
               List<ColumnInfo> columns = new List<ColumnInfo>()
                 {
-                    new ColumnInfo("token_id", FieldType.UUID, 0, true, false, 0),
-                    new ColumnInfo("name_last", FieldType.String, 0, true, false, 0),
-                    new ColumnInfo("name_first", FieldType.String, 0, true, false, 0),
-                    new ColumnInfo("name_middle", FieldType.String, 0, true, false, 0),
-                    new ColumnInfo("room", FieldType.String, 0, true, false, 0),
-                    new ColumnInfo("assigned_to", FieldType.Int16, 0, true, false, 0),
-                    new ColumnInfo("admission_date", FieldType.DateTime, 0, true, false, 0),
-                    new ColumnInfo("notes", FieldType.String, 0, true, false, 0),
-                    new ColumnInfo("photo", FieldType.Json, 0, true, false, 0),
-                    new ColumnInfo("photo_id", FieldType.UUID, 0, true, false, 0)
+                    new ColumnInfo("token_id", FieldType.UUID, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("name_last", FieldType.String, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("name_first", FieldType.String, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("name_middle", FieldType.String, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("room", FieldType.String, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("assigned_to", FieldType.Int16, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("admission_date", FieldType.DateTime, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("notes", FieldType.String, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("photo", FieldType.Json, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("photo_id", FieldType.UUID, 0, true, false, UpdateFlags.None)
                 };
                 List<object> values = new List<object>()
                 {
@@ -727,8 +727,8 @@ namespace CaldaVan.DesktopClient
         {
             List<ColumnInfo> columns = new List<ColumnInfo>()
                 {
-                    new ColumnInfo("token_id", FieldType.UUID, 0, true, false, 0),
-                    new ColumnInfo("low_battery", FieldType.Bool, 0, true, false, 0)
+                    new ColumnInfo("token_id", FieldType.UUID, 0, true, false, UpdateFlags.None),
+                    new ColumnInfo("low_battery", FieldType.Bool, 0, true, false, UpdateFlags.None)
                 };
             List<object> values = new List<object>()
                 {
@@ -826,11 +826,11 @@ namespace CaldaVan.DesktopClient
                     Session.DBAddRow(Session.Project.MainDatabase.ID, "extra", "SingleCard", 
                         new ColumnInfo[]
                         {
-                            new ColumnInfo("token_id", FieldType.UUID, 0, true, false, 0),
-                            new ColumnInfo("card_number", FieldType.Int64, 0, true, false, 0),
-                            new ColumnInfo("site_code", FieldType.Int64, 0, true, false, 0),
-                            new ColumnInfo("card_format", FieldType.Byte, 0, true, false, 0),
-                            new ColumnInfo("name_last", FieldType.String, 0, true, false, 0)
+                            new ColumnInfo("token_id", FieldType.UUID, 0, true, false, UpdateFlags.None),
+                            new ColumnInfo("card_number", FieldType.Int64, 0, true, false, UpdateFlags.None),
+                            new ColumnInfo("site_code", FieldType.Int64, 0, true, false, UpdateFlags.None),
+                            new ColumnInfo("card_format", FieldType.Byte, 0, true, false, UpdateFlags.None),
+                            new ColumnInfo("name_last", FieldType.String, 0, true, false, UpdateFlags.None)
                         },
                         new object[]
                         {
@@ -865,7 +865,7 @@ namespace CaldaVan.DesktopClient
                 Session.DBDeleteRow(Session.Project.MainDatabase.ID, "extra", "SingleCard", 
                     new ColumnInfo[]
                     {
-                        new ColumnInfo("token_id", FieldType.UUID, 0, true, false, 0),
+                        new ColumnInfo("token_id", FieldType.UUID, 0, true, false, UpdateFlags.None),
                     },
                     new object[]
                     {

@@ -84,7 +84,7 @@ namespace CaldaVan.DesktopClient
 
         private void OnDownloadTimeZones(object sender, EventArgs e)
         {
-            int hlen = 0;
+            int downloadCount = 0;
             foreach (ISSite site in Session.Project.Root_SystemLayout)
             {
                 if (Session.HasAccess(site))
@@ -100,7 +100,7 @@ namespace CaldaVan.DesktopClient
                                     if (rtu.DownloadTimeZonesRequired)
                                     {
                                         this.Session.Download(rtu, CaldaVan.ISMessaging.DownloadType.DOWNLOAD_TIMEZONES);
-                                        hlen++;
+                                        downloadCount++;
                                     }
                                 }
                             }
@@ -109,9 +109,9 @@ namespace CaldaVan.DesktopClient
                 }
             }
 
-            // hlen counts only downloads actually sent, so zero means no accessible panel had
-            // pending time zone changes.
-            if (hlen == 0)
+            // downloadCount counts only downloads actually sent, so zero means no accessible panel
+            // had pending time zone changes.
+            if (downloadCount == 0)
             {
                 MessageBox.Show(DesktopClientForm.MainForm, "No changes detected. To download all Time Zones, please go to the Panel.");
             }
@@ -120,7 +120,7 @@ namespace CaldaVan.DesktopClient
 
         private void OnDownloadHolidays(object sender, EventArgs e)
         {
-            int hlen = 0;
+            int downloadCount = 0;
             foreach (ISSite site in Session.Project.Root_SystemLayout)
             {
                 if (Session.HasAccess(site))
@@ -136,7 +136,7 @@ namespace CaldaVan.DesktopClient
                                     if (rtu.DownloadHolidaysRequired)
                                     {
                                         this.Session.Download(rtu, CaldaVan.ISMessaging.DownloadType.DOWNLOAD_HOLIDAYS);
-                                        hlen++;
+                                        downloadCount++;
                                     }
                                 }
                             }
@@ -144,7 +144,7 @@ namespace CaldaVan.DesktopClient
                     }
                 }
             }
-            if (hlen == 0)
+            if (downloadCount == 0)
             {
                 MessageBox.Show(DesktopClientForm.MainForm, "No changes detected. To download all Holidays, please go to the Panel.");
             }
@@ -509,13 +509,13 @@ namespace CaldaVan.DesktopClient
 
             // True when the first top-level node is a time zone, as in the flat global layout. Add
             // is then enabled whatever is selected.
-            bool isTypeNode = timeZonesTree.Nodes.Count > 0
+            bool topLevelIsTimeZone = timeZonesTree.Nodes.Count > 0
                 && timeZonesTree.Nodes[0].Tag is ISObject
                 && (timeZonesTree.Nodes[0].Tag as ISObject).IsTimeZone;
 
             bool isTZNode = selectedTZ != null && selectedTZ.IsTimeZone;
 
-            addTimeZoneButton.Enabled = isTypeNode
+            addTimeZoneButton.Enabled = topLevelIsTimeZone
                 || (selectedTZ != null && (selectedTZ.CanAdd || (selectedTZ.Count > 0 && selectedTZ[0].CanAddSiblings)));
             editTimeZoneButton.Enabled = isTZNode;
             deleteTimeZoneButton.Enabled = isTZNode && selectedTZ.CanDelete;

@@ -339,14 +339,14 @@ namespace CaldaVan.DesktopClient
                     {
                         AccessSet accessSet = AccessSetFromRow(args.Columns, args.Rows[r]);
                         bool found = false;
-                        foreach(AccessSet as1 in AccessSets)
+                        foreach(AccessSet cachedSet in AccessSets)
                         {
-                            if(as1.ID == accessSet.ID)
+                            if(cachedSet.ID == accessSet.ID)
                             {
-                                as1.Name = accessSet.Name;
-                                as1.UserLevel = accessSet.UserLevel;
-                                as1.Notes = accessSet.Notes;
-                                as1.DownloadRequired = accessSet.DownloadRequired;
+                                cachedSet.Name = accessSet.Name;
+                                cachedSet.UserLevel = accessSet.UserLevel;
+                                cachedSet.Notes = accessSet.Notes;
+                                cachedSet.DownloadRequired = accessSet.DownloadRequired;
                                 found = true;
                                 break;
                             }
@@ -370,11 +370,11 @@ namespace CaldaVan.DesktopClient
                         if(node != null)
                         {
                             bool found = false;
-                            foreach(AccessSet as1 in AccessSets)
+                            foreach(AccessSet cachedSet in AccessSets)
                             {
-                                if(as1.ID == accessSetID)
+                                if(cachedSet.ID == accessSetID)
                                 {
-                                    as1.AccessEntries.Add(node);
+                                    cachedSet.AccessEntries.Add(node);
                                     found = true;
                                     break;
                                 }
@@ -385,24 +385,24 @@ namespace CaldaVan.DesktopClient
                             // matching branch above.
                             if(!found)
                             {
-                                AccessSet as2 = new AccessSet();
-                                as2.ID = accessSetID;
-                                as2.Name = "<unknown>";
-                                as2.AccessEntries.Add(node);
-                                AccessSets.Add(as2);
+                                AccessSet placeholderSet = new AccessSet();
+                                placeholderSet.ID = accessSetID;
+                                placeholderSet.Name = "<unknown>";
+                                placeholderSet.AccessEntries.Add(node);
+                                AccessSets.Add(placeholderSet);
                             }
                         }
                     }
 
                     // Update the UI
-                    foreach(AccessSet as1 in AccessSets)
+                    foreach(AccessSet cachedSet in AccessSets)
                     {
                         // The UI is refreshed only after the relationship rows have been merged.
                         // Each display then sees a set with its access entries filled in.
                         if(TabControl.TabPages.Contains(AccessSetsTab))
-                            AccessSetsTab.AccessSetUpdated(as1);
+                            AccessSetsTab.AccessSetUpdated(cachedSet);
                         if(TokensTab.TokenAccessPage != null)
-                            TokensTab.TokenAccessPage.AccessSetUpdated(as1);
+                            TokensTab.TokenAccessPage.AccessSetUpdated(cachedSet);
                     }
                     break;
 
@@ -528,21 +528,21 @@ namespace CaldaVan.DesktopClient
                 case "AllAccessSet":
                     {
                         AccessSet accessSet = AccessSetFromRow(args.Columns, args.Values);
-                        foreach(AccessSet as1 in AccessSets)
+                        foreach(AccessSet cachedSet in AccessSets)
                         {
-                            if(as1.ID == accessSet.ID)
+                            if(cachedSet.ID == accessSet.ID)
                             {
                                 // Check if this is an external update
                                 if(args.Columns.Count > 3)
                                 {
-                                    as1.Name = accessSet.Name;
-                                    as1.UserLevel = accessSet.UserLevel;
-                                    as1.Notes = accessSet.Notes;
+                                    cachedSet.Name = accessSet.Name;
+                                    cachedSet.UserLevel = accessSet.UserLevel;
+                                    cachedSet.Notes = accessSet.Notes;
                                 }
-                                as1.DownloadRequired = accessSet.DownloadRequired;
+                                cachedSet.DownloadRequired = accessSet.DownloadRequired;
                                 if(TabControl.TabPages.Contains(AccessSetsTab))
-                                    AccessSetsTab.AccessSetUpdated(as1);
-                                this.TokensTab.TokenAccessPage.AccessSetUpdated(as1);
+                                    AccessSetsTab.AccessSetUpdated(cachedSet);
+                                this.TokensTab.TokenAccessPage.AccessSetUpdated(cachedSet);
                             }
                         }
                         break;
@@ -569,14 +569,14 @@ namespace CaldaVan.DesktopClient
                         if(TabControl.TabPages.Contains(AccessSetsTab))
                             AccessSetsTab.AccessSetDeleted(accessSet);
                         this.TokensTab.TokenAccessPage.AccessSetDeleted(accessSet);
-                        foreach(AccessSet as1 in AccessSets)
+                        foreach(AccessSet cachedSet in AccessSets)
                         {
-                            if(as1.ID == accessSet.ID)
+                            if(cachedSet.ID == accessSet.ID)
                             {
                                 // The list is changed while it is being enumerated, so the loop
                                 // must break straight after Remove. Continuing the foreach would
                                 // throw.
-                                AccessSets.Remove(as1);
+                                AccessSets.Remove(cachedSet);
                                 break;
                             }
                         }

@@ -162,14 +162,14 @@ namespace CaldaVan.DesktopClient {
                 if (posB > imageSize.Height * resizeRatio) posB = imageSize.Height * resizeRatio;
 
                 Rectangle r = new Rectangle((int)(posL / resizeRatio), (int)(posT / resizeRatio), (int)((posR - posL) / resizeRatio), (int)((posB - posT) / resizeRatio));
-                Bitmap cRop = bitmap.Clone(r, bitmap.PixelFormat);
+                Bitmap croppedBitmap = bitmap.Clone(r, bitmap.PixelFormat);
                 // The unadjusted image is cut the same way, so the sliders go on from the crop.
                 this._image = new Bitmap(this._image).Clone(r, bitmap.PixelFormat);
 
                 this.CropRect.ClearPictureBox();
                 this.CropRect = null;
 
-                pictureBox.Image = cRop;
+                pictureBox.Image = croppedBitmap;
             }
         }
 

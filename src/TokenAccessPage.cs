@@ -121,8 +121,8 @@ namespace CaldaVan.DesktopClient
 				{
 					List<ColumnInfo> _columns = new List<ColumnInfo>()
 					{
-						new ColumnInfo("access_set_id", FieldType.Guid, 0, true, false, 0),
-						new ColumnInfo("token_id", FieldType.Guid, 0, true, false, 0)
+						new ColumnInfo("access_set_id", FieldType.Guid, 0, true, false, UpdateFlags.None),
+						new ColumnInfo("token_id", FieldType.Guid, 0, true, false, UpdateFlags.None)
 					};
 
 					List<object> _columnValues = new List<object>()
@@ -140,8 +140,8 @@ namespace CaldaVan.DesktopClient
 				{
 					List<ColumnInfo> _columns = new List<ColumnInfo>()
 					{
-						new ColumnInfo("access_set_id", FieldType.Guid, 0, true, false, 0),
-						new ColumnInfo("token_id", FieldType.Guid, 0, true, false, 0)
+						new ColumnInfo("access_set_id", FieldType.Guid, 0, true, false, UpdateFlags.None),
+						new ColumnInfo("token_id", FieldType.Guid, 0, true, false, UpdateFlags.None)
 					};
 
 					List<object> _columnValues = new List<object>()
@@ -205,7 +205,7 @@ namespace CaldaVan.DesktopClient
 			PersonnelID = personnelID;
 			TokenID = tokenID;
 
-			Session.DBLoadRequest(Database.ID, "AccessSetsToTokens", new List<string>() { "token_id", "access_set_id" }, new List<ColumnInfo>() { new ColumnInfo("token_id", FieldType.Guid, 0, true, false, 0) }, new List<object>() { tokenID });
+			Session.DBLoadRequest(Database.ID, "AccessSetsToTokens", new List<string>() { "token_id", "access_set_id" }, new List<ColumnInfo>() { new ColumnInfo("token_id", FieldType.Guid, 0, true, false, UpdateFlags.None) }, new List<object>() { tokenID });
 		}
 
 		public void OnRefresh(string table, List<ColumnInfo> columns, List<List<object>> rows)

@@ -9,8 +9,7 @@ using CaldaVan.ISTree;
 namespace CaldaVan.DesktopClient
 {
     /// <summary>
-    /// Tab page titled "Action" that keeps the selected person and card but has no controls yet;
-    /// most interface members do nothing.
+    /// Tab page titled "Action" that has no controls yet; most interface members do nothing.
     /// </summary>
     public class TokenActionPage : TabPage, ITokenManagementPage
     {

@@ -53,7 +53,7 @@ namespace CaldaVan.DesktopClient
                 "history",
                 "Activity",
                 new List<string>() { "token_id", "time", "status", "point_name" },
-                new List<ColumnInfo>() { new ColumnInfo("token_id", FieldType.Guid, 0, true, false, 0), new ColumnInfo("event_type_id", FieldType.Int16, 0, true, false, 0) },
+                new List<ColumnInfo>() { new ColumnInfo("token_id", FieldType.Guid, 0, true, false, UpdateFlags.None), new ColumnInfo("event_type_id", FieldType.Int16, 0, true, false, UpdateFlags.None) },
                 new List<object>() { tokenID, (short) 1 },
                 DbOperation.OP_EQUAL,
                 0,

@@ -117,11 +117,11 @@ namespace CaldaVan.DesktopClient
                 // badge fields show the current card's data: known names are overwritten, new ones
                 // appended.
                 int matchIndex = -1;
-                for (int matchRow = 0; matchRow < Draw.Columns.Count && matchIndex == -1; ++matchRow)
+                for (int drawColumn = 0; drawColumn < Draw.Columns.Count && matchIndex == -1; ++drawColumn)
                 {
-                    if (columns[index].Name == Draw.Columns[matchRow].Name)
+                    if (columns[index].Name == Draw.Columns[drawColumn].Name)
                     {
-                        matchIndex = matchRow;
+                        matchIndex = drawColumn;
                     }
                 }
 
@@ -143,7 +143,7 @@ namespace CaldaVan.DesktopClient
         {
             if (tableName == "CardToken" && typeCombo.SelectedItem != null)
             {
-                columns.Add(new ColumnInfo("badge_id", FieldType.Int32, 0, true, false, 0));
+                columns.Add(new ColumnInfo("badge_id", FieldType.Int32, 0, true, false, UpdateFlags.None));
                 // Writes the selected badge's node ID back as Int32, mirroring the cast used when
                 // reading it.
                 row.Add((Int32) ((ISObject) typeCombo.SelectedItem).ID);
@@ -154,7 +154,7 @@ namespace CaldaVan.DesktopClient
         {
             if (tableName == "CardToken" && typeCombo.Items.Count > 0)
             {
-                columns.Add(new ColumnInfo("badge_id", FieldType.Int32, 0, true, false, 0));
+                columns.Add(new ColumnInfo("badge_id", FieldType.Int32, 0, true, false, UpdateFlags.None));
                 row.Add((Int32) ((ISObject) typeCombo.Items[0]).ID);
             }
         }
@@ -176,7 +176,7 @@ namespace CaldaVan.DesktopClient
 
                     SolidBrush brush = new SolidBrush(ISDraw.GetColor(layout.BackgroundColor));
                     GraphicsPath geometry = new GraphicsPath(FillMode.Alternate);
-                    geometry.AddRectangle(new Rectangle(0, 0, (int) layout.Width, (int) layout.Height));
+                    geometry.AddRectangle(new Rectangle(0, 0, layout.Width, layout.Height));
                     e.Graphics.FillPath(brush, geometry);
                     brush.Dispose();
                     geometry.Dispose();
@@ -233,7 +233,7 @@ namespace CaldaVan.DesktopClient
             // print and then HasMorePages turns false.
             ISBadgeLayout layout = badge[PrintPageIndex] as ISBadgeLayout;
 
-            OnBadgePaint(this, new PaintEventArgs(e.Graphics, new Rectangle(0, 0, (int) layout.Width, (int) layout.Height)));
+            OnBadgePaint(this, new PaintEventArgs(e.Graphics, new Rectangle(0, 0, layout.Width, layout.Height)));
 
             PrintPageIndex++;
             e.HasMorePages = (PrintPageIndex < badge.Count);

@@ -262,7 +262,7 @@ namespace CaldaVan.DesktopClient
         private List<Guid> PendingAccessPersonnel { get; set; }
 
         /// <summary>
-        /// [AccessSets] True when AccessRightsForm's "Download" was ticked: the cards of
+        /// True when AccessRightsForm's "Download" was ticked: the cards of
         /// PendingAccessSets are downloaded once the links are saved.
         /// </summary>
         private bool PendingAccessDownload { get; set; }
@@ -601,28 +601,28 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         public void EnableControls(bool enableAll)
         {
-            bool mode = this.InMode;
-            bool idle = enableAll && !mode && !this.AddingCardRange;
-            bool person = this.PersonnelID != Guid.Empty;
+            bool inMode = this.InMode;
+            bool idle = enableAll && !inMode && !this.AddingCardRange;
+            bool personSelected = this.PersonnelID != Guid.Empty;
             this.personnelGrid.Enabled = idle;
             this.tokenGrid.Enabled = idle;
             this.addPersonnelButton.Enabled = idle;
-            this.addTokenButton.Enabled = idle && this.IsMultiID && person;
-            this.editButton.Enabled = idle && person;
-            this.deleteButton.Enabled = idle && person;
+            this.addTokenButton.Enabled = idle && this.IsMultiID && personSelected;
+            this.editButton.Enabled = idle && personSelected;
+            this.deleteButton.Enabled = idle && personSelected;
             this.deleteTokenButton.Enabled = idle && this.IsMultiID && this.TokenID != Guid.Empty;
             this.searchButton.Enabled = idle;
             this.showAllButton.Enabled = idle && this.SearchResult != null;
             this.addCardRangeButton.Enabled = idle;
             this.assignAccessButton.Enabled = idle && this.personnelGrid.SelectedRows.Count > 0;
             this.removeAccessButton.Enabled = idle && this.personnelGrid.SelectedRows.Count > 0;
-            this.saveButton.Enabled = enableAll && mode;
-            this.cancelButton.Enabled = enableAll && mode;
+            this.saveButton.Enabled = enableAll && inMode;
+            this.cancelButton.Enabled = enableAll && inMode;
             this.saveButton.Text = this.Searching ? "Find" : "Save";
             this.personnelLabel.Text = this.SearchResult == null ? "Personnel" : "Personnel (search results: " + this.SearchResult.Count + ")";
 
             foreach (ITokenManagementPage page in this.Pages())
-                page.EnableControls(enableAll && mode, this.AddingToken, false, null);
+                page.EnableControls(enableAll && inMode, this.AddingToken, false, null);
         }
 
         /// <summary>
@@ -742,13 +742,13 @@ namespace CaldaVan.DesktopClient
             pages.Add(this.TokenAccessPage = new TokenAccessPage(this.Session, this.OutputDebugHandler));
             pages.Add(this.TokenActivityPage = new TokenActivityPage(this.Session, this.OutputDebugHandler));
             // The badge page needs a badge to show (it selects the first at once).
-            bool badges = false;
+            bool hasBadges = false;
             if (this.Session.Project.Root_Badges != null)
             {
                 foreach (ISObject badge in this.Session.Project.Root_Badges)
-                    badges |= badge is ISBadge && this.Session.HasAccess(badge);
+                    hasBadges |= badge is ISBadge && this.Session.HasAccess(badge);
             }
-            if (badges)
+            if (hasBadges)
                 pages.Add(this.TokenBadgePage = new TokenBadgePage(this.Session, this.OutputDebugHandler));
             pages.Add(new TokenCardGroupsPage(this.Session, this.OutputDebugHandler));
             pages.Add(new TokenActionPage(this.Session, this.OutputDebugHandler));
@@ -1553,8 +1553,8 @@ namespace CaldaVan.DesktopClient
                 {
                     List<ColumnInfo> linkColumns = new List<ColumnInfo>
                     {
-                        new ColumnInfo("access_set_id", FieldType.Guid, 0, true, false, 0),
-                        new ColumnInfo("token_id", FieldType.Guid, 0, true, false, 0),
+                        new ColumnInfo("access_set_id", FieldType.Guid, 0, true, false, UpdateFlags.None),
+                        new ColumnInfo("token_id", FieldType.Guid, 0, true, false, UpdateFlags.None),
                     };
                     List<object> linkValues = new List<object> { accessSet.ID, tokenID };
                     this.Session.DBDeleteRow(database.ID, "AccessSetsToTokens", linkColumns, linkValues);

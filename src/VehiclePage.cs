@@ -381,7 +381,7 @@ namespace CaldaVan.DesktopClient {
 						// and the value is added in the same step, so columns and row stay aligned
 						// index for index.
 						columns.Add ( new ColumnInfo ( fieldNode.DBField.FieldName, fieldNode.DBField.FieldType ) );
-						if ( fieldNode.ControlType != DBControlType.COMBO ) {
+						if ( fieldNode.ControlType != DBControlType.ComboBox ) {
 							row.Add ( control.GetValue ( ) );
 						} else {
 							ComboBox comboBox = (ComboBox)(control as DatabaseField).EditControl;
@@ -411,7 +411,7 @@ namespace CaldaVan.DesktopClient {
 							if ( fieldNode.DBField.Parent.Table == tableName ) {
 								ColumnInfo columnInfo = new ColumnInfo ( fieldNode.DBField.FieldName, fieldNode.DBField.FieldType );
 								columns.Add ( columnInfo );
-								if ( fieldNode.ControlType != DBControlType.COMBO ) {
+								if ( fieldNode.ControlType != DBControlType.ComboBox ) {
 									row.Add ( DatabaseMessageBase.GetDefaultValue ( columnInfo ) );
 								} else {
 									ComboBox comboBox = (ComboBox)(control as DatabaseField).EditControl;

@@ -10,8 +10,5 @@ namespace CaldaVan.ISTree
 
         /// <summary>A combo box of choices.</summary>
         ComboBox = 1,
-
-        /// <summary>Alias of ComboBox.</summary>
-        COMBO = 1,
     }
 }
