@@ -96,9 +96,9 @@ namespace CaldaVan.DesktopClient
 				controls = control.Controls;
 			}
 
-			foreach (Control ccc in controls)
+			foreach (Control childControl in controls)
 			{
-				this.SetEnabled(enabled, ccc);
+				this.SetEnabled(enabled, childControl);
 			}
 		}
 

@@ -51,7 +51,6 @@ namespace CaldaVan.DesktopClient
             ISScreenObject screenObject = Value as ISScreenObject;
             if (screenObject != null)
             {
-                // A value that is not an ISScreenObject draws nothing beyond the background.
                 drawObjectScaled.DrawScaled(screenObject, graphics, null, null, cellBounds, ColumnIndex);
             }
             if (Selected)

@@ -564,7 +564,7 @@ namespace CaldaVan.DesktopClient
             if (dbField.Field != null && dbField.Field.IsPrimaryKey)
             {
               primaryColumns.Add(i);
-              primaryColumnInfos.Add(new ColumnInfo(dbField.Field.FieldName, dbField.Field.FieldType, 0, true, false, 0));
+              primaryColumnInfos.Add(new ColumnInfo(dbField.Field.FieldName, dbField.Field.FieldType, 0, true, false, UpdateFlags.None));
             }
           }
 
@@ -626,7 +626,7 @@ namespace CaldaVan.DesktopClient
         {
           if (dbField.Field != null && args.Columns[j].Name == dbField.Field.FieldName)
           {
-            data = ((List<object>)args.Values)[j];
+            data = args.Values[j];
             break;
           }
         }
@@ -641,7 +641,7 @@ namespace CaldaVan.DesktopClient
       // A row matches when every primary key column found in the notice compares equal to the
       // stored value; a null or non-comparable notice value never matches. If the notice holds no
       // key columns, the first row matches.
-      List<object> values = (List<object>)args.Values;
+      List<object> values = args.Values;
       for (int i = 0; i < Rows.Count; ++i)
       {
         bool matched = true;
@@ -700,7 +700,7 @@ namespace CaldaVan.DesktopClient
       if (Table != null && Table.Schema == args.Schema && Table.Table == args.Table)
       {
         List<object> row = LoadRowData(args);
-        List<object> values = (List<object>)args.Values;
+        List<object> values = args.Values;
         int i = FindRow(args);
         if (i != -1)
         {

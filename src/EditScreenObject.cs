@@ -263,27 +263,27 @@ namespace CaldaVan.DesktopClient
 
 			if (IsPoly)
             {
-                ISPolyScreenObject editObject = EditObject as ISPolyScreenObject;
+                ISPolyScreenObject polyObject = EditObject as ISPolyScreenObject;
                 // Poly styles are stored 16 above their combo index, so index 0 maps to 16 and
                 // index 1 to 17. This must match the +16 used in OnOK and OnFrameStyleChanged.
-                frameStyle.SelectedIndex = (int)editObject.Style - 16;
-                lineStyle.SelectedIndex = (int)editObject.LineStyle;
+                frameStyle.SelectedIndex = (int)polyObject.Style - 16;
+                lineStyle.SelectedIndex = (int)polyObject.LineStyle;
                 PolyPoints.Clear();
 
                 // DrawingRegion[0] is the anchor at (Left, Top) and is not listed in the grid.
                 // Only points from index 1 on become editable offset rows.
-                for (int index = 1; index < editObject.DrawingRegion.Count; index++)
+                for (int index = 1; index < polyObject.DrawingRegion.Count; index++)
                 {
-                    PolyPoints.Add(new FreePoint(editObject.DrawingRegion[index]));
+                    PolyPoints.Add(new FreePoint(polyObject.DrawingRegion[index]));
                 }
 
-				if (editObject.Style == ScreenObjectStyle.AlarmLocations)
+				if (polyObject.Style == ScreenObjectStyle.AlarmLocations)
 				{
-					alarmZone.Value = editObject.AlarmZone;
-					startingLocation.Value = (decimal)editObject.StartMeter;
-					endingLocation.Value = (decimal)editObject.EndMeter;
-					activeImage.Value = editObject.ActiveImage;
-					inactiveImage.Value = editObject.InactiveImage;
+					alarmZone.Value = polyObject.AlarmZone;
+					startingLocation.Value = (decimal)polyObject.StartMeter;
+					endingLocation.Value = (decimal)polyObject.EndMeter;
+					activeImage.Value = polyObject.ActiveImage;
+					inactiveImage.Value = polyObject.InactiveImage;
 				}
 			}
 			else
@@ -664,16 +664,16 @@ namespace CaldaVan.DesktopClient
 		private void OnPaint(object sender, PaintEventArgs e)
 		{
 			var control = sender as Control;
-			int state = 0;
+			int stateIndex = 0;
 			if (control == stateDisplay)
 			{
 				// The state preview draws the selected column's state, while the Display Setup
 				// panel always draws state 0.
-				state = statesGrid.SelectedCells[0].ColumnIndex;
+				stateIndex = statesGrid.SelectedCells[0].ColumnIndex;
 			}
 
-			var altDraw = new ISDraw(Session, true);
-			altDraw.DrawScaled(EditObject, e.Graphics, control, null, control.ClientRectangle, state);
+			var draw = new ISDraw(Session, true);
+			draw.DrawScaled(EditObject, e.Graphics, control, null, control.ClientRectangle, stateIndex);
 		}
 
 		private void OnFormClosing(object sender, FormClosingEventArgs e)

@@ -490,7 +490,7 @@ namespace CaldaVan.DesktopClient
           int rowCount = activityLayoutPanel.Controls.Count / newColCount;
           if(rowCount * newColCount < activityLayoutPanel.Controls.Count) rowCount++;
 
-          // Set the size of each activity window 10 units less than its row/col count
+          // Each activity window gets its share of the panel's width and height, less 10 pixels
           foreach(ActivityWindow activityWindow in activityLayoutPanel.Controls)
           {
             int width = Math.Min(activityLayoutPanel.Width / newColCount - 10, maxWidth);
@@ -498,7 +498,7 @@ namespace CaldaVan.DesktopClient
           }
         }
       }
-      // Removes a closed activity window from the activity palyoutPanel
+      // Removes a closed activity window from activityLayoutPanel
       void OnClosedActivityWindow(object sender, EventArgs e)
       {
         // Make sure the message is from an activity window

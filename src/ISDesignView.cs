@@ -363,10 +363,10 @@ namespace CaldaVan.DesktopClient
 			{
 				while (MessagesWindows.Keys.Count > 0)
 				{
-					ISDriver quickConfigTarget = MessagesWindows.Keys.First();
-					MessagesForm quickConfig = MessagesWindows[quickConfigTarget];
-					MessagesWindows.Remove(quickConfigTarget);
-					quickConfig.Close();
+					ISDriver driver = MessagesWindows.Keys.First();
+					MessagesForm messagesForm = MessagesWindows[driver];
+					MessagesWindows.Remove(driver);
+					messagesForm.Close();
 				}
 			}
 
@@ -426,7 +426,7 @@ namespace CaldaVan.DesktopClient
 				lock (Design.CustomControls)
 				{
 					// If the refresh object corresponds with one of the custom controls on the current Design View screen,
-					// tell the DesignPanel instance that a custom control has changed. REgardless, send the refresh to the given 
+					// tell the DesignPanel instance that a custom control has changed. Regardless, send the refresh to the given 
 					// refresh object's custom control:
 					foreach (KeyValuePair<ISScreenObject, CustomControl> kvp in Design.CustomControls)
 					{
@@ -566,7 +566,7 @@ namespace CaldaVan.DesktopClient
 			lock (Design.CustomControls)
 			{
 				// If the refresh object corresponds with one of the custom controls on the current Design View screen,
-				// tell the DesignPanel instance that a custom control has changed. REgardless, send the refresh to the given 
+				// tell the DesignPanel instance that a custom control has changed. Regardless, send the refresh to the given 
 				// refresh object's custom control:
 				foreach (KeyValuePair<ISScreenObject, CustomControl> kvp in Design.CustomControls)
 				{
@@ -1737,7 +1737,7 @@ namespace CaldaVan.DesktopClient
 			}
 		}
 
-		// Occures when a panel requests command/status information from
+		// Occurs when a panel requests command/status information from
 		// the proxy (these actions are typically done in one API call)
 		private void OnPanelSpecialMessage(object sender, MessageArgs e)
 		{
@@ -1784,11 +1784,11 @@ namespace CaldaVan.DesktopClient
 		public delegate void ConfirmSpecialMessage(PropertiesForm propertiesForm, PanelSpecialMessage message);
 		private void OnConfirmSpecialMessage(PropertiesForm propertiesForm, PanelSpecialMessage message)
 		{
-			MethodInfo method1 = propertiesForm.EditObject.GetType().GetMethod("ConfirmProcess");
-			MethodInfo method2 = propertiesForm.EditObject.GetType().GetMethod("Process");
-			if (method1 != null && method2 != null)
+			MethodInfo confirmProcessMethod = propertiesForm.EditObject.GetType().GetMethod("ConfirmProcess");
+			MethodInfo processMethod = propertiesForm.EditObject.GetType().GetMethod("Process");
+			if (confirmProcessMethod != null && processMethod != null)
 			{
-				string confirmText = (string)method1.Invoke(propertiesForm.EditObject, new object[] { message });
+				string confirmText = (string)confirmProcessMethod.Invoke(propertiesForm.EditObject, new object[] { message });
 
 				// A null or empty confirmation text means no prompt is shown and the message is
 				// processed straight away. Every key/value pair returned by Process is pushed into
@@ -1796,7 +1796,7 @@ namespace CaldaVan.DesktopClient
 				if (confirmText == null || confirmText == string.Empty ||
 					MessageBox.Show(DesktopClientForm.MainForm, confirmText, "Confirmation", MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
-					Dictionary<string, object> info = method2.Invoke(propertiesForm.EditObject, new object[] { message }) as Dictionary<string, object>;
+					Dictionary<string, object> info = processMethod.Invoke(propertiesForm.EditObject, new object[] { message }) as Dictionary<string, object>;
 					foreach (KeyValuePair<string, object> entry in info)
 					{
 						propertiesForm.UpdateData(entry.Key, entry.Value, null);
@@ -1954,8 +1954,8 @@ namespace CaldaVan.DesktopClient
 		{
 			ISObject item = ContextMenuSource.SelectedNode.Tag as ISObject;
 			// The custom action is identified by its menu text.
-			string str = ((ToolStripMenuItem)sender).Text;
-			Session.CustomAction(item, str);
+			string actionName = ((ToolStripMenuItem)sender).Text;
+			Session.CustomAction(item, actionName);
 		}
 		#endregion
 

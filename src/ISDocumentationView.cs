@@ -69,7 +69,7 @@ namespace CaldaVan.DesktopClient
             bool clearTree = true;
             // Only the first child clears the tree; later children are appended beside it. If
             // Root_Documentation has no children, the tree keeps whatever it held before.
-            foreach (ISObject child in (ISObject) (Session.Project.Root_Documentation))
+            foreach (ISObject child in Session.Project.Root_Documentation)
             {
                 FillTree(null, child, clearTree);
                 clearTree = false;
@@ -107,7 +107,7 @@ namespace CaldaVan.DesktopClient
 
             // Recursion depth follows the object hierarchy, and each child is appended after its
             // parent node is already attached.
-            foreach (ISObject child in (ISObject) treeObject)
+            foreach (ISObject child in treeObject)
             {
                 FillTree(node, child, false);
             }
@@ -154,7 +154,7 @@ namespace CaldaVan.DesktopClient
             return null;
         }
 
-        // Runs on GUI thread.  May need to add node somewhere besides the root of the Documentation tree.
+        // Runs on GUI thread.
         public void AddItem(ISObject added)
         {
             // Looks up the parent's node, not the item's own. An item of the documentation root

@@ -102,12 +102,12 @@ namespace CaldaVan.DesktopClient
                     {
                         if(state.RotationAngle != 0)
                         {
-                            double width2 = screenObject.Width / 2d;
-                            double height2 = screenObject.Height / 2d;
+                            double halfWidth = screenObject.Width / 2d;
+                            double halfHeight = screenObject.Height / 2d;
                             // These are the rotated half extents. Doubling them below gives full
                             // sizes, and negative results never win over the starting diameter.
-                            int newWidth = (int)(height2 * Math.Cos(state.RotationAngle) - width2 * Math.Sin(state.RotationAngle));
-                            int newHeight = (int)(height2 * Math.Sin(state.RotationAngle) + width2 * Math.Cos(state.RotationAngle));
+                            int newWidth = (int)(halfHeight * Math.Cos(state.RotationAngle) - halfWidth * Math.Sin(state.RotationAngle));
+                            int newHeight = (int)(halfHeight * Math.Sin(state.RotationAngle) + halfWidth * Math.Cos(state.RotationAngle));
                             diameter = Math.Max(diameter, Math.Max(newWidth * 2, newHeight * 2));
                         }
                     }
@@ -177,7 +177,6 @@ namespace CaldaVan.DesktopClient
 
         public void SetupDrawing(ISScreenObject screenObject, Point offset)
         {
-            List<System.Windows.Point> drawingRegion = selectedItems != null && selectedItems.Contains(screenObject) ? screenObject.TempRegion : screenObject.DrawingRegion; 
             if(screenObject.Style < ScreenObjectStyle.Polyline || screenObject.Style > ScreenObjectStyle.Polygon)
             {
                 rectangle = GetRectangle(screenObject, false);
@@ -932,7 +931,7 @@ namespace CaldaVan.DesktopClient
                     rect.Offset(-centerX, -centerY);
                 }
 
-                // offset each point by the point preceeding it
+                // offset a poly object by moving its first point
                 if(screenObject is ISPolyScreenObject)
                 {
                     // Only the first point is absolute, so shifting it moves the whole shape. It
@@ -1133,13 +1132,13 @@ namespace CaldaVan.DesktopClient
 
         public void DrawScaled(ISScreenObject screenObject, Graphics g, Control control, Dictionary<ISScreenObject, CustomControl> customControls, Rectangle bounds, int stateIndex)
         {
-            double rightWidth, bottomHeight;
+            double oldWidth, oldHeight;
 
             // The scale factor comes from the invalid rectangle, so borders and rotation are
             // included. For example, a 200x100 object in 100x100 bounds scales by 0.5.
             Rectangle rect = GetInvalidRectangle(screenObject);
 
-            // Determine if this object needs to be scaled down to fit on the showpiece.
+            // Determine if this object needs to be scaled down to fit in the given bounds.
             bool needsScaling = (rect.Width > bounds.Width || rect.Height > bounds.Height);
 
             // Get scaling factor
@@ -1154,7 +1153,7 @@ namespace CaldaVan.DesktopClient
             Rectangle scalingRect = GetRectangle(screenObject);
             if(screenObject is ISPolyScreenObject)
             {
-                // object invalidRect is used for border width.
+                // The scaling rectangle is shrunk by the outside border width.
                 scalingRect.Inflate(-screenObject.States[stateIndex].OutsideBorderWidth, -screenObject.States[stateIndex].OutsideBorderWidth);
                 Rectangle scaledRect = new Rectangle();
                 scaledRect.Size = new Size((int)(scalingRect.Size.Width * scaleFactor), (int)(scalingRect.Size.Height * scaleFactor));
@@ -1185,8 +1184,8 @@ namespace CaldaVan.DesktopClient
             }
             else
             {
-                rightWidth = scalingRect.Width;
-                bottomHeight = scalingRect.Height;
+                oldWidth = scalingRect.Width;
+                oldHeight = scalingRect.Height;
                 ObjectState state = screenObject.States[stateIndex];
                 byte oldInsideBorderWidth = state.InsideBorderWidth;
                 byte oldMiddleBorderWidth = state.MiddleBorderWidth;
@@ -1221,8 +1220,8 @@ namespace CaldaVan.DesktopClient
 
                 if(needsScaling)
                 {
-                    screenObject.Width = rightWidth;
-                    screenObject.Height = bottomHeight;
+                    screenObject.Width = oldWidth;
+                    screenObject.Height = oldHeight;
                     state.InsideBorderWidth = oldInsideBorderWidth;
                     state.MiddleBorderWidth = oldMiddleBorderWidth;
                     state.OutsideBorderWidth = oldOutsideBorderWidth;

@@ -98,8 +98,8 @@ namespace CaldaVan.DesktopClient
             Session.NodeDeleting += OnNodeDeleting;
             Session.NodeChanged += OnNodeChanged;
             Session.Refresh += OnRefresh;
-            // These collections are created here rather than in the constructor, so GetImage,
-            // FindButton and the combo handlers need Init to have run first.
+            // These collections are created here rather than in the constructor, so GetImage
+            // and the combo handlers need Init to have run first.
             DriverPanels = new List<FlowLayoutPanel>();
             Images = new Dictionary<string, Image>();
             Areas = new BindingList<ComboItem>();
@@ -611,15 +611,15 @@ namespace CaldaVan.DesktopClient
         {
             if (item is ISDriver)
             {
-                Button driver = FindButton(item);
-                if (driver != null)
+                Button driverButton = FindButton(item);
+                if (driverButton != null)
                 {
-                    driver.BackgroundImage = DriverImage(item as ISDriver);
+                    driverButton.BackgroundImage = DriverImage(item as ISDriver);
                     // Controls[0] is the name label added in CreateDriver and CreateRTU.
-                    driver.Controls[0].Text = item.Name;
+                    driverButton.Controls[0].Text = item.Name;
                     // Spacers are the untagged buttons in the same row, and they take the driver's
                     // colour state.
-                    foreach (Control control in driver.Parent.Controls)
+                    foreach (Control control in driverButton.Parent.Controls)
                         if (control is Button && control.Tag == null)
                             ((Button)control).BackgroundImage = SpacerImage(item as ISDriver);
                     foreach (ISRTU rtu in ((ISDriver)item).RTUList)
@@ -693,10 +693,10 @@ namespace CaldaVan.DesktopClient
         /// </summary>
         private Button GetCurrentButton(object sender)
         {
-            ToolStripMenuItem toolStrip = sender as ToolStripMenuItem;
-            if (toolStrip != null)
+            ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
+            if (menuItem != null)
             {
-                ContextMenuStrip strip = toolStrip.Owner as ContextMenuStrip;
+                ContextMenuStrip strip = menuItem.Owner as ContextMenuStrip;
                 if (strip != null)
                     return strip.SourceControl as Button;
             }
@@ -912,9 +912,9 @@ namespace CaldaVan.DesktopClient
             if (control != null && control.Tag is ISRTU)
             {
                 ISRTU rtu = control.Tag as ISRTU;
-                foreach (ISObject popupScreen in Session.Project.Root_PopupScreens)
+                foreach (ISObject popupGroup in Session.Project.Root_PopupScreens)
                 {
-                    foreach (ISPopupScreen child in popupScreen)
+                    foreach (ISPopupScreen child in popupGroup)
                     {
                         if (child.BaseObject == rtu)
                         {

@@ -1018,8 +1018,8 @@ namespace CaldaVan.DesktopClient
         }
 
         /// <summary>
-        /// Writes a notice and the public properties of its message to the debug output, e.g.
-        /// "Zone report: ZoneReportMessage Zone=3 State=Alarm".
+        /// Writes a notice and the public properties of its message to the debug output: the
+        /// caption, the message's type name, then Name=value for each property.
         /// </summary>
         private void WriteNotice(string caption, MessageArgs args)
         {

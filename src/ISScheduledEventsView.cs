@@ -270,8 +270,8 @@ namespace CaldaVan.DesktopClient
             // scan below therefore never changes the outcome.
             bool refresh = true;
             foreach ( ISObject group in Session.Project.Root_ScheduledEvents )
-                foreach ( ISObject scheduleEvent in group )
-                    foreach ( ISObject child in ( scheduleEvent as ISScheduledEvent ).AlarmZoneAndOutputList )
+                foreach ( ISObject scheduledEvent in group )
+                    foreach ( ISObject child in ( scheduledEvent as ISScheduledEvent ).AlarmZoneAndOutputList )
                         refresh |= child == changed || ( child is ISIOPoint && child.RTUParent == changed );
 
             if ( refresh )
@@ -356,8 +356,7 @@ namespace CaldaVan.DesktopClient
 
         public void OnDBTableData( Object sender, DBTableArgs args )
         {
-            String table = args.Table;
-            if ( table == "ScheduledEvent" )
+            if ( args.Table == "ScheduledEvent" )
             {
                 List<ScheduledEvent> scheduledEvents = new List<ScheduledEvent>( );
                 for ( int i = 0; i < args.Rows.Count; i++ )
@@ -370,8 +369,7 @@ namespace CaldaVan.DesktopClient
 
         public void OnDBRowAdded( Object sender, DBRowArgs args )
         {
-            String table = args.Table;
-            if ( table == "ScheduledEvent" )
+            if ( args.Table == "ScheduledEvent" )
             {
                 ScheduledEvent scheduledEvent = ScheduledEventFromRow( args.Columns, args.Values );
 
@@ -381,8 +379,7 @@ namespace CaldaVan.DesktopClient
 
         public void OnDBRowUpdated( Object sender, DBRowArgs args )
         {
-            String table = args.Table;
-            if ( table == "ScheduledEvent" )
+            if ( args.Table == "ScheduledEvent" )
             {
                 ScheduledEvent scheduledEvent = ScheduledEventFromRow( args.Columns, args.Values );
 
@@ -392,8 +389,7 @@ namespace CaldaVan.DesktopClient
 
         public void OnDBRowDeleted( Object sender, DBRowArgs args )
         {
-            String table = args.Table;
-            if ( table == "ScheduledEvent" )
+            if ( args.Table == "ScheduledEvent" )
             {
                 // Deletion matches on ID alone, so a row holding only the id column is enough.
                 ScheduledEvent scheduledEvent = ScheduledEventFromRow( args.Columns, args.Values );

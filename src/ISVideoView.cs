@@ -52,8 +52,8 @@ namespace CaldaVan.DesktopClient
         }
 
         /// <summary>
-        /// IDs reported by NodeDeleting whose subtree held a camera, so OnDBTableData's sibling
-        /// handler OnNodeDeleted knows to rebuild the camera list once the node is gone.
+        /// IDs reported by NodeDeleting whose subtree held a camera, so OnNodeDeleted
+        /// knows to rebuild the camera list once the node is gone.
         /// </summary>
         public List<uint> DeletingNodes { get; set; }
 
@@ -64,9 +64,7 @@ namespace CaldaVan.DesktopClient
             InitializeComponent();
             this.VideoView = new VideoView(DesktopClientForm.MainForm.Logger);
             this.VideoView.Dock = DockStyle.Fill;
-            // The cast value picks one of the VideoView layouts; its meaning is defined by
-            // VideoView.VideoLayouts.
-            this.VideoView.SetLayout((VideoView.VideoLayouts)2);
+            this.VideoView.SetLayout(VideoView.VideoLayouts.TwoByTwo);
             this.VideoView.SetAvailableCameraType(typeof(ISGenProtoCamera));
             this.VideoView.SetPresetType(typeof(ISGenProtoNode));
             this.VideoView.ProcessGetAlarms += new EventHandler<GetAlarmsArgs>(ProcessGetAlarms);
@@ -115,7 +113,7 @@ namespace CaldaVan.DesktopClient
         private void ProcessGetAlarms(object sender, GetAlarmsArgs e)
         {
             VideoControl control = sender as VideoControl;
-            int controlID = this.VideoView.Controls.IndexOf(control);
+            int controlIndex = this.VideoView.Controls.IndexOf(control);
             ISObject camera = control.CameraInfo as ISObject;
 
             string sql = "SELECT id, \"time\", rtu_name, point_id, point_name, state, status FROM history.\"Activity\" WHERE event_type_id = 2"
@@ -124,9 +122,9 @@ namespace CaldaVan.DesktopClient
             // Query ID layout is "VVGetAlarms:[controlIndex]:cameraID:sessionID"; OnDBTableData
             // reads field 2 of the colon split as the camera ID, so the field order must not
             // change.
-            string queryID = "VVGetAlarms:[" + controlID + "]:" + camera.ID + ":" + this.Session.SessionID;
+            string queryID = "VVGetAlarms:[" + controlIndex + "]:" + camera.ID + ":" + this.Session.SessionID;
             GetAlarmsComplete = new System.Threading.EventWaitHandle(false, System.Threading.EventResetMode.ManualReset);
-            this.Session.DBSQLQuery((uint)this.Session.Project.MainDatabase.ID, queryID, sql, null, null);
+            this.Session.DBSQLQuery(this.Session.Project.MainDatabase.ID, queryID, sql, null, null);
             GetAlarmsComplete.WaitOne();
             control.VideoAlarms = this.VideoAlarms;
 
@@ -161,7 +159,7 @@ namespace CaldaVan.DesktopClient
                 for (int r = 0; r < e.Rows.Count; r++)
                 {
                     // Every alarm gets the same type; only the time window and text vary per row.
-                    VideoAlarmType type = (VideoAlarmType)3;
+                    VideoAlarmType type = VideoAlarmType.External;
                     string text = string.Empty;
                     DateTime startTime = new DateTime();
                     DateTime endTime = new DateTime();

@@ -344,9 +344,9 @@ namespace CaldaVan.DesktopClient
             lock (outputTextBox)
             {
                 // Total text after the append. The box is capped at 32768 characters.
-                int availableLength = outputTextBox.Text.Length + output.Length;
+                int totalLength = outputTextBox.Text.Length + output.Length;
 
-                if (availableLength <= 32768)
+                if (totalLength <= 32768)
                 {
                     outputTextBox.AppendText(output);
                 }
@@ -355,7 +355,7 @@ namespace CaldaVan.DesktopClient
                     outputTextBox.SuspendLayout();
                     // toss out the first set of flags plus extra in the text; when the new output
                     // alone passes the cap, none of the old text is kept
-                    int index = outputTextBox.Text.IndexOf(Environment.NewLine, Math.Min(availableLength - 32768, outputTextBox.Text.Length));
+                    int index = outputTextBox.Text.IndexOf(Environment.NewLine, Math.Min(totalLength - 32768, outputTextBox.Text.Length));
                     outputTextBox.Text = (index == -1 ? string.Empty : outputTextBox.Text.Substring(index + Environment.NewLine.Length)) + output;
                     // Assigning Text moves the caret to the start, so it is put back at the end
                     // and scrolled into view.

@@ -132,7 +132,7 @@ namespace CaldaVan.DesktopClient
                     }
                 }
                 LiveView.HoverObject = hitObject;
-                LiveView.HoverControl = this as Control;
+                LiveView.HoverControl = this;
                 LiveView.LastPoint = location;
             }
         }

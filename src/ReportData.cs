@@ -18,7 +18,7 @@ namespace CaldaVan.DesktopClient
     using System.Windows.Forms;
 
     /// <summary>
-    /// Transfers report information and data from the ReportsViewControl to the ReportViewer.
+    /// Transfers report information and data from the ISReportsView to the ReportViewer.
     /// </summary>
     public class ReportData
     {
@@ -172,7 +172,7 @@ namespace CaldaVan.DesktopClient
                     DataTable dataTable = new DataTable(dataSetName);
                     foreach (ColumnInfo columnInfo in args.Columns)
                         dataTable.Columns.Add(columnInfo.Name);
-                    foreach (List<object> objects in (List<List<object>>)args.Rows)
+                    foreach (List<object> objects in args.Rows)
                     {
                         DataRow dataRow = dataTable.NewRow();
                         // Values are placed by position, so each row must list its values in the

@@ -138,15 +138,15 @@ namespace CaldaVan.DesktopClient
 
             // If State.Texture matches no listed image, or is null, the selection falls back to
             // "None" at index 0. If several items match, the last one wins.
-            int index2 = 0;
+            int textureIndex = 0;
             for (int i = 0; i < texture.Items.Count; i++)
             {
                 if (((ComboItem)texture.Items[i]).Value == State.Texture)
                 {
-                    index2 = i;
+                    textureIndex = i;
                 }
             }
-            texture.SelectedIndex = index2;
+            texture.SelectedIndex = textureIndex;
             fillTexture.Enabled = texture.Items.Count > 1;
             texture.Enabled = fillTexture.Checked;
 

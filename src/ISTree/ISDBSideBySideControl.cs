@@ -3,7 +3,8 @@ using System;
 namespace CaldaVan.ISTree
 {
     /// <summary>
-    /// A screen object hosted as a control: Shows a database table's rows side by side, one column per row.
+    /// A screen object hosted as a control: shows the selected row of the database grid on the
+    /// same screen, one line per column, each field's name beside its value.
     /// </summary>
     [Serializable]
     public class ISDBSideBySideControl : ISScreenObject

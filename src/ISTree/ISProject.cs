@@ -203,7 +203,7 @@ namespace CaldaVan.ISTree
         }
 
         /// <summary>
-        /// Lock object of the index (created with the project and after deserialization).
+        /// Lock object of the index (created on first use, so also after deserialization).
         /// </summary>
         private object IndexLock
         {
