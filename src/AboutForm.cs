@@ -112,14 +112,14 @@ namespace CaldaVan.DesktopClient
                     smaExpiration.Text = LicenseInfo.SMAExpiration.ToShortDateString();
                 }
 
-                foreach ( LicenseInfoMessage.LicenseCapacity note in LicenseInfo.LicenseCapacities )
+                foreach ( LicenseInfoMessage.LicenseCapacity capacity in LicenseInfo.LicenseCapacities )
                 {
                     // AmountLicensed equal to int.MaxValue means no limit. For example, this gives
                     // "Unlimited (3 used)" or "25 (7 used)". Capacities not listed below are
                     // ignored.
-                    string result = string.Format ( "{0} ({1} used)", ( note.AmountLicensed == int.MaxValue ) ? "Unlimited" : note.AmountLicensed.ToString(), note.AmountUsed );
+                    string result = string.Format ( "{0} ({1} used)", ( capacity.AmountLicensed == int.MaxValue ) ? "Unlimited" : capacity.AmountLicensed.ToString(), capacity.AmountUsed );
 
-                    switch ( note.Capacity )
+                    switch ( capacity.Capacity )
                     {
                         case LicenseInfoMessage.Capacities.Clients:
                             clients.Text = result;
@@ -134,13 +134,6 @@ namespace CaldaVan.DesktopClient
                             cameras.Text = result;
                             break;
                     }
-                }
-
-                driverClassList.Items.Clear();
-
-                foreach ( LicenseInfoMessage.LicenseDriverClass driverClass in LicenseInfo.LicenseDriverClasses )
-                {
-                    driverClassList.Items.Add ( string.Format ( "{0} {1} ({2} used)", driverClass.AmountLicensed, driverClass.DriverClass, driverClass.AmountUsed ) );
                 }
 
                 driverClassList.Items.Clear();
@@ -203,13 +196,12 @@ namespace CaldaVan.DesktopClient
 
             // A logo.png in the install folder replaces the banner set in the constructor. If it
             // fails to load, the banner stays.
-            string file2 = Path.Combine(ProductInfo.Current.InstallPath, "logo.png");
-            if (File.Exists(file2))
+            string logoFile = Path.Combine(ProductInfo.Current.InstallPath, "logo.png");
+            if (File.Exists(logoFile))
             {
                 try
                 {
-                    Image img = Image.FromFile(file2);
-                    pictureBox1.Image = img;
+                    pictureBox1.Image = Image.FromFile(logoFile);
                 }
                 catch (Exception)
                 {

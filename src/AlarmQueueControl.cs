@@ -625,7 +625,7 @@ namespace CaldaVan.DesktopClient
         }
 
         /// <summary>
-        /// Stops binding the grid with the control.
+        /// Disposes the grid's context menu with the control (it is not one of its child controls).
         /// </summary>
         protected override void Dispose(bool disposing)
         {

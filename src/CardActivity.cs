@@ -59,7 +59,7 @@ namespace CaldaVan.DesktopClient
             {
                 // Every field the screen layout uses becomes a column, and each row built on a
                 // card read holds one value per column in this same order.
-                Columns.Add(new ColumnInfo(field.FieldName, field.FieldType, 0, true, false, 0));
+                Columns.Add(new ColumnInfo(field.FieldName, field.FieldType, 0, true, false, UpdateFlags.None));
             }
 
             //We're going to use the DataGridView since it scrolls for us, and has nice ways to

@@ -643,7 +643,7 @@ namespace CaldaVan.DesktopClient
 
                 // Read before the session is released below. With LogoffGroup the logon dialog
                 // reopens at once after logoff.
-                bool inGroup = this.Session.Computer.ShutdownAction == ShutdownActions.LogoffGroup ? true : false;
+                bool inGroup = this.Session.Computer.ShutdownAction == ShutdownActions.LogoffGroup;
 
                 foreach (var view in this.Views)
                 {
@@ -712,21 +712,21 @@ namespace CaldaVan.DesktopClient
                   0,
                   true,
                   false,
-                  0),
+                  UpdateFlags.None),
                 new ColumnInfo(
                   "site_code",
                   FieldType.Int64,
                   0,
                   true,
                   false,
-                  0),
+                  UpdateFlags.None),
                 new ColumnInfo(
                   "card_format",
                   FieldType.Int32,
                   0,
                   true,
                   false,
-                  0) };
+                  UpdateFlags.None) };
             // Values must follow the column order above. Card number and site code are widened to
             // long to match their Int64 columns.
             var newTokenValues = new object[] { (long)cardRead.CardNumber, (long)cardRead.SiteCode, cardRead.Format };
@@ -857,7 +857,7 @@ namespace CaldaVan.DesktopClient
                 ((Panel)newView).Size = SplitContainer.Panel1.Size;
             }
 
-            bool connected = this.ClientManager != null && this.ClientManager.Connected ? true : false;
+            bool connected = this.ClientManager != null && this.ClientManager.Connected;
 
             // The split container shows only with both a view and a live connection.
             // ViewChange(null) hides it and leaves the background image showing.

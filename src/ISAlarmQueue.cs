@@ -277,7 +277,7 @@ namespace CaldaVan.DesktopClient
             }
         }
 
-        private delegate void textBoxDelegate(TextBox textBox, string output);
+        private delegate void AddOutputTextDelegate(TextBox textBox, string output);
 
         private void AddOutputText(TextBox textBox, string output)
         {
@@ -329,7 +329,7 @@ namespace CaldaVan.DesktopClient
                 // Reading Handle forces the window handle to exist so the BeginInvoke below can
                 // post to it.
                 var hndl = this.OutputDebug.Handle;
-                OutputDebug.BeginInvoke(new textBoxDelegate(AddOutputText), new object[] { OutputDebug, output });
+                OutputDebug.BeginInvoke(new AddOutputTextDelegate(AddOutputText), new object[] { OutputDebug, output });
             }
         }
         public bool ViewChangeAllowed()

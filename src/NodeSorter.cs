@@ -15,8 +15,8 @@ namespace CaldaVan.DesktopClient
 	{
 		//
 		// summary
-		// Return zero if s1 is equal to s2, -1 if s1 is less than s2, or 1 if s1 is greater
-		// than s2.
+		// Return zero if x is equal to y, less than zero if x sorts before y, or greater than
+		// zero if x sorts after y.
 		// /summary
 		public int Compare( object x, object y )
 		{

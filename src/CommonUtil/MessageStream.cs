@@ -72,8 +72,9 @@ namespace CaldaVan.CommonUtil
         public event EventHandler<EventArgs> MessageReceived;
 
         /// <summary>
-        /// Raised when a message cannot be read. An EndOfStreamException or IOException means the
-        /// connection is gone and reading stops; other errors skip the one message.
+        /// Raised when a message cannot be read. An error reading a frame (the stream ended or
+        /// failed, or a length out of range) stops reading; a message that cannot be deserialized is
+        /// skipped.
         /// </summary>
         public event EventHandler<ErrorArgs> ReadMessageError;
 

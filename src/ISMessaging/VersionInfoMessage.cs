@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace CaldaVan.ISMessaging
 {
     /// <summary>
-    /// Asks for, and replies with, the versions of the server's files.
+    /// The server's reply to a GetVersionInfoMessage: the versions of its files.
     /// </summary>
     [Serializable]
     public class VersionInfoMessage : MessageBase
