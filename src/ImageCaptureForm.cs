@@ -1,4 +1,3 @@
-using Microsoft.Reporting.WinForms;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -222,14 +221,6 @@ namespace CaldaVan.DesktopClient {
                 CommonDialogClass dialog = new CommonDialogClass();
                 Device device = dialog.ShowSelectDevice(WiaDeviceType.UnspecifiedDeviceType, true, false);
                 if (device != null) {
-                    string properties = "Print properties:" + Environment.NewLine;
-                    foreach (WIA.Property prp in device.Properties) {
-                        properties += string.Format("{0}: {1} ({2}) {3}", prp.Name, prp.get_Value(), prp.PropertyID, prp.IsReadOnly) + Environment.NewLine;
-                    }
-                    string propertiesAndValues = "WIA Properties:" + Environment.NewLine;
-                    foreach (WIA.Property prp in device.Properties) {
-                        propertiesAndValues += string.Format("{0}: {1} ({2}) {3}", prp.Name, prp.get_Value(), prp.PropertyID, prp.IsReadOnly) + Environment.NewLine;
-                    }
                     ImageFile image = dialog.ShowAcquireImage(device.Type, WiaImageIntent.UnspecifiedIntent, WiaImageBias.MinimizeSize, "{B96B3CAF-0728-11D3-9D7B-0000F81EF32E}", false, true, false);
 
                     if (image != null) {
