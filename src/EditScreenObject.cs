@@ -698,16 +698,7 @@ namespace CaldaVan.DesktopClient
 				MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
 				int newState = EditObject.States.Count - 1;
-				EditObject.States[newState].Update(EditObject.States[CurrentState]);
-				var activeExpression = new List<Expression>();
-				foreach (var exp in EditObject.States[newState].ActiveExpression)
-				{
-					// Expressions and action arrays are copied so the new state does not share
-					// lists with the state it was copied from.
-					activeExpression.Add(new Expression(exp));
-				}
-				EditObject.States[newState].ActiveExpression = activeExpression;
-				EditObject.States[newState].ActionArrays = EditObject.States[newState].ActionArrays.Clone();
+				CopyState(EditObject.States[newState], EditObject.States[CurrentState]);
 			}
 
 			// The new state is named after its index. With three existing states, the added one is
@@ -734,20 +725,29 @@ namespace CaldaVan.DesktopClient
 			if (MessageBox.Show(this, "Copy current selection?", Session.ProductInfo.ProductName,
 				MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
-				EditObject.States[CurrentState].Update(EditObject.States[CurrentState + 1]);
-				var activeExpression = new List<Expression>();
-				foreach (var exp in EditObject.States[CurrentState].ActiveExpression)
-				{
-					// As in OnAddState, the copy gets lists of its own.
-					activeExpression.Add(new Expression(exp));
-				}
-				EditObject.States[CurrentState].ActiveExpression = activeExpression;
-				EditObject.States[CurrentState].ActionArrays = EditObject.States[CurrentState].ActionArrays.Clone();
+				CopyState(EditObject.States[CurrentState], EditObject.States[CurrentState + 1]);
 			}
             EditObject.States[CurrentState].Name = $"State {CurrentState}"; 
             LoadStatesGrid();
 			LoadState(CurrentState);
 			stateDisplay.Invalidate();
+		}
+
+		/// <summary>
+		/// Makes state a copy of source, for Add and Insert State.
+		/// </summary>
+		private static void CopyState(ObjectState state, ObjectState source)
+		{
+			state.Update(source);
+			var activeExpression = new List<Expression>();
+			foreach (var exp in state.ActiveExpression)
+			{
+				// Expressions and action arrays are copied so the new state does not share
+				// lists with the state it was copied from.
+				activeExpression.Add(new Expression(exp));
+			}
+			state.ActiveExpression = activeExpression;
+			state.ActionArrays = state.ActionArrays.Clone();
 		}
 
 		private void OnDeleteState(object sender, EventArgs e)
